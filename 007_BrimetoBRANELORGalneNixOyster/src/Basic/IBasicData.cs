@@ -1,0 +1,14 @@
+namespace Brimeto.BRANELOR.GalneNix.Oyster.Basic
+{
+  #region IBasicData
+
+  /// <summary>
+  /// Basic data carries its validity and timestamp from IPublishable.
+  /// </summary>
+  public interface IBasicData : IPublishable
+  {
+
+  }
+
+  #endregion
+}
