@@ -93,8 +93,8 @@ namespace Brimeto.MGISSDK.Utilities
                         for (int i = 0; i < antennaNames.Count; i++)
                         {
                             int lastIndex = antennaNames[i].IndexOf(',');
-                            // The cut stops one character before the comma.
-                            if (lastIndex > 0) antennaNames[i] = antennaNames[i].Substring(0, lastIndex - 1);
+                            // The cut stops at the comma.
+                            if (lastIndex > 0) antennaNames[i] = antennaNames[i].Substring(0, lastIndex);
 
                         }
                     }

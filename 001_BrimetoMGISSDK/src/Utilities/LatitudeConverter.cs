@@ -92,7 +92,7 @@ namespace Brimeto.MGISSDK.Utilities
             // Without a south symbol the value keeps whatever sign AngleConverter.Parse returns.
             // For example, "12.5" stays positive.
             value = AngleConverter.Parse(angleText, defaultUnits, cultureToUse);
-            if (value == double.NaN)
+            if (double.IsNaN(value))
                 return double.NaN;
 
             string hemisphere = match.Groups["hemisphere"].Value;

@@ -90,7 +90,7 @@ namespace Brimeto.MGISSDK.Utilities
                 return double.NaN;
 
             value = AngleConverter.Parse(angleText, defaultUnits, cultureToUse);
-            if (value == double.NaN)
+            if (double.IsNaN(value))
                 return double.NaN;
 
             string hemisphere = match.Groups["hemisphere"].Value;

@@ -1,6 +1,5 @@
 using System.Globalization;
 using System.Linq;
-using Android.Content;
 
 namespace Brimeto.MGISSDK.Utilities
 {
