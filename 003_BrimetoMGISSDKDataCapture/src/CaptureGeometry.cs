@@ -236,7 +236,7 @@ namespace Brimeto.MGISSDK.DataCapture
 		/// </summary>
 		public void ClearGeometry()
 		{
-            if ( _rebuildBuffer.Count >= 0 )
+            if ( _rebuildBuffer.Count > 0 )
             { 
                 _captureManager.RemoveFromActiveList(this); 
             }
@@ -337,7 +337,7 @@ namespace Brimeto.MGISSDK.DataCapture
 		{
             switch ( _geometryType )
             {
-                case GeometryType.GeometryTypePoint:
+                case GeometryType.Point:
                     Debug.Assert(_geometry is PointGeometry);
                     if ( _topConstructions.Count > 1 )
                     {
@@ -367,9 +367,9 @@ namespace Brimeto.MGISSDK.DataCapture
                         }
                     }
                     break;
-                case GeometryType.GeometryTypePolyline:
-                case GeometryType.GeometryTypePolygon:
-                case GeometryType.GeometryTypeMultipoint:
+                case GeometryType.Line:
+                case GeometryType.Polygon:
+                case GeometryType.MultiPoint:
                     Debug.Assert(_geometry is MultiCoordinateGeometry);
                     MultiCoordinateGeometry multiCoordinateGeometry = (MultiCoordinateGeometry)_geometry;
                     multiCoordinateGeometry.Coordinates.Clear();
@@ -448,7 +448,7 @@ namespace Brimeto.MGISSDK.DataCapture
 			AveragePointConstruction calculator = _captureManager.StartAveragePoint(this);
 
 			// Add to group being built or top-level geometry, as appropriate
-			if ( GeometryType == GeometryType.GeometryTypePoint )
+			if ( GeometryType == GeometryType.Point )
 			{
 				// Delete previously existing constructions for POINT geometry
 				_topConstructions.Clear();
@@ -558,7 +558,7 @@ namespace Brimeto.MGISSDK.DataCapture
 				StartAveragePoint();
 				bool positionAdded = _captureManager.AddInputPosition(mostRecent);
 				EndAveragePoint();
-				result = positionAdded ? AddPointResult.Success : AddPointResult.FailedNotUsed;
+				result = positionAdded ? AddPointResult.Succeeded : AddPointResult.FailedBadAccuracy;
 			}
 			else
 			{
@@ -664,7 +664,7 @@ namespace Brimeto.MGISSDK.DataCapture
 		public void StartReverseOrder()
 		{
             // Not supported for POINT geometry
-            if (_geometryType == GeometryType.GeometryTypePoint)
+            if (_geometryType == GeometryType.Point)
             {
                 throw new Exception("Cannot start ReverseOrder while collecting point geometry");
             }
@@ -707,7 +707,7 @@ namespace Brimeto.MGISSDK.DataCapture
 		public void StartOffsetLine(double horizontalDistance, double horizontalDistanceAccuracy, double verticalDistance, double verticalDistanceAccuracy, bool isRightSide)
 		{
             // Not supported for POINT geometry
-            if ( _geometryType == GeometryType.GeometryTypePoint )
+            if ( _geometryType == GeometryType.Point )
             {
                 throw new Exception("Cannot start a path while collecting point geometry");
             }
@@ -733,7 +733,7 @@ namespace Brimeto.MGISSDK.DataCapture
 				throw new Exception("Cannot start a path while collecting some other geometry part");
 			}
 
-			PathConstruction result = new PathConstruction(_geometryType == GeometryType.GeometryTypePolygon);
+			PathConstruction result = new PathConstruction(_geometryType == GeometryType.Polygon);
 			result.SetPerpendicularOffset( 
 				        horizontalDistance, 
 				        horizontalDistanceAccuracy, 
@@ -804,7 +804,7 @@ namespace Brimeto.MGISSDK.DataCapture
 		public void InsertGISCoordinates(List<Wgs84Position> gisCoordinates)
 		{
             // Not supported for POINT geometry
-            if (_geometryType == GeometryType.GeometryTypePoint)
+            if (_geometryType == GeometryType.Point)
             {
                 throw new Exception("Cannot insert GIS coordinates while collecting point geometry");
             }
@@ -832,7 +832,7 @@ namespace Brimeto.MGISSDK.DataCapture
 		public void AddGISCoordinate(Wgs84Position gisCoordinate)
 		{
             // Not supported for POINT geometry
-            if (_geometryType == GeometryType.GeometryTypePoint)
+            if (_geometryType == GeometryType.Point)
             {
                 throw new Exception("Cannot add GIS coordinates in a point geometry");
             }
@@ -865,7 +865,7 @@ namespace Brimeto.MGISSDK.DataCapture
 		public void SetGISCoordinate(Wgs84Position gisCoordinate)
 		{            
             // Only supported for POINT geometry
-            if (_geometryType != GeometryType.GeometryTypePoint)
+            if (_geometryType != GeometryType.Point)
             {
                 throw new Exception("Cannot set a GIS coordinate in a non-point geometry");
             }
@@ -910,7 +910,7 @@ namespace Brimeto.MGISSDK.DataCapture
 		public void ReplaceLastGISCoordinate(Wgs84Position gisCoordinate)
 		{
             // Not supported for POINT geometry
-            if (_geometryType == GeometryType.GeometryTypePoint)
+            if (_geometryType == GeometryType.Point)
             {
                 throw new Exception("Cannot replace GIS coordinates in a point geometry");
             }

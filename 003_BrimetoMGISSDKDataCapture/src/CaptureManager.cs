@@ -38,7 +38,7 @@ namespace Brimeto.MGISSDK.DataCapture
         private List<CaptureGeometry> _activeGeometries = new List<CaptureGeometry>();
         private GNSSConstruction _currentGnssConstruction = null;
         private double? _requiredAccuracy = null;
-        private AccuracyType _accuracyType = AccuracyType.None;
+        private AccuracyType _accuracyType = AccuracyType.HorizontalCEA;
         private PositionsNeededCalculator _positionsNeededCalculator = null;
         private double? _lastPositionAccuracy = null;
 
@@ -203,9 +203,9 @@ namespace Brimeto.MGISSDK.DataCapture
             _dataManager.CurrentJob.CurrentSession.ReceiverID = _positionSource.ReceiverDatID;
             _dataManager.CurrentJob.CurrentSession.SetAntennaType(_positionSource.AntennaSettings.AntennaType, _positionSource.AntennaSettings.MeasurementMethod);
 
-            // While raw data is logged, accuracy is read as RMS; StopGnssLogging resets it to
-            // None.
-            _accuracyType = AccuracyType.Rms;
+            // While raw data is logged, accuracy is read as the best of real-time and
+            // post-processed; StopGnssLogging resets it to real-time (CEA).
+            _accuracyType = AccuracyType.HorizontalBest;
 
             return _positionSource.StartLogging(_gnssFilename);
         }
@@ -226,7 +226,7 @@ namespace Brimeto.MGISSDK.DataCapture
             if (GnssDataFileClosedEvent != null)
                 GnssDataFileClosedEvent(gnssFile);
 
-            _accuracyType = AccuracyType.None;
+            _accuracyType = AccuracyType.HorizontalCEA;
         }
 
         #region Session handling
@@ -385,6 +385,7 @@ namespace Brimeto.MGISSDK.DataCapture
             }
             set
             {
+                _notInFeaturePostionInterval = value;
             }
         }
 
