@@ -13,7 +13,7 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.Connections
 		/// </summary>
 		public ConnectionStatus()
 		{
-			ErrorStatus = ErrorStatus.None;
+			ErrorStatus = ErrorStatus.NoError;
 			IdleStatus = IdleStatus.eUnknown;
 		}
 		#endregion

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Xml.XPath;
 
 namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
@@ -294,7 +295,7 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
 
         protected void SetStringArray(string name, List<string> values)
         {
-            if (GetStringArray(name) != values)
+            if (values == null || !GetStringArray(name).SequenceEqual(values))
             {
                 // The caller's list object itself is cached, and getters return copies of it.
                 _valueCache[name] = values;
@@ -321,7 +322,7 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
 
         protected void SetBooleanArray(string name, List<bool> values)
         {
-            if (GetBooleanArray(name) != values)
+            if (values == null || !GetBooleanArray(name).SequenceEqual(values))
             {
                 _valueCache[name] = values;
                 _store.Save(name, values);
@@ -347,7 +348,7 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
 
         protected void SetIntegerArray(string name, List<int> values)
         {
-            if (GetIntegerArray(name) != values)
+            if (values == null || !GetIntegerArray(name).SequenceEqual(values))
             {
                 _valueCache[name] = values;
                 _store.Save(name, values);
