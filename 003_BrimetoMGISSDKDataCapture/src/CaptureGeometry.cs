@@ -244,6 +244,7 @@ namespace Brimeto.MGISSDK.DataCapture
 			_topConstructions.Clear();
 			_rebuildBuffer.Clear();
 			_insideOffsetLine = false;
+			_insideReverseOrder = false;
 			RecalculateGeometry();
 			FireChangedEvent(false);
 		}
