@@ -247,11 +247,12 @@ namespace Brimeto.MGISSDK.Utilities
                 text = text.Substring(1).Trim();
             }
 
+            // Gons first: "grad" ends in "rad".
             AngleUnits? units = null;
-            if (text.EndsWith(Properties.Resources.RadiansSymbol, StringComparison.OrdinalIgnoreCase))
-                units = AngleUnits.Radians;
-            else if (text.EndsWith(Properties.Resources.GonsSymbol, StringComparison.OrdinalIgnoreCase))
+            if (text.EndsWith(Properties.Resources.GonsSymbol, StringComparison.OrdinalIgnoreCase))
                 units = AngleUnits.Gons;
+            else if (text.EndsWith(Properties.Resources.RadiansSymbol, StringComparison.OrdinalIgnoreCase))
+                units = AngleUnits.Radians;
 
             string number = @"\d+(?:" + Regex.Escape(cultureToUse.NumberFormat.NumberDecimalSeparator) + @"\d*)?";
             double value;
