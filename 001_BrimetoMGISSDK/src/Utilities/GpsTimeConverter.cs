@@ -25,7 +25,7 @@ namespace Brimeto.MGISSDK.Utilities
         /// <summary>
         /// Each entry is a UTC date and the total leap seconds in effect from that date onward.
         /// UtcCorrection takes the largest total whose date has passed, so entries must keep
-        /// increasing totals. Times after the last entry keep its value of 17.
+        /// increasing totals. Times after the last entry keep its value of 18.
         /// </summary>
         private static LeapSecondCorrection[] _leapSecondCorrections = 
         {
@@ -47,6 +47,7 @@ namespace Brimeto.MGISSDK.Utilities
             new LeapSecondCorrection(1, 1, 2009, 15),
             new LeapSecondCorrection(1, 7, 2012, 16),
             new LeapSecondCorrection(1, 7, 2015, 17),
+            new LeapSecondCorrection(1, 1, 2017, 18),
         };
 
         public static DateTime ToUtc(double gpsTime)
@@ -75,7 +76,7 @@ namespace Brimeto.MGISSDK.Utilities
 
         /// <summary>
         /// The result has no leap-second correction and DateTimeKind.Unspecified. For recent times
-        /// it is 17 seconds ahead of ToUtc.
+        /// it is 18 seconds ahead of ToUtc.
         /// </summary>
         public static DateTime AsDateTime(double gpsTime)
         {
