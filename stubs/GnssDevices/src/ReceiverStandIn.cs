@@ -1,0 +1,148 @@
+// Stand-in for a GNSS receiver: a TCP server on 127.0.0.1 that behaves like a receiver for a fixed
+// position and satellite count. In DCOL mode it answers the break request, option pages, status and
+// login queries and acknowledges commands, and streams the GSOF records the client switches on; in
+// NMEA mode it streams GGA, GSA, GSV, RMC, VTG and ZDA. It keeps a log of the DCOL frames it receives.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace GnssDevices
+{
+    public enum ReceiverProtocol
+    {
+        DCOL,
+        NMEA
+    }
+
+    /// <summary>A DCOL frame received from a client: its packet ID and payload.</summary>
+    public sealed class ReceivedFrame
+    {
+        public ReceivedFrame(byte id, byte[] payload)
+        {
+            ID = id;
+            Payload = payload;
+        }
+
+        public byte ID { get; private set; }
+        public byte[] Payload { get; private set; }
+    }
+
+    public class ReceiverStandIn : IDisposable
+    {
+        private readonly List<ReceivedFrame> _received = new List<ReceivedFrame>();
+        private readonly List<TcpClient> _clients = new List<TcpClient>();
+        private TcpListener _listener;
+
+        /// <param name="latitude">Latitude in degrees.</param>
+        /// <param name="longitude">Longitude in degrees.</param>
+        /// <param name="height">Height above the ellipsoid in metres.</param>
+        /// <param name="satellites">Satellites tracked and used (0 to 24, one GSOF record's worth).</param>
+        public ReceiverStandIn(double latitude, double longitude, double height, int satellites, ReceiverProtocol protocol)
+        {
+            Latitude = latitude;
+            Longitude = longitude;
+            Height = height;
+            Sky = new Sky(Math.Max(0, Math.Min(24, satellites)));
+            Protocol = protocol;
+            BatteryPercent = 80;
+            EpochMs = 200;
+        }
+
+        public double Latitude { get; private set; }
+        public double Longitude { get; private set; }
+        public double Height { get; private set; }
+        public ReceiverProtocol Protocol { get; private set; }
+        internal Sky Sky { get; private set; }
+
+        /// <summary>When set, the receiver reports that a login is needed and refuses every login answer.</summary>
+        public bool DemandLogin { get; set; }
+
+        public int BatteryPercent { get; set; }
+
+        /// <summary>Time between output epochs.</summary>
+        public int EpochMs { get; set; }
+
+        /// <summary>The TCP port it listens on, on 127.0.0.1 (0 until started).</summary>
+        public int Port { get; private set; }
+
+        /// <summary>A copy of the DCOL frames received so far, in order.</summary>
+        public ReceivedFrame[] Received
+        {
+            get { lock (_received) { return _received.ToArray(); } }
+        }
+
+        public void Start()
+        {
+            Start(0);
+        }
+
+        /// <param name="port">The port to listen on; 0 takes any free one.</param>
+        public void Start(int port)
+        {
+            _listener = new TcpListener(IPAddress.Loopback, port);
+            _listener.Start();
+            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
+            var thread = new Thread(AcceptLoop) { IsBackground = true, Name = "ReceiverStandIn" };
+            thread.Start(_listener);
+        }
+
+        public void Stop()
+        {
+            var listener = _listener;
+            _listener = null;
+            if (listener != null)
+            {
+                listener.Stop();
+            }
+            lock (_clients)
+            {
+                foreach (var client in _clients)
+                {
+                    client.Close();
+                }
+                _clients.Clear();
+            }
+        }
+
+        public void Dispose()
+        {
+            Stop();
+        }
+
+        internal void Log(ReceivedFrame frame)
+        {
+            lock (_received)
+            {
+                _received.Add(frame);
+            }
+        }
+
+        private void AcceptLoop(object state)
+        {
+            var listener = (TcpListener)state;
+            try
+            {
+                while (true)
+                {
+                    var client = listener.AcceptTcpClient();
+                    client.NoDelay = true;
+                    lock (_clients)
+                    {
+                        _clients.Add(client);
+                    }
+                    var session = new ReceiverSession(this, client);
+                    new Thread(session.Run) { IsBackground = true, Name = "ReceiverSession" }.Start();
+                }
+            }
+            catch (SocketException)
+            {
+                // The listener was stopped.
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+        }
+    }
+}
