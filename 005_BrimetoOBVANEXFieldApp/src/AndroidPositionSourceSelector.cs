@@ -175,7 +175,7 @@ namespace Brimeto.OBVANEX.FieldApp
             switch (connectionState)
             {
                 // Dropping the queued device stops a later Disconnected event from retrying it.
-                case Brimeto.MGISSDK.Positions.ConnectionState.FailedToConnect:
+                case Brimeto.MGISSDK.Positions.ConnectionState.Failed:
                     Log.Instance.InfoFormat("AndroidPositionSourceSelector: Failed to connect to BranelorPositionSource");
                     _displayToast = false;
                     _queue_reconnect_device = null;

@@ -1,7 +1,6 @@
 using Brimeto.OBVANEX.FieldApp.Common;
 using Brimeto.OBVANEX.FieldApp.Maps;
 using Android.Content;
-using Brimeto.OBVANEX.FieldApp.Utility;
 using Android.OS;
 using Brimeto.OBVANEX.Resources;
 using Android.App;

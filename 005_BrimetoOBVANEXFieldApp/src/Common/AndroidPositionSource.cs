@@ -1,0 +1,83 @@
+using Android.Content;
+using Android.Locations;
+using Android.OS;
+using Brimeto.MGISSDK.Positions;
+
+namespace Brimeto.OBVANEX.FieldApp.Common
+{
+    /// <summary>
+    /// The phone's own GPS, through the LocationManager.
+    /// </summary>
+    public class AndroidPositionSource : PositionSourceBase
+    {
+        private readonly LocationManager _locationManager;
+        private readonly Listener _listener;
+
+        public AndroidPositionSource(Context context)
+        {
+            _locationManager = (LocationManager)context.GetSystemService(Context.LocationService);
+            _listener = new Listener(this);
+        }
+
+        public override string ReceiverIdentification
+        {
+            get { return SettingsManager.InternalReceiverName; }
+        }
+
+        /// <summary>
+        /// Asks for a fix every second; connected while the GPS provider is on.
+        /// </summary>
+        public override void Connect()
+        {
+            if (!_locationManager.IsProviderEnabled(LocationManager.GpsProvider))
+            {
+                OnConnectionStateChanged(ConnectionState.Failed);
+                return;
+            }
+            _locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 1000, 0, _listener);
+            OnConnectionStateChanged(ConnectionState.Connected);
+        }
+
+        public override void Disconnect()
+        {
+            _locationManager.RemoveUpdates(_listener);
+            OnConnectionStateChanged(ConnectionState.Disconnected);
+        }
+
+        private void OnLocation(Location location)
+        {
+            var position = new GnssPosition(location.Latitude, location.Longitude, location.Altitude);
+            position.ProviderType = ProviderType.GNSS;
+            OnReceivingPositionsChanged(true);
+            OnNewPosition(position);
+        }
+
+        private class Listener : Java.Lang.Object, ILocationListener
+        {
+            private readonly AndroidPositionSource _source;
+
+            public Listener(AndroidPositionSource source)
+            {
+                _source = source;
+            }
+
+            public void OnLocationChanged(Location location)
+            {
+                _source.OnLocation(location);
+            }
+
+            public void OnProviderDisabled(string provider)
+            {
+                _source.OnReceivingPositionsChanged(false);
+            }
+
+            public void OnProviderEnabled(string provider)
+            {
+            }
+
+            public void OnStatusChanged(string provider, Availability status, Bundle extras)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Brimeto.OBVANEX.FieldApp.Common
+{
+    /// <summary>
+    /// The Android image blur.
+    /// </summary>
+    public class Blur : IBlur
+    {
+    }
+}

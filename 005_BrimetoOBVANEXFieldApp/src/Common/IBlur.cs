@@ -1,0 +1,9 @@
+namespace Brimeto.OBVANEX.FieldApp.Common
+{
+    /// <summary>
+    /// Blurs images, such as the backdrop of the project list.
+    /// </summary>
+    public interface IBlur
+    {
+    }
+}
