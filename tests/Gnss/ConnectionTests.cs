@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
+using Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Factories;
+using GnssDevices;
+using Xunit;
+
+namespace Tests.Gnss
+{
+    // Job 1: connections to a receiver (tcp:// through the factory, a plain stream).
+    public class ConnectionTests
+    {
+        internal static bool WaitFor(Func<bool> done, int ms = 5000)
+        {
+            for (int waited = 0; !done(); waited += 20)
+            {
+                if (waited > ms) return false;
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        [Fact]
+        public void TcpUriConnectsToTheReceiverBothWays()
+        {
+            using var receiver = new ReceiverStandIn(-43.5, 172.6, 20, 6, ReceiverProtocol.NMEA);
+            receiver.Start();
+            var factory = new CompositeConnectionFactory(new IConnectionFactory[] { new NetworkConnectionFactory() });
+            IConnection connection = factory.Create(new Uri("tcp://127.0.0.1:" + receiver.Port));
+            var text = new StringBuilder();
+            connection.DataBufferReceived += b => { lock (text) text.Append(Encoding.ASCII.GetString(b)); };
+            Assert.True(connection.Open());
+            try
+            {
+                Assert.True(WaitFor(() => { lock (text) return text.ToString().Contains("$GPZDA"); }));
+                Assert.True(connection.SendData(new byte[] { 2, 0, 111, 0, 111, 3 }));
+                Assert.True(WaitFor(() => receiver.Received.Any(f => f.ID == 111)));
+            }
+            finally
+            {
+                connection.Close();
+            }
+        }
+
+        [Fact]
+        public void ReadOnlyStreamDeliversItsBytesThenEndsCleanly()
+        {
+            var connection = new StreamConnection(new MemoryStream(Encoding.ASCII.GetBytes("$GPGGA"), false));
+            var got = new StringBuilder();
+            bool? unexpected = null;
+            connection.DataReceived += b => got.Append((char)b);
+            connection.EndOfConnection += u => unexpected = u;
+            Assert.True(connection.Open());
+            Assert.True(WaitFor(() => unexpected.HasValue));
+            connection.Close();
+            Assert.Equal("$GPGGA", got.ToString());
+            Assert.False(unexpected.Value);
+        }
+
+        [Fact]
+        public void FactoryRejectsSchemesNoFactoryServes()
+        {
+            var factory = new CompositeConnectionFactory(new IConnectionFactory[] { new NetworkConnectionFactory() });
+            Assert.Throws<ArgumentException>(() => factory.Create(new Uri("bt://001122334455")));
+            Assert.Equal(new Uri("tcp://127.0.0.1:5017"), factory.ToIdentifier(new Uri("lan://anything:5017")));
+            Assert.Throws<ArgumentException>(() => new CompositeConnectionFactory(
+                new IConnectionFactory[] { new NetworkConnectionFactory(), new NetworkConnectionFactory() }));
+        }
+    }
+}
