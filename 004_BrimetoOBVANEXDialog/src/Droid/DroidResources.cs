@@ -37,7 +37,15 @@ namespace Brimeto.OBVANEX.Dialog.Droid
             dialog_multilinetextfieldbelow,
             dialog_position,
             dialog_signaturebelow,
-            dialog_pagetabitem
+            dialog_pagetabitem,
+
+            // The names the elements give the same layouts.
+            imagegridviewelement = dialog_imagefieldbelow,
+            multilineentryelement = dialog_multilinetextfieldbelow,
+            pageelement = dialog_pagetabitem,
+            positionelement = dialog_position,
+            signatureelement = dialog_signaturebelow,
+            MultilineString = dialog_multiline_labelfieldbelow
         }
 
         /// <summary>

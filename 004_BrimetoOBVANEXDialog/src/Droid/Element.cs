@@ -372,6 +372,16 @@ namespace Brimeto.OBVANEX.Dialog.Droid
 			LayoutId = layoutId;
 		}
 
+		public Element(string caption, DroidResources.ElementLayout layout)
+			: this(caption, (int)layout)
+		{
+		}
+
+		public Element(string caption, LayoutElementId layoutId)
+			: this(caption, (int)layoutId)
+		{
+		}
+
 		public void ShowConditionalHighlight()
 		{
 			// Shows green bars whatever the state is. The next UpdateViewLayout call replaces the

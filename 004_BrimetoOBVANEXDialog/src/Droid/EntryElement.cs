@@ -63,6 +63,11 @@ namespace Brimeto.OBVANEX.Dialog.Droid
             Value = _stringValue;
         }
 
+        public EntryElement(string caption, string value, DroidResources.ElementLayout layout)
+            : this(caption, value, (int)layout)
+        {
+        }
+
         public Type EntryType
         {
             get

@@ -11,7 +11,6 @@ using Android.Text;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using Brimeto.OBVANEX.Android.Utilities;
 
 namespace Brimeto.OBVANEX.Dialog.Droid
 {
