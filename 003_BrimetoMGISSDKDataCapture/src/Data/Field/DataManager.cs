@@ -22,6 +22,11 @@ namespace Brimeto.MGISSDK.Data.Field
 
         public Job CurrentJob { get; private set; }
 
+        /// <summary>
+        /// The project the user works in; its jobs are the ones that can be opened.
+        /// </summary>
+        public Project CurrentProject { get; set; }
+
         public void OpenJob(Job job)
         {
             CloseJob();

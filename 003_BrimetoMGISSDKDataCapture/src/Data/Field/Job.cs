@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 
 using Brimeto.MGISSDK.Positions;
 
@@ -16,14 +17,36 @@ namespace Brimeto.MGISSDK.Data.Field
         {
         }
 
+        public string Id { get; set; }
+
+        public string ProjectId { get; set; }
+
+        public string Name { get; set; }
+
+        public string Status { get; set; }
+
+        public string Description { get; set; }
+
+        /// <summary>
+        /// The project's "just collect" job, for forms collected outside a task.
+        /// </summary>
+        public bool IsDefaultJob { get; set; }
+
+        /// <summary>
+        /// Whether the job's forms have been downloaded to this device.
+        /// </summary>
+        public bool Downloaded { get; set; }
+
         /// <summary>
         /// The open session, null while the job is not open.
         /// </summary>
+        [JsonIgnore]
         public Session CurrentSession { get; set; }
 
         /// <summary>
         /// Raw positions stored so far, as received.
         /// </summary>
+        [JsonIgnore]
         public List<GnssPosition> Positions
         {
             get { return _positions; }
