@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Threading;
 using Brimeto.BRANELOR.GalneNix.CoralReef;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
-using Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Parameters;
 using Brimeto.BRANELOR.GalneNix.Oyster.Basic;
 using Brimeto.BRANELOR.GalneNix.Oyster.Connections;
 using Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection;

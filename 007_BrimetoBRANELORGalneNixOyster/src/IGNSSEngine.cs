@@ -8,6 +8,7 @@ using Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection;
 using Brimeto.BRANELOR.GalneNix.Oyster.Frame;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC.ReceivedData;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.SendData;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC.SendData;

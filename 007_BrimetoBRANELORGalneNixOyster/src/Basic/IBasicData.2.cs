@@ -6,7 +6,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Basic
     /// <summary>
     /// Data common to send and received formats
     /// </summary>
-    public interface IBasicData : ICloneable
+    public partial interface IBasicData : ICloneable
     {
         /// <summary>
         /// Is data valid within constraints of object

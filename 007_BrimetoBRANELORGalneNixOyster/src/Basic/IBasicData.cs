@@ -5,7 +5,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Basic
   /// <summary>
   /// Basic data carries its validity and timestamp from IPublishable.
   /// </summary>
-  public interface IBasicData : IPublishable
+  public partial interface IBasicData : IPublishable
   {
 
   }

@@ -1,10 +1,4 @@
 using System.Linq;
-using Android.App;
-using Android.Content;
-using Android.OS;
-using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 using Brimeto.BRANELOR.GalneNix.CoralReef;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
 

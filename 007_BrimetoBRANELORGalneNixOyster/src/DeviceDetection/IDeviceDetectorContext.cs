@@ -1,7 +1,6 @@
 using System;
 using Brimeto.BRANELOR.GalneNix.CoralReef;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
-using Brimeto.BRANELOR.GalneNix.CoralReef.Diagnostics;
 using Brimeto.BRANELOR.GalneNix.Oyster.Basic;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;

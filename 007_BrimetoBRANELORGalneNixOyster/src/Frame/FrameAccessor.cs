@@ -18,7 +18,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// frame or a null store returns null without moving Index, and any typed read built on
         /// this then fails in BitConverter.
         /// </summary>
-        public static byte[] GetValue(IFrameReceivedData frame, int length)
+        public static byte[] GetValue(this IFrameReceivedData frame, int length)
         {
             if (frame == null || frame.Store() == null)
             {
@@ -35,7 +35,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// Same as the plain copy, but reverses the copied bytes when reverse is set. One-byte
         /// reads are never reversed because order cannot matter for them.
         /// </summary>
-        public static byte[] GetValue(IFrameReceivedData frame, int length, bool reverse)
+        public static byte[] GetValue(this IFrameReceivedData frame, int length, bool reverse)
         {
             if (frame == null || frame.Store() == null)
             {
@@ -58,7 +58,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// bytes with copies of the sign bit. Sign extension assumes an 8-byte target, since
         /// remainingBytes is counted against 8 rather than arrayLength.
         /// </summary>
-        public static byte[] GetValue(IFrameReceivedData frame, int readLength, int startIndex, int arrayLength, ByteOrderType byteOrder)
+        public static byte[] GetValue(this IFrameReceivedData frame, int readLength, int startIndex, int arrayLength, ByteOrderType byteOrder)
         {
             if (frame == null || frame.Store() == null)
             {
@@ -106,29 +106,29 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
             return dest;
         }
 
-        public static void GetValue(IFrameReceivedData frame, out byte[] data, int length)
+        public static void GetValue(this IFrameReceivedData frame, out byte[] data, int length)
         {
             data = GetValue(frame, length);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out byte[] data, int length, bool reverse)
+        public static void GetValue(this IFrameReceivedData frame, out byte[] data, int length, bool reverse)
         {
             data = GetValue(frame, length, reverse);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out sbyte value)
+        public static void GetValue(this IFrameReceivedData frame, out sbyte value)
         {
             byte[] dataBuffer = frame.Store();
             value = (sbyte)dataBuffer[frame.Index++];
         }
 
-        public static void GetValue(IFrameReceivedData frame, out byte value)
+        public static void GetValue(this IFrameReceivedData frame, out byte value)
         {
             byte[] dataBuffer = frame.Store();
             value = (byte)dataBuffer[frame.Index++];
         }
 
-        public static void GetValue(IFrameReceivedData frame, out short value)
+        public static void GetValue(this IFrameReceivedData frame, out short value)
         {
             // Bytes are swapped only when the frame's declared order differs from the platform
             // order, so BitConverter always sees native order.
@@ -139,55 +139,55 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// <summary>
         /// The caller's reverse flag is used as given and the frame's ByteOrder is ignored.
         /// </summary>
-        public static void GetValue(IFrameReceivedData frame, out short value, bool reverse)
+        public static void GetValue(this IFrameReceivedData frame, out short value, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(short), reverse);
             value = BitConverter.ToInt16(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out ushort value)
+        public static void GetValue(this IFrameReceivedData frame, out ushort value)
         {
             byte[] potentiallyReversed = GetValue(frame, sizeof(ushort), ByteOrdering.SystemOrder != frame.ByteOrder);
             value = BitConverter.ToUInt16(potentiallyReversed, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out ushort value, bool reverse)
+        public static void GetValue(this IFrameReceivedData frame, out ushort value, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(ushort), reverse);
             value = BitConverter.ToUInt16(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out int value)
+        public static void GetValue(this IFrameReceivedData frame, out int value)
         {
             byte[] data = GetValue(frame, sizeof(int), ByteOrdering.SystemOrder != frame.ByteOrder);
             value = BitConverter.ToInt32(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out int value, bool reverse)
+        public static void GetValue(this IFrameReceivedData frame, out int value, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(int), reverse);
             value = BitConverter.ToInt32(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out uint value)
+        public static void GetValue(this IFrameReceivedData frame, out uint value)
         {
             byte[] potentiallyReversed = GetValue(frame, sizeof(uint), ByteOrdering.SystemOrder != frame.ByteOrder);
             value = BitConverter.ToUInt32(potentiallyReversed, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out uint value, bool reverse)
+        public static void GetValue(this IFrameReceivedData frame, out uint value, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(uint), reverse);
             value = BitConverter.ToUInt32(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out long value)
+        public static void GetValue(this IFrameReceivedData frame, out long value)
         {
             byte[] data = GetValue(frame, sizeof(long), ByteOrdering.SystemOrder != frame.ByteOrder);
             value = BitConverter.ToInt64(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out long value, bool reverse)
+        public static void GetValue(this IFrameReceivedData frame, out long value, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(long), reverse);
             value = BitConverter.ToInt64(data, 0);
@@ -195,58 +195,58 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
 
         //readLength is the number of bytes available in the stream
         //long are 8 bytes, int are 4 bytes, short are 2 bytes
-        public static void GetValue(IFrameReceivedData frame, out long value, int readLength, ByteOrderType byteOrder)
+        public static void GetValue(this IFrameReceivedData frame, out long value, int readLength, ByteOrderType byteOrder)
         {
             value = GetInt64Value(frame, readLength, byteOrder);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out ulong value)
+        public static void GetValue(this IFrameReceivedData frame, out ulong value)
         {
             byte[] data = GetValue(frame, sizeof(ulong), ByteOrdering.SystemOrder != frame.ByteOrder);
             value = BitConverter.ToUInt64(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out ulong value, bool reverse)
+        public static void GetValue(this IFrameReceivedData frame, out ulong value, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(ulong), reverse);
             value = BitConverter.ToUInt64(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out ulong value, int readLength, ByteOrderType byteOrder)
+        public static void GetValue(this IFrameReceivedData frame, out ulong value, int readLength, ByteOrderType byteOrder)
         {
             value = GetUInt64Value(frame, readLength, byteOrder);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out float value)
+        public static void GetValue(this IFrameReceivedData frame, out float value)
         {
             byte[] data = GetValue(frame, sizeof(float), ByteOrdering.SystemOrder != frame.ByteOrder);
             value = BitConverter.ToSingle(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out float value, bool reverse)
+        public static void GetValue(this IFrameReceivedData frame, out float value, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(float), reverse);
             value = BitConverter.ToSingle(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out double value)
+        public static void GetValue(this IFrameReceivedData frame, out double value)
         {
             byte[] data = GetValue(frame, sizeof(double), ByteOrdering.SystemOrder != frame.ByteOrder);
             value = BitConverter.ToDouble(data, 0);
         }
 
-        public static void GetValue(IFrameReceivedData frame, out double value, bool reverse)
+        public static void GetValue(this IFrameReceivedData frame, out double value, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(double), reverse);
             value = BitConverter.ToDouble(data, 0);
         }
 
-        public static byte GetValue(IFrameReceivedData frame)
+        public static byte GetValue(this IFrameReceivedData frame)
         {
             return GetByteValue(frame);
         }
 
-        public static byte GetByteValue(IFrameReceivedData frame)
+        public static byte GetByteValue(this IFrameReceivedData frame)
         {
             // With a length of one, the reverse flag has no effect, so this is a plain single-byte
             // read.
@@ -254,13 +254,13 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
             return data[0];
         }
 
-        public static sbyte GetSByteValue(IFrameReceivedData frame)
+        public static sbyte GetSByteValue(this IFrameReceivedData frame)
         {
             byte[] data = GetValue(frame, sizeof(sbyte), ByteOrdering.SystemOrder != frame.ByteOrder);
             return (sbyte)data[0];
         }
 
-        public static short GetInt16Value(IFrameReceivedData frame)
+        public static short GetInt16Value(this IFrameReceivedData frame)
         {
             byte[] data = GetValue(frame, sizeof(short), ByteOrdering.SystemOrder != frame.ByteOrder);
             return BitConverter.ToInt16(data, 0);
@@ -269,25 +269,25 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// <summary>
         /// Reverse is used to handled stupid devices
         /// </summary>
-        public static short GetInt16Value(IFrameReceivedData frame, bool reverse)
+        public static short GetInt16Value(this IFrameReceivedData frame, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(short), reverse);
             return BitConverter.ToInt16(data, 0);
         }
 
-        public static ushort GetUInt16Value(IFrameReceivedData frame)
+        public static ushort GetUInt16Value(this IFrameReceivedData frame)
         {
             byte[] data = GetValue(frame, sizeof(ushort), ByteOrdering.SystemOrder != frame.ByteOrder);
             return BitConverter.ToUInt16(data, 0);
         }
 
-        public static ushort GetUInt16Value(IFrameReceivedData frame, bool reverse)
+        public static ushort GetUInt16Value(this IFrameReceivedData frame, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(ushort), reverse);
             return BitConverter.ToUInt16(data, 0);
         }
 
-        public static int GetInt32Value(IFrameReceivedData frame)
+        public static int GetInt32Value(this IFrameReceivedData frame)
         {
             byte[] data = GetValue(frame, sizeof(int), ByteOrdering.SystemOrder != frame.ByteOrder);
             return BitConverter.ToInt32(data, 0);
@@ -296,31 +296,31 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// <summary>
         /// Reverse is used to handled stupid devices
         /// </summary>
-        public static int GetInt32Value(IFrameReceivedData frame, bool reverse)
+        public static int GetInt32Value(this IFrameReceivedData frame, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(int), reverse);
             return BitConverter.ToInt32(data, 0);
         }
 
-        public static uint GetUInt32Value(IFrameReceivedData frame)
+        public static uint GetUInt32Value(this IFrameReceivedData frame)
         {
             byte[] data = GetValue(frame, sizeof(uint), ByteOrdering.SystemOrder != frame.ByteOrder);
             return BitConverter.ToUInt32(data, 0);
         }
 
-        public static uint GetUInt32Value(IFrameReceivedData frame, bool reverse)
+        public static uint GetUInt32Value(this IFrameReceivedData frame, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(uint), reverse);
             return BitConverter.ToUInt32(data, 0);
         }
 
-        public static long GetInt64Value(IFrameReceivedData frame)
+        public static long GetInt64Value(this IFrameReceivedData frame)
         {
             byte[] data = GetValue(frame, sizeof(long), ByteOrdering.SystemOrder != frame.ByteOrder);
             return BitConverter.ToInt64(data, 0);
         }
 
-        public static long GetInt64Value(IFrameReceivedData frame, bool reverse)
+        public static long GetInt64Value(this IFrameReceivedData frame, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(long), reverse);
             return BitConverter.ToInt64(data, 0);
@@ -328,20 +328,20 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
 
         //readLength is the number of bytes available in the stream
         //long are 8 bytes, int are 4 bytes, short are 2 bytes
-        public static long GetInt64Value(IFrameReceivedData frame, int readLength, ByteOrderType byteOrder)
+        public static long GetInt64Value(this IFrameReceivedData frame, int readLength, ByteOrderType byteOrder)
         {
             int startIndex = (byteOrder == ByteOrderType.LittleEndian) ? 0 : 2;
             byte[] data = GetValue(frame, readLength, startIndex, sizeof(long), byteOrder);
             return BitConverter.ToInt64(data, 0);
         }
 
-        public static ulong GetUInt64Value(IFrameReceivedData frame)
+        public static ulong GetUInt64Value(this IFrameReceivedData frame)
         {
             byte[] data = GetValue(frame, sizeof(ulong), ByteOrdering.SystemOrder != frame.ByteOrder);
             return BitConverter.ToUInt64(data, 0);
         }
 
-        public static ulong GetUInt64Value(IFrameReceivedData frame, bool reverse)
+        public static ulong GetUInt64Value(this IFrameReceivedData frame, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(ulong), reverse);
             return BitConverter.ToUInt64(data, 0);
@@ -350,32 +350,32 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         //readLength is the number of bytes available in the stream
         //long are 8 bytes, int are 4 bytes, short are 2 bytes
         //readLength is the number of bytes given in the message, which tells us what format it is.
-        public static ulong GetUInt64Value(IFrameReceivedData frame, int readLength, ByteOrderType byteOrder)
+        public static ulong GetUInt64Value(this IFrameReceivedData frame, int readLength, ByteOrderType byteOrder)
         {
             int startIndex = (byteOrder == ByteOrderType.LittleEndian) ? 0 : 2;
             byte[] data = GetValue(frame, readLength, startIndex, sizeof(ulong), byteOrder);
             return BitConverter.ToUInt64(data, 0);
         }
 
-        public static float GetSingleValue(IFrameReceivedData frame)
+        public static float GetSingleValue(this IFrameReceivedData frame)
         {
             byte[] data = GetValue(frame, sizeof(float), ByteOrdering.SystemOrder != frame.ByteOrder);
             return BitConverter.ToSingle(data, 0);
         }
 
-        public static float GetSingleValue(IFrameReceivedData frame, bool reverse)
+        public static float GetSingleValue(this IFrameReceivedData frame, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(float), reverse);
             return BitConverter.ToSingle(data, 0);
         }
 
-        public static double GetDoubleValue(IFrameReceivedData frame)
+        public static double GetDoubleValue(this IFrameReceivedData frame)
         {
             byte[] data = GetValue(frame, sizeof(double), ByteOrdering.SystemOrder != frame.ByteOrder);
             return BitConverter.ToDouble(data, 0);
         }
 
-        public static double GetDoubleValue(IFrameReceivedData frame, bool reverse)
+        public static double GetDoubleValue(this IFrameReceivedData frame, bool reverse)
         {
             byte[] data = GetValue(frame, sizeof(double), reverse);
             return BitConverter.ToDouble(data, 0);
@@ -386,7 +386,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// and then that many bytes. Without a prefix, it reads PayloadLength bytes starting at the
         /// current Index. A zero prefix gives an empty string.
         /// </summary>
-        public static string GetStringValue(IFrameReceivedData frame, bool lengthIsPrefixed)
+        public static string GetStringValue(this IFrameReceivedData frame, bool lengthIsPrefixed)
         {
             byte[] databuffer = null;
             string strVal = null;
@@ -412,7 +412,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// Reads count consecutive uint values in the frame's order. A count of 0 gives an empty
         /// collection and does not move Index.
         /// </summary>
-        public static ReadOnlyCollection<uint> GetUInt32Values(IFrameReceivedData frame, int count)
+        public static ReadOnlyCollection<uint> GetUInt32Values(this IFrameReceivedData frame, int count)
         {
             uint[] ret = new uint[count];
             for (int i = 0; i < count; ++i)
@@ -423,7 +423,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
             return new ReadOnlyCollection<uint>(ret.ToArray());
         }
 
-        public static ReadOnlyCollection<uint> GetUInt32Values(IFrameReceivedData frame, int count, bool reverse)
+        public static ReadOnlyCollection<uint> GetUInt32Values(this IFrameReceivedData frame, int count, bool reverse)
         {
             uint[] ret = new uint[count];
             for (int i = 0; i < count; ++i)
@@ -436,7 +436,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         #endregion
 
         #region Add Members
-        public static void Add(IFrameSendData frame, byte newval)
+        public static void Add(this IFrameSendData frame, byte newval)
         {
             frame.Add(newval);
         }
@@ -445,7 +445,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// Appends all of data using the index/length overload, which grows the store and then
         /// copies.
         /// </summary>
-        public static void Add(IFrameSendData frame, byte[] data)
+        public static void Add(this IFrameSendData frame, byte[] data)
         {
             Add(frame, data, 0, data.Length);
         }
@@ -453,7 +453,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// <summary>
         /// When reversing, the bytes are cloned first so the caller's array is left unchanged.
         /// </summary>
-        public static void Add(IFrameSendData frame, byte[] data, bool reverse)
+        public static void Add(this IFrameSendData frame, byte[] data, bool reverse)
         {
             byte[] bytes = data;
             if (reverse && bytes.Length > 1)
@@ -468,12 +468,12 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// <summary>
         /// The length argument is ignored, so the whole array is appended.
         /// </summary>
-        public static void Add(IFrameSendData frame, byte[] data, short length)
+        public static void Add(this IFrameSendData frame, byte[] data, short length)
         {
             Add(frame, data, 0, data.Length);
         }
 
-        public static void Add(IFrameSendData frame, byte[] data, short length, bool reverse)
+        public static void Add(this IFrameSendData frame, byte[] data, short length, bool reverse)
         {
             byte[] bytes = data;
             if (reverse && bytes.Length > 1)
@@ -490,14 +490,14 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         /// at the end of the store whatever Index holds. Index then advances by length and must
         /// stay within the new size, or the setter throws.
         /// </summary>
-        public static void Add(IFrameSendData frame, byte[] data, int index, int length)
+        public static void Add(this IFrameSendData frame, byte[] data, int index, int length)
         {
             frame.AddStorage(length);
             Array.Copy(data, index, frame.Store(), frame.Store().Length - length, length);
             frame.Index += length;
         }
 
-        public static void Add(IFrameSendData frame, byte[] data, int index, int length, bool reverse)
+        public static void Add(this IFrameSendData frame, byte[] data, int index, int length, bool reverse)
         {
             byte[] bytes = data;
             if (reverse && bytes.Length > 1)
@@ -509,14 +509,14 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
             Add(frame, bytes, index, length);
         }
 
-        public static void Add(IFrameSendData frame, short value)
+        public static void Add(this IFrameSendData frame, short value)
         {
             // Bytes come from BitConverter in native order and are reversed when the frame's order
             // differs. The short argument selects the overload that ignores length.
             Add(frame, BitConverter.GetBytes(value), sizeof(short), ByteOrdering.SystemOrder != frame.ByteOrder);
         }
 
-        public static void Add(IFrameSendData frame, short value, bool reverse)
+        public static void Add(this IFrameSendData frame, short value, bool reverse)
         {
             // An explicit reverse is inverted when the frame's order already differs from the
             // platform's. For example, with reverse true on a mismatched frame, the bytes go out
@@ -524,77 +524,77 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
             Add(frame, BitConverter.GetBytes(value), sizeof(short), ByteOrdering.SystemOrder != frame.ByteOrder ? !reverse : reverse);
         }
 
-        public static void Add(IFrameSendData frame, ushort value)
+        public static void Add(this IFrameSendData frame, ushort value)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(ushort), ByteOrdering.SystemOrder != frame.ByteOrder);
         }
 
-        public static void Add(IFrameSendData frame, ushort value, bool reverse)
+        public static void Add(this IFrameSendData frame, ushort value, bool reverse)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(ushort), ByteOrdering.SystemOrder != frame.ByteOrder ? !reverse : reverse);
         }
 
-        public static void Add(IFrameSendData frame, int value)
+        public static void Add(this IFrameSendData frame, int value)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(short), ByteOrdering.SystemOrder != frame.ByteOrder);
         }
 
-        public static void Add(IFrameSendData frame, int value, bool reverse)
+        public static void Add(this IFrameSendData frame, int value, bool reverse)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(int), ByteOrdering.SystemOrder != frame.ByteOrder ? !reverse : reverse);
         }
 
-        public static void Add(IFrameSendData frame, uint value)
+        public static void Add(this IFrameSendData frame, uint value)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(uint), ByteOrdering.SystemOrder != frame.ByteOrder);
         }
 
-        public static void Add(IFrameSendData frame, uint value, bool reverse)
+        public static void Add(this IFrameSendData frame, uint value, bool reverse)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(uint), ByteOrdering.SystemOrder != frame.ByteOrder ? !reverse : reverse);
         }
 
-        public static void Add(IFrameSendData frame, long value)
+        public static void Add(this IFrameSendData frame, long value)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(long), ByteOrdering.SystemOrder != frame.ByteOrder);
         }
 
-        public static void Add(IFrameSendData frame, long value, bool reverse)
+        public static void Add(this IFrameSendData frame, long value, bool reverse)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(long), ByteOrdering.SystemOrder != frame.ByteOrder ? !reverse : reverse);
         }
 
-        public static void Add(IFrameSendData frame, ulong value)
+        public static void Add(this IFrameSendData frame, ulong value)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(short), ByteOrdering.SystemOrder != frame.ByteOrder);
         }
 
-        public static void Add(IFrameSendData frame, ulong value, bool reverse)
+        public static void Add(this IFrameSendData frame, ulong value, bool reverse)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(short), ByteOrdering.SystemOrder != frame.ByteOrder ? !reverse : reverse);
         }
 
-        public static void Add(IFrameSendData frame, float value)
+        public static void Add(this IFrameSendData frame, float value)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(short), ByteOrdering.SystemOrder != frame.ByteOrder);
         }
 
-        public static void Add(IFrameSendData frame, float value, bool reverse)
+        public static void Add(this IFrameSendData frame, float value, bool reverse)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(short), ByteOrdering.SystemOrder != frame.ByteOrder ? !reverse : reverse);
         }
 
-        public static void Add(IFrameSendData frame, double value)
+        public static void Add(this IFrameSendData frame, double value)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(short), ByteOrdering.SystemOrder != frame.ByteOrder);
         }
 
-        public static void Add(IFrameSendData frame, double value, bool reverse)
+        public static void Add(this IFrameSendData frame, double value, bool reverse)
         {
             Add(frame, BitConverter.GetBytes(value), sizeof(short), ByteOrdering.SystemOrder != frame.ByteOrder ? !reverse : reverse);
         }
 
-        public static void Add(IFrameSendData frame, string value, bool prefixLength)
+        public static void Add(this IFrameSendData frame, string value, bool prefixLength)
         {
             // Written as ASCII, while GetStringValue decodes UTF-8. The two agree only for 7-bit
             // text.

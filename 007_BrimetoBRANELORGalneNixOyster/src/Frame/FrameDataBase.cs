@@ -1,7 +1,6 @@
 namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
 {
     using System;
-    using Brimeto.BRANELOR.GalneNix.ComponentModel;
     using Brimeto.BRANELOR.GalneNix.CoralReef;
 
     /// <summary>

@@ -133,9 +133,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
 
         protected virtual void OnConnectionStatusChanged(ConnectionStatus status)
         {
-            // Timeout is published only on the change into Timeout, so repeated Timeout statuses
+            // Timeout is published only on the change into Idle, so repeated Idle statuses
             // raise it once. The last status is stored for every change.
-            if (status.IdleStatus != _lastIdleStatus && status.IdleStatus == IdleStatus.Timeout)
+            if (status.IdleStatus != _lastIdleStatus && status.IdleStatus == IdleStatus.Idle)
             {
                 PublishDeviceTimeout();
             }

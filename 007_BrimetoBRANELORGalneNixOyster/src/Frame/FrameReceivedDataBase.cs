@@ -83,6 +83,16 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
     }
 
     /// <summary>
+    /// Adds one received byte. Frames with their own framing (DCOL, GSOF, NMEA, SiRF) override this;
+    /// the base only stores the byte.
+    /// </summary>
+    public virtual FrameReceivedState Build(byte data)
+    {
+      Add(data);
+      return FrameReceivedState.ValidData;
+    }
+
+    /// <summary>
     /// Reset frame
     /// </summary>
     public override void Reset()

@@ -18,7 +18,16 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
       Unknown = 1,
       CodeCorrected = 2,
       CarrierFloat = 3,
-      CarrierFixed = 4
+      CarrierFixed = 4,
+
+      // Names the GSOF and NMEA factories use for the same values.
+      Autonomous = Uncorrected,
+      Normal = Uncorrected,
+      DGPS = CodeCorrected,
+      RTKFloat = CarrierFloat,
+      WideLaneFloat = CarrierFloat,
+      MeSolution = CarrierFloat,
+      RTKFixed = CarrierFixed
     }
 
     public enum EngineType : byte
@@ -29,7 +38,14 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
       SBAS = 0x03,
       OmniSTAR = 0x04,
       RTK = 0x05,
-      WARTK = 0x06
+      WARTK = 0x06,
+
+      // Names the GSOF and NMEA factories use for the same values.
+      Autonomous = None,
+      Software = Unknown,
+      Actual = RTK,
+      Dual = RTK,
+      WideArea = WARTK
     }
 
     public enum SourceType : byte
@@ -38,7 +54,15 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
       Unknown = 0x01,
       SBAS = 0x02,
       Internet = 0x03,
-      OmniSTAR = 0x04
+      OmniSTAR = 0x04,
+
+      // Names the GSOF and NMEA factories use for the same values.
+      NoSource = None,
+      FullyVisible = None,
+      NTRIP = Internet,
+      CSI = OmniSTAR,
+      CMR = Unknown,
+      RadioBeacon = Unknown
     }
 
     public enum OccupationType : byte
@@ -46,7 +70,12 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
       None = 0x00,
       Unknown = 0x01,
       Static = 0x02,
-      Kinematic = 0x03
+      Kinematic = 0x03,
+
+      // Names the GSOF and NMEA factories use for the same values.
+      Spot = Unknown,
+      Moving = Kinematic,
+      Continuous = Kinematic
     }
 
     /// <summary>
@@ -59,7 +88,11 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
       None = 0x00,
       L1 = 0x01,
       L2 = 0x02,
-      Unknown = 0x80
+      Unknown = 0x80,
+
+      // Names the GSOF and NMEA factories use for the same values.
+      L1L2 = L1 | L2,
+      Free = Unknown
     }
 
     public Augmentation.SolutionType Solution

@@ -47,7 +47,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
 
 			// Fixes without a usable position or accuracy are left untouched and reported as not
 			// dithered.
-			if (positionSolution.SolutionMode == PositionSolutionModeType.Number
+			if (positionSolution.SolutionMode == PositionSolutionModeType.None
 				|| positionSolution.SolutionMode == PositionSolutionModeType.Old
 				|| positionSolution.Position == null
 				|| positionSolution.QAQCInfo == null)

@@ -3,7 +3,6 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
   using System;
   using System.Collections.ObjectModel;
 
-  using Brimeto.BRANELOR.GalneNix.CoralReef.RTCM;
 
   /// <summary>
   /// This class describes a receiver's hardware and firmware capabilities. This class is 

@@ -1,7 +1,6 @@
 namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
 {
   using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
-  using Brimeto.BRANELOR.GalneNix.CoralReef.RTCM;
     
   /// <summary>
   /// Represents a serial receiver port description

@@ -5,6 +5,7 @@ using System.Globalization;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC
 {
+#if DUPLICATE_INTERFACE // built from the fuller IRTCSettingsInternet.cs
 	/// <summary>
 	/// Defines an interface for Internet Settings
 	/// </summary>
@@ -34,6 +35,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC
 		/// <value>The NTRIP settings.</value>
 		ISettingsNTRIP NTRIPSettings { get; }
 	}
+#endif
 
 	/// <summary>
 	/// Settings for connecting to internet correction sources

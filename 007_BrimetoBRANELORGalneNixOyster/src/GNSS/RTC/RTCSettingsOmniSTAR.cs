@@ -4,6 +4,7 @@ using System.Globalization;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC
 {
+#if DUPLICATE_INTERFACE // built from the fuller IRTCSettingsOmniSTAR.cs
 	/// <summary>
 	/// Defines an interface for OmniSTAR RTC Settings
 	/// </summary>
@@ -33,6 +34,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC
 		/// <value>The data rate.</value>
 		ushort DataRate { get; }
 	}
+#endif
 
 	/// <summary>
 	/// Settings for connecting to OmniSTAR correction services.

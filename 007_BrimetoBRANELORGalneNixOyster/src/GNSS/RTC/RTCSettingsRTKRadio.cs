@@ -4,6 +4,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC
 	using System;
 	using System.Globalization;
 
+#if DUPLICATE_INTERFACE // built from the fuller IRTCSettingsRTKRadio.cs
 	/// <summary>
 	/// Defines an interface for RTK radio RTC settings
 	/// </summary>
@@ -63,6 +64,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC
 		/// <value>The rtk radio base mode.</value>
 		RTKRadioBaseModeType RTKRadioBaseMode { get; }
 	}
+#endif
 
 	/// <summary>
 	/// Settings for connecting to RTK radio correction sources.

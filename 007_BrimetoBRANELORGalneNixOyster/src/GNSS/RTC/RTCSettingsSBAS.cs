@@ -4,6 +4,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC
 	using System;
 	using System.Globalization;
 
+#if DUPLICATE_INTERFACE // built from the fuller IRTCSettingsSBAS.cs
 	/// <summary>
 	/// Defines an interface for SBAS RTC settings
 	/// </summary>
@@ -15,6 +16,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC
 		/// <value><c>true</c> if [allow test mode]; otherwise, <c>false</c>.</value>
 		bool AllowTestMode { get; }
 	}
+#endif
 
 	/// <summary>
 	/// Settings for connecting to SBAS correction services.

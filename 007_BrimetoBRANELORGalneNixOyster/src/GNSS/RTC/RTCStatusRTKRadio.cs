@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using Brimeto.BRANELOR.GalneNix.Oyster.OysterMessaging;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC.ReceivedData;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC

@@ -1,5 +1,4 @@
 using System;
-using Brimeto.BRANELOR.GalneNix.Oyster.OysterMessaging;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC.ReceivedData;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Brimeto.BRANELOR.GalneNix.Oyster.OysterMessaging;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC.ReceivedData;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC

@@ -6,6 +6,7 @@ using Brimeto.BRANELOR.GalneNix.Oyster.Core;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC {
 
+#if DUPLICATE_INTERFACE // built from the fuller ISettingsNTRIP.cs
 	/// <summary>
 	/// Defines an interface for NTRIP settings
 	/// </summary>
@@ -29,6 +30,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC {
 		/// <value>The password.</value>
 		string Password { get; }
 	}
+#endif
 
     /// <summary>
     /// Encapsulates settings for NTRIP correction services.

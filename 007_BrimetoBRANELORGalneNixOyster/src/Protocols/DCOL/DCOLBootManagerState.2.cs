@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Brimeto.BRANELOR.GalneNix.CoralReef;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
 using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData;
-using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.State;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
 {

@@ -119,9 +119,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             // Pages 0 to 2 are requested here. The replies come back as the dictionary passed to
             // OnBootPhase2, and later code indexes pages 0 and 1 without checking they are
             // present.
-            transaction.Enqueue(new DCOLGetOpt(DCOLRetOpt.OptionPageID.Page0));
-            transaction.Enqueue(new DCOLGetOpt(DCOLRetOpt.OptionPageID.Page1));
-            transaction.Enqueue(new DCOLGetOpt(DCOLRetOpt.OptionPageID.Page2));
+            transaction.Enqueue(new DCOLGetOpt((byte)DCOLRetOpt.OptionPageID.Page0));
+            transaction.Enqueue(new DCOLGetOpt((byte)DCOLRetOpt.OptionPageID.Page1));
+            transaction.Enqueue(new DCOLGetOpt((byte)DCOLRetOpt.OptionPageID.Page2));
             SendData(transaction);
         }
 
@@ -144,7 +144,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             this._authenticator.OnReceiverType(receiverType);
 
             SendData(new DCOLGetChallengeResponse(
-                       (byte)DCOLGetChallengeResponse.ChallengeResponseFlags.Request,
+                       (byte)DCOLGetChallengeResponse.RequestType.GetChallenge,
                        this._authenticator.MungedVendorID));
         }
 
@@ -159,7 +159,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             this._authenticator.OnChallenge(challengeData);
 
             SendData(new DCOLGetChallengeResponse(
-                     (byte)DCOLGetChallengeResponse.ChallengeResponseFlags.Response,
+                     (byte)DCOLGetChallengeResponse.RequestType.SendResponse,
                      this._authenticator.Digest));
         }
 
@@ -217,7 +217,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             // DCOLCommOut takes the one-based port ID.
             SendData(new DCOLCommOut(
                                 this._oneBasedPortID,
-                                (byte)DCOLCommOut.MessageType.Configure,
+                                (byte)DCOLCommOut.Status.On,
                                 0x2f,
                                 0x0a,
                                 0xa,
@@ -272,17 +272,17 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             }
             else
             {
-                transaction.Enqueue(new DCOLGetStat1(DCOLGetStat1.StatsFlags.IncludeLastCompleteEpochPosition));
+                transaction.Enqueue(new DCOLGetStat1((byte)DCOLGetStat1.PacketFormat.New));
             }
             // Check active systems
-            transaction.Enqueue(new DCOLGetOpt(DCOLRetOpt.OptionPageID.Page1));
+            transaction.Enqueue(new DCOLGetOpt((byte)DCOLRetOpt.OptionPageID.Page1));
 
             // The RTX-only queries depend on capabilities set in OnBootComplete, which runs before
             // the data timer is started.
             if (this._receiverCapabilities.RTXCapable)
             {
-                transaction.Enqueue(new DCOLGetOpt(DCOLRetOpt.OptionPageID.Page2));
-                transaction.Enqueue(new DCOLGetRTKStat(DCOLGetRTKStat.StatsFlags.Rx | DCOLGetRTKStat.StatsFlags.External));
+                transaction.Enqueue(new DCOLGetOpt((byte)DCOLRetOpt.OptionPageID.Page2));
+                transaction.Enqueue(new DCOLGetRTKStat((byte)DCOLGetRTKStat.ReportType.RTXCoordinateData));
             }
 
             SendData(transaction);
@@ -304,14 +304,14 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
 
                 // We don't check active systems here, because we only send this on the same timer interval as
                 // when in RTX mode, and when changing modes, we disable the 1 second data timer.
-                transaction.Enqueue(new DCOLGetOpt(DCOLRetOpt.OptionPageID.Page2));
+                transaction.Enqueue(new DCOLGetOpt((byte)DCOLRetOpt.OptionPageID.Page2));
             }
 
             // Check if there is OmniSTAR data (OmniSTAR corrections and GPS ready corrections are mutually exclusive).
-            transaction.Enqueue(new DCOLGetOmniSTARConfig(DCOLGetOmniSTARConfig.ConfigFlags.Status_Only));
+            transaction.Enqueue(new DCOLGetOmniSTARConfig((byte)DCOLGetOmniSTARConfig.RequestIDType.GetStatus));
 
             // Check if there is SBAS data
-            transaction.Enqueue(new DCOLGetOmniSTARConfig(DCOLGetOmniSTARConfig.ConfigFlags.SBAS_Status_Only));
+            transaction.Enqueue(new DCOLGetOmniSTARConfig((byte)DCOLGetOmniSTARConfig.RequestIDType.GetCurrentSVID));
 
             SendData(transaction);
         }
@@ -510,7 +510,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             switch (request.RequestID)
             {
                 case GNSSRequestID.ResetReceiver:
-                    transaction.Enqueue(new DCOLResetRcvr(DCOLResetRcvr.ResetFlags.ReinitializeAllSavedParameters));
+                    transaction.Enqueue(new DCOLResetRcvr((byte)DCOLResetRcvr.ResetTypes.ClearFSAndRAM));
                     break;
 
                 case GNSSRequestID.PowerDown:
@@ -746,7 +746,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
                 // Results above 65535 wrap in the ushort cast.
                 transaction.Enqueue(new DCOLCommOut(
                         settings.Port.ProtocolSpecificType,
-                        (byte)DCOLCommOut.MessageType.Configure,
+                        (byte)DCOLCommOut.Status.On,
                         nmeaType,
                         (ushort)(item.Interval * 10),                   // Convert seconds to epochs
                         0x00));
@@ -887,7 +887,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
 
         private void ConfigureSBAS(DCOLTransaction transaction)
         {
-            transaction.Enqueue(new DCOLSBASControl(DCOLSBASControl.SBASFlags.TurnOn, DCOLSBASControl.ModeFlags.WAAS_LNAV, (byte)DCOLSBASControl.MaskIndex.NotUsed));
+            transaction.Enqueue(new DCOLSBASControl((byte)DCOLSBASControl.RequestType.SetSBASMode, (byte)DCOLSBASControl.SBASModeType.On, (byte)DCOLSBASControl.SBASFlagsType.UseInPositionSolution));
             // This re-enables the channels with QZSS SAIF. DisableSBAS re-enables them without it.
             // Whichever runs later in the transaction is sent last.
             ConfigureSystems(transaction, true, true, true, true, true);
@@ -901,21 +901,21 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             byte serviceType = 0;
             switch(settings.OmniSTARSettings.Service)
             {
-                case OmniSTARServiceType.AutoTrack:                 serviceType = (byte)DCOLGetOmniSTARConfig.ServiceFlags.AutoTrack;                break;
-                case OmniSTARServiceType.VBS:                       serviceType = (byte)DCOLGetOmniSTARConfig.ServiceFlags.VBS;                      break;
-                case OmniSTARServiceType.XP:                        serviceType = (byte)DCOLGetOmniSTARConfig.ServiceFlags.XP;                       break;
-                case OmniSTARServiceType.HP:                        serviceType = (byte)DCOLGetOmniSTARConfig.ServiceFlags.HP;                       break;
-                case OmniSTARServiceType.HPXP:                      serviceType = (byte)DCOLGetOmniSTARConfig.ServiceFlags.HPXP;                     break;
-                case OmniSTARServiceType.G2:                        serviceType = (byte)DCOLGetOmniSTARConfig.ServiceFlags.G2;                       break;
-                case OmniSTARServiceType.HPG2:                      serviceType = (byte)DCOLGetOmniSTARConfig.ServiceFlags.HPG2;                     break;
-                case OmniSTARServiceType.RTX:                       serviceType = (byte)DCOLGetOmniSTARConfig.ServiceFlags.RTX;                      break;
+                case OmniSTARServiceType.AutoTrack:                 serviceType = (byte)DCOLGetOmniSTARConfig.ConfigModeType.AutoTrack;                break;
+                case OmniSTARServiceType.VBS:                       serviceType = (byte)DCOLGetOmniSTARConfig.ConfigModeType.VBSOnly;                      break;
+                case OmniSTARServiceType.XP:                        serviceType = (byte)DCOLGetOmniSTARConfig.ConfigModeType.XPOnly;                       break;
+                case OmniSTARServiceType.HP:                        serviceType = (byte)DCOLGetOmniSTARConfig.ConfigModeType.HPOnly;                       break;
+                case OmniSTARServiceType.HPXP:                      serviceType = (byte)DCOLGetOmniSTARConfig.ConfigModeType.HPXPOnly;                     break;
+                case OmniSTARServiceType.G2:                        serviceType = (byte)DCOLGetOmniSTARConfig.ConfigModeType.G2Only;                       break;
+                case OmniSTARServiceType.HPG2:                      serviceType = (byte)DCOLGetOmniSTARConfig.ConfigModeType.HPG2Only;                     break;
+                case OmniSTARServiceType.RTX:                       serviceType = (byte)DCOLGetOmniSTARConfig.ConfigModeType.RTX;                      break;
                 case OmniSTARServiceType.Off:
                 default:
                     break;                                          // 0
             }
 
             // Convert satellite selection to Auto/# format
-            byte satelliteType = (byte)DCOLGetOmniSTARConfig.PrimaryReauthInt.Auto;
+            byte satelliteType = (byte)DCOLGetOmniSTARConfig.SatelliteIDType.AutoSelect;
             switch(settings.OmniSTARSettings.Satellite)
             {
                 // Custom selection uses 0x64. Any other value stays on the automatic setting.
@@ -925,7 +925,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
                     break;                                                              // PRIMARY_REAUTH_AUTO
             }
 
-            transaction.Enqueue(new DCOLGetOmniSTARConfig(DCOLGetOmniSTARConfig.ConfigFlags.ConfigureReceiver, 
+            transaction.Enqueue(new DCOLGetOmniSTARConfig((byte)DCOLGetOmniSTARConfig.RequestIDType.SetConfig, 
                                                             serviceType, 
                                                             satelliteType, 
                                                             settings.OmniSTARSettings.FrequencyHz, 
@@ -955,9 +955,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             }
 
             transaction.Enqueue(new DCOLRTKCtrl(
-                    DCOLRTKCtrl.CtrlFlags.AuthorizeExternalUserCorrections,
+                    (byte)DCOLRTKCtrl.StartType.Roving,
                     settings.RTCSettings.AntennaType,
-                    (byte)DCOLRTKCtrl.FreqIndex.Ref,
+                    0,
                     (byte)epochSettings.FrameFlag,
                     epochSettings.Epoch,
                     (byte)epochSettings.TectonicPlate,
@@ -993,7 +993,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
 
         private void DisableSBAS(DCOLTransaction transaction)
         {
-            transaction.Enqueue(new DCOLSBASControl(DCOLSBASControl.SBASFlags.Off));
+            transaction.Enqueue(new DCOLSBASControl((byte)DCOLSBASControl.RequestType.SetSBASMode, (byte)DCOLSBASControl.SBASModeType.Off, (byte)DCOLSBASControl.SBASFlagsType.None));
             ConfigureSystems(transaction, true, true, true, true, false);
         }
 
@@ -1002,7 +1002,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             // Stopping RT polling here means every path that disables OmniSTAR also ends the
             // 1-second status requests.
             this.StopRTDataTimer();
-            transaction.Enqueue(new DCOLGetOmniSTARConfig(DCOLGetOmniSTARConfig.ConfigFlags.ConfigureReceiver, 0x00, 0x64));        // Unchanged from original
+            transaction.Enqueue(new DCOLGetOmniSTARConfig((byte)DCOLGetOmniSTARConfig.RequestIDType.SetConfig, 0x00, 0x64, 0, 0));        // Unchanged from original
         }
 
         private void DisableInternet()
@@ -1026,8 +1026,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             transaction.Enqueue(new DCOLOptionKeyOperation(installOption.OptionKey));
 
             // Need to query options again now that one has been installed
-            transaction.Enqueue(new DCOLGetOpt(DCOLRetOpt.OptionPageID.Page1));
-            transaction.Enqueue(new DCOLGetOpt(DCOLRetOpt.OptionPageID.Page2));
+            transaction.Enqueue(new DCOLGetOpt((byte)DCOLRetOpt.OptionPageID.Page1));
+            transaction.Enqueue(new DCOLGetOpt((byte)DCOLRetOpt.OptionPageID.Page2));
         }
 
         #endregion
@@ -1052,7 +1052,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
                     // Anything longer takes the chunked path.
                     if (data.Length < 250)
                     {
-                        this.SendData(new DCOLGeneralMsg(DCOLGeneralMsg.MessageSendMode.SENDADDCRC, data));
+                        this.SendData(new DCOLGeneralMsg((byte)DCOLGeneralMsg.SubTypes.Common, data));
                     }
                     else
                     {
@@ -1068,7 +1068,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
                                 payloadLen = data.Length - dataIdx;
                             }
 
-                            this.SendData(new DCOLGeneralMsg(DCOLGeneralMsg.MessageSendMode.SENDADDCRC, data, dataIdx, payloadLen));
+                            this.SendData(new DCOLGeneralMsg((byte)DCOLGeneralMsg.SubTypes.Common, data, dataIdx, payloadLen));
                         }
                     }
                 }

@@ -64,14 +64,14 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             {
                 case ExpectedToken.STX:
                     CheckState(0 == Count, "Frame should be empty for STX");
-                    if (data == Constants.STX)
+                    if (data == DCOLConstants.Markers.STX)
                     {
                         Add(data);
                         _parseState = ExpectedToken.Status;
                         _sumOfBytes = 0;
                     }
-                    else if ((data == (byte)DCOLReceivedDataID.Ack)
-                        || (data == (byte)DCOLReceivedDataID.Nak)
+                    else if ((data == (byte)DCOLReceivedDataID.ACK)
+                        || (data == (byte)DCOLReceivedDataID.NAK)
                         || (data == (byte)DCOLReceivedDataID.LoginIncomplete))
                     {
                         // Ack, Nak and LoginIncomplete arrive as a lone byte with no STX, so the
@@ -183,7 +183,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
                 case ExpectedToken.ETX:
                     {
                         CheckState(0 != Count, "Unexpected empty frame for ETX");
-                        if (data == Constants.ETX)
+                        if (data == DCOLConstants.Markers.ETX)
                         {
                             Add(data);
                             // PayloadLength is published only once ETX confirms the whole frame.

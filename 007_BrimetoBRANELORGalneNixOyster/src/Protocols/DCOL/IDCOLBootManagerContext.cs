@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Brimeto.BRANELOR.GalneNix.CoralReef;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
-using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData.DCOLRetOpt;
+using static Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData.DCOLRetOpt;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
 {

@@ -1,9 +1,7 @@
 using System;
 
-using Brimeto.BRANELOR.Common.Utility.Logging;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
 using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF.ReceivedData;
-using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF.ReceiverMessages;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
 {

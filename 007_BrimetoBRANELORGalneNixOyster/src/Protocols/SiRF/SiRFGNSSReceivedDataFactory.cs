@@ -11,7 +11,6 @@ using Brimeto.BRANELOR.GalneNix.Oyster.Core;
 using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF.ReceivedData;
 
 using Brimeto.BRANELOR.GalneNix.CoralReef;
-using Brimeto.BRANELOR.GalneNix.CoralReef.Utils;
 
 #endregion
 

@@ -3,7 +3,6 @@
 using Brimeto.BRANELOR.GalneNix.CoralReef;
 
 using Brimeto.BRANELOR.GalneNix.Oyster.Basic;
-using CoreUtilsExceptions = Brimeto.BRANELOR.GalneNix.CoralReef.Utils.ExceptionHandling;
 
 #endregion Using Directives
 

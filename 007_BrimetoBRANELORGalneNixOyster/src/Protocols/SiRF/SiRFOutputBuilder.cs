@@ -7,14 +7,12 @@ using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.SendData;
 
+using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF.ReceivedData;
 using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF.SendData;
 
-using ReceivedSiRFProcessingUtils = Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF.ReceivedData.SiRFProcessingUtils;
 
 using Brimeto.BRANELOR.GalneNix.CoralReef;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
-using Brimeto.BRANELOR.GalneNix.CoralReef.IO;
-using Brimeto.BRANELOR.GalneNix.CoralReef.Utils;
 
 #endregion Using Directives
 
@@ -74,7 +72,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
             // Configure messages
             transaction.Enqueue( new SiRFSetMessageRate( 0, (Byte)SiRFReceivedDataID.ClockStatus, 1 ) );
             transaction.Enqueue( new SiRFSetMessageRate( 0, (Byte)SiRFReceivedDataID.NavigationMeasurement, 1 ) );
-            transaction.Enqueue( new SiRFSetMessageRate( 0, (Byte)SiRFReceivedDataID.NavigationDatumGPS_DGPS, 1 ) );
+            transaction.Enqueue( new SiRFSetMessageRate( 0, (Byte)SiRFReceivedDataID.NavigationDGPS, 1 ) );
             transaction.Enqueue( new SiRFPollSoftwareVersion() );
 
             SendData( transaction );

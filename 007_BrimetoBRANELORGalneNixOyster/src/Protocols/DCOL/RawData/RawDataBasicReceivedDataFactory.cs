@@ -1,7 +1,5 @@
 using System;
 using Brimeto.BRANELOR.GalneNix.CoralReef;
-using Brimeto.BRANELOR.GalneNix.CoralReef.PathServices;
-using Brimeto.BRANELOR.GalneNix.CoralReef.ReceiverInformation;
 using Brimeto.BRANELOR.GalneNix.Oyster.Basic;
 using Brimeto.BRANELOR.GalneNix.Oyster.Frame;
 using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.RawData.ReceivedData;

@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using Brimeto.BRANELOR.GalneNix.CoralReef;
-using Brimeto.BRANELOR.GalneNix.CoralReef.PathServices;
-using Brimeto.BRANELOR.GalneNix.CoralReef.ReceiverInformation;
 using Brimeto.BRANELOR.GalneNix.Oyster.Basic;
 using Brimeto.BRANELOR.GalneNix.Oyster.Frame;
 using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData;

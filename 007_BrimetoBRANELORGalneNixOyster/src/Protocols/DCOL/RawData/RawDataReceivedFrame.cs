@@ -4,8 +4,6 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using Brimeto.BRANELOR.GalneNix.CoralReef;
-using Brimeto.BRANELOR.GalneNix.CoralReef.PathServices;
-using Brimeto.BRANELOR.GalneNix.CoralReef.ReceiverInformation;
 using Brimeto.BRANELOR.GalneNix.Oyster.Frame;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.RawData

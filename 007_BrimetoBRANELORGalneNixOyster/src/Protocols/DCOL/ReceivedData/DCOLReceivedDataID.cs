@@ -29,6 +29,11 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
 		/// NAK.
 		/// </summary>
 		NAK = 21,
+		/// <summary>
+		/// Lone byte a receiver sends in place of ACK when a command needs a login first (value chosen
+		/// here; no document in this code gives it).
+		/// </summary>
+		LoginIncomplete = 24,
 
 		/// <summary>
 		/// RecStat1.

@@ -22,7 +22,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.SendData
             byte trackingModes6,
             byte trackingModes7
             )
-            : base(DCOLSendDataID.SetChannelControl)
+            : base(DCOLSendDataID.ChannelControl)
         {
             _trackingModes = trackingModes;
             _trackingModes2 = trackingModes2;

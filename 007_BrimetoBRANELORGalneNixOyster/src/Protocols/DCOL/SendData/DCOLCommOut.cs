@@ -132,7 +132,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.SendData
             ushort epochRate,
             byte flags1
             )
-            : base(DCOLSendDataID.SetCommOut)
+            : base(DCOLSendDataID.CommOut)
         {
             _useFlags2 = false;
             _portID = portID;
@@ -150,7 +150,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.SendData
             byte flags1,
             byte flags2
             )
-            : base(DCOLSendDataID.SetCommOut)
+            : base(DCOLSendDataID.CommOut)
         {
             _useFlags2 = true;
             _portID = portID;

@@ -23,7 +23,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.SendData
         /// it back to the original. A null array throws.
         /// </summary>
         public DCOLGeneralMsg(byte subType, byte[] dataBytes)
-            : base(DCOLSendDataID.GeneralMessage)
+            : base(DCOLSendDataID.GeneralMsg)
         {
             _subType = subType;
             _dataBytes = dataBytes;
@@ -41,7 +41,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.SendData
         /// array, or indexing throws after earlier bytes have already been changed.
         /// </summary>
         public DCOLGeneralMsg(byte subType, byte[] dataBytes, int index, int count)
-            : base(DCOLSendDataID.GeneralMessage)
+            : base(DCOLSendDataID.GeneralMsg)
         {
             _subType = subType;
             _dataBytes = dataBytes;

@@ -8,7 +8,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.SendData
 	public sealed class DCOLGetOpt : DCOLSendDataBase
 	{
         public DCOLGetOpt( byte pageIndex )
-            : base( DCOLSendDataID.SetOpt )
+            : base( DCOLSendDataID.GetOpt )
         {
             _pageIndex = pageIndex;
         }

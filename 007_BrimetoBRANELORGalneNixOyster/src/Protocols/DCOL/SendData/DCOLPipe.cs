@@ -8,7 +8,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.SendData
 	public sealed class DCOLPipe : DCOLSendDataBase
 	{
         public DCOLPipe( byte portA, byte portB )
-			: base( DCOLSendDataID.SetPipe )
+			: base( DCOLSendDataID.Pipe )
 		{
 			_portA = portA;
 			_portB = portB;

@@ -1,7 +1,6 @@
 using System;
 
 using Brimeto.BRANELOR.GalneNix.Oyster.Frame;
-using Brimeto.BRANELOR.MobileBusiness.Logging;
 
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF.ReceivedData

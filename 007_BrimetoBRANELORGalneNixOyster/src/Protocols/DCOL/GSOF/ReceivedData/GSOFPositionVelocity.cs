@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using Brimeto.BRANELOR.GalneNix.CoralReef;
-using Brimeto.BRANELOR.GalneNix.CoralReef.PathServices;
-using Brimeto.BRANELOR.GalneNix.CoralReef.ReceiverInformation;
 using Brimeto.BRANELOR.GalneNix.Oyster.Frame;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.GSOF.ReceivedData

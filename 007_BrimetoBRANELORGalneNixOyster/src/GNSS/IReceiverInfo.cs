@@ -1,0 +1,9 @@
+namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
+{
+    /// <summary>
+    /// The identification of a GNSS receiver (ReceiverInfo).
+    /// </summary>
+    public interface IReceiverInfo : IDeviceInfo
+    {
+    }
+}
