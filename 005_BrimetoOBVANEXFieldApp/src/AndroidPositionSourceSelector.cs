@@ -164,6 +164,8 @@ namespace Brimeto.OBVANEX.FieldApp
                 else
                 {
                     branelorPositionSource.Device = device;
+                    // The connection the user chose is confirmed with a toast.
+                    _displayToast = true;
                     branelorPositionSource.Connect();
                 }
             }
@@ -179,6 +181,7 @@ namespace Brimeto.OBVANEX.FieldApp
                     Log.Instance.InfoFormat("AndroidPositionSourceSelector: Failed to connect to BranelorPositionSource");
                     _displayToast = false;
                     _queue_reconnect_device = null;
+                    OnFail();
                     break;
                 case Brimeto.MGISSDK.Positions.ConnectionState.Connected:
                     if (_branelorPositionSource != null)
@@ -210,6 +213,7 @@ namespace Brimeto.OBVANEX.FieldApp
                     if (_branelorPositionSource != null && _queue_reconnect_device != null)
                     {
                         _branelorPositionSource.Device = _queue_reconnect_device;
+                        _displayToast = true;
                         _branelorPositionSource.Connect();
                         ApplicationController.Instance.PositionSource = _branelorPositionSource;
                         Log.Instance.InfoFormat("AndroidPositionSourceSelector: Disconnected from old position source and now connecting to new");

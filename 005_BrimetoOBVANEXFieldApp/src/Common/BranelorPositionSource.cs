@@ -1,17 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using Android.App;
+using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth;
 using Brimeto.BRANELOR.GalneNix.CoralReef.DeviceCatalog;
+using Brimeto.BRANELOR.GalneNix.Oyster;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
 using Brimeto.MGISSDK.Positions;
+using Brimeto.MGISSDK.Utilities;
 using GalaSoft.MvvmLight.Ioc;
 
 namespace Brimeto.OBVANEX.FieldApp.Common
 {
     /// <summary>
     /// Positions from a BRANELOR receiver over the GNSS library, reached through the device catalogue
-    /// (Bluetooth).
+    /// (Bluetooth). Connect opens the device's stream on a worker thread and runs a GNSSEngine on it;
+    /// the engine's position, tracking, hardware and correction reports become this source's events,
+    /// raised on the main thread.
     /// </summary>
     public class BranelorPositionSource : PositionSourceBase
     {
+        private readonly object _lock = new object();
+        private GNSSEngine _engine;
+        private IConnection _connection;
+        private int _attempt;
+        private IRTCStatus _realtimeStatus;
+        private IDictionary<RTXType, IRTCStatusRTXSubscription> _rtxSubscriptions = new Dictionary<RTXType, IRTCStatusRTXSubscription>();
+
         /// <summary>
         /// Registers the device catalogue the receivers are found in.
         /// </summary>
@@ -20,6 +41,16 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             var metadata = new DeviceMetadata(new AndroidSettingsStore(Application.Context));
             SimpleIoc.Default.Register<IDeviceCatalog>(() => new BluetoothManagement(metadata));
         }
+
+        /// <summary>
+        /// Raised on the main thread when the receiver reports its correction (real-time) status.
+        /// </summary>
+        public event EventHandler RealtimeStatusChanged;
+
+        /// <summary>
+        /// Raised on the main thread when the receiver reports its RTX subscriptions.
+        /// </summary>
+        public event EventHandler RtxSubscriptionsChanged;
 
         public ISupportedDevice Device { get; set; }
 
@@ -33,17 +64,374 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             get { return Device == null ? null : Device.Name; }
         }
 
+        public override bool SupportsRealTimeCorrections
+        {
+            get { return true; }
+        }
+
+        public override bool SupportsSatelliteCount
+        {
+            get { return true; }
+        }
+
+        public override bool SupportsDops
+        {
+            get { return true; }
+        }
+
+        public override bool SupportsBatteryLevel
+        {
+            get { return true; }
+        }
+
         /// <summary>
-        /// The receiver connection comes with the receivers screen; until then it fails.
+        /// The last correction status the receiver reported (age, station), or null.
+        /// </summary>
+        public IRTCStatus RealtimeStatus
+        {
+            get { return _realtimeStatus; }
+        }
+
+        /// <summary>
+        /// The RTX subscriptions the receiver reported, by type; empty until it reports them.
+        /// </summary>
+        public IDictionary<RTXType, IRTCStatusRTXSubscription> RtxSubscriptions
+        {
+            get { return _rtxSubscriptions; }
+        }
+
+        /// <summary>
+        /// Starts connecting to Device; the result arrives as Connected or Failed.
         /// </summary>
         public override void Connect()
         {
-            OnConnectionStateChanged(ConnectionState.Failed);
+            var device = Device;
+            int attempt;
+            lock (_lock)
+            {
+                attempt = ++_attempt;
+            }
+            if (device == null)
+            {
+                OnConnectionStateChanged(ConnectionState.Failed);
+                return;
+            }
+
+            Log.Instance.InfoFormat("BranelorPositionSource: connecting to {0} ({1})", device.Name, device.Identifier);
+            OnConnectionStateChanged(ConnectionState.Connecting);
+            var thread = new Thread(() => OpenDevice(device, attempt)) { IsBackground = true, Name = "BranelorPositionSource" };
+            thread.Start();
         }
 
+        /// <summary>
+        /// Stops the engine and closes the receiver's stream; an attempt still opening is dropped.
+        /// </summary>
         public override void Disconnect()
         {
+            GNSSEngine engine;
+            IConnection connection;
+            lock (_lock)
+            {
+                _attempt++;
+                engine = _engine;
+                connection = _connection;
+                _engine = null;
+                _connection = null;
+            }
+            if (engine == null && ConnectionState != ConnectionState.Connecting)
+            {
+                OnConnectionStateChanged(ConnectionState.Disconnected);
+                return;
+            }
+
+            OnConnectionStateChanged(ConnectionState.Disconnecting);
+            Release(engine, connection);
             OnConnectionStateChanged(ConnectionState.Disconnected);
+        }
+
+        public override void Dispose()
+        {
+            Disconnect();
+            base.Dispose();
+        }
+
+        private void OpenDevice(ISupportedDevice device, int attempt)
+        {
+            Stream stream;
+            try
+            {
+                stream = device.Create();
+            }
+            catch (Exception ex)
+            {
+                Log.Instance.Error(string.Format("BranelorPositionSource: cannot open {0}", device.Identifier), ex);
+                OnMainThread(attempt, () => OnConnectionStateChanged(ConnectionState.Failed));
+                return;
+            }
+
+            var connection = new StreamConnection(stream, true);
+            var engine = new GNSSEngine();
+            engine.Connected += (info, capabilities) => OnMainThread(attempt, () => OnEngineConnected(device, info));
+            engine.ConnectFailed += reason => OnEngineStopped(engine, attempt, ConnectionState.Failed, reason.ToString());
+            engine.Disconnected += reason => OnEngineStopped(engine, attempt, ConnectionState.Disconnected, reason.ToString());
+            engine.PositionSolutionReceived += solution => OnMainThread(attempt, () => OnPositionSolution(solution));
+            engine.TrackingStateReceived += state => OnMainThread(attempt, () => OnTrackingState(state));
+            engine.HardwareStatusReceived += status => OnMainThread(attempt, () => OnHardwareStatus(status));
+            engine.RTCStatusReceived += status => OnMainThread(attempt, () => OnRealtimeStatus(status));
+            engine.RTXSubscriptionStatusReceived += subscriptions => OnMainThread(attempt, () => OnRtxSubscriptions(subscriptions));
+
+            lock (_lock)
+            {
+                if (attempt != _attempt)
+                {
+                    connection.Dispose();
+                    return;
+                }
+                _engine = engine;
+                _connection = connection;
+            }
+            engine.Connect(connection);
+        }
+
+        private void OnEngineConnected(ISupportedDevice device, IReceiverInfo info)
+        {
+            if (info != null && !string.IsNullOrEmpty(info.DeviceID))
+            {
+                device.Model = info.DeviceID;
+            }
+            Log.Instance.InfoFormat("BranelorPositionSource: connected to {0}", device.Name);
+            OnConnectionStateChanged(ConnectionState.Connected);
+        }
+
+        /// <summary>
+        /// The engine failed to connect or lost the receiver: its stream is closed and the state
+        /// reported, unless a newer Connect or a Disconnect has taken over.
+        /// </summary>
+        private void OnEngineStopped(GNSSEngine engine, int attempt, ConnectionState state, string reason)
+        {
+            IConnection connection = null;
+            lock (_lock)
+            {
+                if (attempt != _attempt || _engine != engine)
+                {
+                    return;
+                }
+                connection = _connection;
+                _engine = null;
+                _connection = null;
+            }
+            Log.Instance.InfoFormat("BranelorPositionSource: {0} ({1})", state, reason);
+            if (connection != null)
+            {
+                connection.Dispose();
+            }
+            OnMainThread(attempt, () => OnConnectionStateChanged(state));
+        }
+
+        private static void Release(GNSSEngine engine, IConnection connection)
+        {
+            try
+            {
+                if (engine != null)
+                {
+                    engine.Disconnect();
+                    engine.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Instance.Error("BranelorPositionSource: disconnect", ex);
+            }
+            if (connection != null)
+            {
+                connection.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Runs the action on the main thread while the attempt it belongs to is still current.
+        /// </summary>
+        private void OnMainThread(int attempt, Action action)
+        {
+            Services.Get<IMainThreadInvoker>().BeginInvokeOnMainThread(() =>
+            {
+                if (attempt == _attempt)
+                {
+                    action();
+                }
+            });
+        }
+
+        private void OnPositionSolution(IPositionSolution solution)
+        {
+            if (solution.Position == null)
+            {
+                OnReceivingPositionsChanged(false);
+                return;
+            }
+
+            const double degreesPerRadian = 180.0 / Math.PI;
+            var position = new GnssPosition(solution.Position.Latitude * degreesPerRadian,
+                                            solution.Position.Longitude * degreesPerRadian,
+                                            solution.Position.Altitude);
+            position.ProviderType = ProviderType.GNSS;
+            if (solution.CEA != null)
+            {
+                position.HorizontalAccuracy = solution.CEA.Horizontal;
+                position.VerticalAccuracy = solution.CEA.Vertical;
+            }
+            if (solution.DOPInfo != null)
+            {
+                position.HDOP = (float)solution.DOPInfo.HDOP;
+                position.PDOP = (float)solution.DOPInfo.PDOP;
+            }
+            if (solution.Augmentation != null)
+            {
+                position.CorrectionStatus = ToCorrectionStatus(solution.Augmentation);
+                position.CorrectionEngine = ToCorrectionEngine(solution.Augmentation.Engine);
+            }
+
+            var antennaSettings = AntennaSettings;
+            if (antennaSettings != null)
+            {
+                position.AntennaHeight = antennaSettings.GetActualAntennaHeight();
+                position.AntennaAdjustedAltitude = position.Altitude - position.AntennaHeight;
+            }
+
+            if (solution.Satellites != null)
+            {
+                var state = new SolutionState();
+                state.SatelliteCount = solution.Satellites.Length;
+                state.HDOP = solution.DOPInfo == null ? double.NaN : solution.DOPInfo.HDOP;
+                state.PDOP = solution.DOPInfo == null ? double.NaN : solution.DOPInfo.PDOP;
+                OnSolutionStateChanged(state);
+            }
+
+            OnReceivingPositionsChanged(true);
+            OnNewPosition(position);
+        }
+
+        /// <summary>
+        /// The satellites tracked, when the solution did not say which it used.
+        /// </summary>
+        private void OnTrackingState(ITrackingState trackingState)
+        {
+            if (SolutionState != null)
+            {
+                return;
+            }
+            var state = new SolutionState();
+            state.SatelliteCount = trackingState.Count;
+            OnSolutionStateChanged(state);
+        }
+
+        private void OnHardwareStatus(IHardwareStatus status)
+        {
+            var state = new HardwareState();
+            state.AntennaConnected = status.AntennaConnected;
+            state.ExternalAntenna = status.ExternalAntenna;
+            state.SupportsPowerLevel = !double.IsNaN(status.PowerPercent);
+            state.PowerPercent = status.PowerPercent;
+            if (AntennaSettings != null)
+            {
+                AntennaSettings.ActualAntennaStatusChanged(status.AntennaConnected, !status.ExternalAntenna);
+            }
+            OnHardwareStateChanged(state);
+        }
+
+        private void OnRealtimeStatus(IRTCStatus status)
+        {
+            _realtimeStatus = status;
+            if (RealtimeStatusChanged != null)
+            {
+                RealtimeStatusChanged(this, EventArgs.Empty);
+            }
+        }
+
+        private void OnRtxSubscriptions(ReadOnlyDictionary<RTXType, IRTCStatusRTXSubscription> subscriptions)
+        {
+            // The receiver reports only the subscriptions that changed.
+            var all = new Dictionary<RTXType, IRTCStatusRTXSubscription>(_rtxSubscriptions);
+            foreach (var entry in subscriptions)
+            {
+                all[entry.Key] = entry.Value;
+            }
+            _rtxSubscriptions = all;
+            if (RtxSubscriptionsChanged != null)
+            {
+                RtxSubscriptionsChanged(this, EventArgs.Empty);
+            }
+        }
+
+        protected override void OnDisconnected()
+        {
+            base.OnDisconnected();
+            _realtimeStatus = null;
+            _rtxSubscriptions = new Dictionary<RTXType, IRTCStatusRTXSubscription>();
+        }
+
+        private static CorrectionStatus ToCorrectionStatus(Augmentation augmentation)
+        {
+            if (augmentation.Solution == Augmentation.SolutionType.Uncorrected)
+            {
+                return new CorrectionStatus(CorrectionStatus.Time.Uncorrected);
+            }
+
+            bool l2 = (augmentation.Frequency & Augmentation.FrequencyType.L2) == Augmentation.FrequencyType.L2;
+            CorrectionStatus.Type type;
+            switch (augmentation.Solution)
+            {
+                case Augmentation.SolutionType.CodeCorrected:
+                    type = l2 ? CorrectionStatus.Type.L1L2Code : CorrectionStatus.Type.L1Code;
+                    break;
+                case Augmentation.SolutionType.CarrierFloat:
+                    type = l2 ? CorrectionStatus.Type.L1L2CarrierFloat : CorrectionStatus.Type.L1CarrierFloat;
+                    break;
+                case Augmentation.SolutionType.CarrierFixed:
+                    type = l2 ? CorrectionStatus.Type.L1L2CarrierFixed : CorrectionStatus.Type.L1CarrierFixed;
+                    break;
+                default:
+                    type = CorrectionStatus.Type.Unknown;
+                    break;
+            }
+
+            CorrectionStatus.Source source;
+            switch (augmentation.Source)
+            {
+                case Augmentation.SourceType.Internet:
+                    source = CorrectionStatus.Source.LocalAreaNetwork;
+                    break;
+                case Augmentation.SourceType.SBAS:
+                case Augmentation.SourceType.OmniSTAR:
+                    source = CorrectionStatus.Source.WideAreaNetwork;
+                    break;
+                default:
+                    source = CorrectionStatus.Source.Unknown;
+                    break;
+            }
+
+            var occupation = augmentation.Occupation == Augmentation.OccupationType.Static ? CorrectionStatus.Occupation.Static
+                : augmentation.Occupation == Augmentation.OccupationType.Kinematic ? CorrectionStatus.Occupation.Kinematic
+                : CorrectionStatus.Occupation.Unknown;
+            return new CorrectionStatus(CorrectionStatus.Time.RealTime, type, source, occupation);
+        }
+
+        private static CorrectionEngine ToCorrectionEngine(Augmentation.EngineType engine)
+        {
+            switch (engine)
+            {
+                case Augmentation.EngineType.RTK:
+                case Augmentation.EngineType.WARTK:
+                    return CorrectionEngine.RTK;
+                case Augmentation.EngineType.SBAS:
+                    return CorrectionEngine.SBAS;
+                case Augmentation.EngineType.OmniSTAR:
+                    return CorrectionEngine.OmniSTAR;
+                case Augmentation.EngineType.RTX:
+                    return CorrectionEngine.RTX_Unknown;
+                default:
+                    return CorrectionEngine.Unknown;
+            }
         }
     }
 }
