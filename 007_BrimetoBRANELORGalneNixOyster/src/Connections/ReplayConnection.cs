@@ -40,9 +40,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Connections
         /// Derived types can override to react to new settings, but must keep assigning both
         /// fields.
         /// </summary>
-        protected virtual void SetSettings(ReplayConnectionSettings settings)
+        protected override void SetSettings(ConnectionSettings settings)
         {
-            _settings = settings;
+            _settings = settings as ReplayConnectionSettings ?? new ReplayConnectionSettings(false);
             base._settings = settings;
         }		
     }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Diagnostics;
+using Brimeto.BRANELOR.GalneNix.CoralReef;
 
 namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
 {
@@ -20,6 +21,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
     /// </summary>
     /// <value>The elapsed timer.</value>
     private Stopwatch ElapsedTimer { get; set; }
+    private long _lastTimestamp;
 
     /// <summary>
     /// Initializes a new instance of the <see cref="GNSSReplayFileWriter"/> class.
@@ -57,13 +59,14 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
       // throws on data.Length before anything is written.
       long currentTimestamp = this.ElapsedTimer.ElapsedMilliseconds;
 
-      // Each block is a 4-byte Int32 length, then an 8-byte Int64 elapsed time, then the data,
-      // both numbers in machine byte order. For example, 5 bytes at 1500 ms take 4 + 8 + 5 = 17
-      // bytes.
-      var dataLength = BitConverter.GetBytes(data.Length);
+      // Each block is a 2-byte big-endian length, then a 4-byte big-endian delay in milliseconds
+      // since the previous block, then the data, as GNSSReplayConnection reads it. For example, 5
+      // bytes take 2 + 4 + 5 = 11 bytes.
+      var dataLength = BitConverter.GetBytes(ByteOrdering.Convert((ushort)data.Length, ByteOrderType.BigEndian));
       this.BaseStream.Write(dataLength, 0, dataLength.Length);
 
-      var currentDataTimestamp = BitConverter.GetBytes(currentTimestamp);
+      var currentDataTimestamp = BitConverter.GetBytes(ByteOrdering.Convert((uint)(currentTimestamp - _lastTimestamp), ByteOrderType.BigEndian));
+      _lastTimestamp = currentTimestamp;
       this.BaseStream.Write(currentDataTimestamp, 0, currentDataTimestamp.Length);
 
       this.BaseStream.Write(data, 0, data.Length);

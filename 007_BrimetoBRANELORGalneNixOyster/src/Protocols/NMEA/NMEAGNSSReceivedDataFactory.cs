@@ -254,9 +254,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA {
 			// get positionSolution time by compositing data and time
 			var current = StateData.WeekTime.DateTime.ToUTC();
 			var solutionTime = new DateTime(current.Year, current.Month, current.Day);
-			// Multiplying by 1000u in uint keeps whole seconds only; the time of day's fractional
-			// part is cut off by the cast.
-			solutionTime = solutionTime.AddMilliseconds((uint)_ggaData.UTCTimeOfDay * 1000u);
+			// The GGA time of day is hhmmss.ss as sent, read the way FromNMEAUTC reads it.
+			solutionTime = GPSDateTime.FromNMEAUTC(_ggaData.UTCTimeOfDay, (byte)current.Day, (byte)current.Month, (ushort)current.Year).ToUTC();
 			positionSolution.WeekTime = GPSDateTime.FromUTC(solutionTime);
 		}
 
