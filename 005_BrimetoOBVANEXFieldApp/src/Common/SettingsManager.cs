@@ -100,6 +100,42 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             set { SetStringValue("RecentDevicesList", string.Join("\n", value.Select(d => d.ToString()))); }
         }
 
+        /// <summary>
+        /// The antenna chosen in the antenna settings (antenna.ini code); empty for none.
+        /// </summary>
+        public string AntennaType
+        {
+            get { return GetStringValue("AntennaType"); }
+            set { SetStringValue("AntennaType", value ?? string.Empty); }
+        }
+
+        /// <summary>
+        /// Where the antenna height is measured to (the index of the antenna's measurement method).
+        /// </summary>
+        public string AntennaMeasurementMethod
+        {
+            get { return GetStringValue("AntennaMeasurementMethod"); }
+            set { SetStringValue("AntennaMeasurementMethod", value ?? string.Empty); }
+        }
+
+        /// <summary>
+        /// The antenna height in metres.
+        /// </summary>
+        public double AntennaHeight
+        {
+            get { return GetDoubleValue("AntennaHeight"); }
+            set { SetDoubleValue("AntennaHeight", value); }
+        }
+
+        /// <summary>
+        /// The correction source a receiver is configured with.
+        /// </summary>
+        public string RealtimeSource
+        {
+            get { return GetStringValue("RealtimeSource"); }
+            set { SetStringValue("RealtimeSource", value ?? string.Empty); }
+        }
+
         public bool DebugOptionsEnabled
         {
             get { return GetBoolValue("DebugOptionsEnabled"); }
