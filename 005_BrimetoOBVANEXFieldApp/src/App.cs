@@ -67,7 +67,7 @@ namespace Brimeto.OBVANEX.FieldApp
             navigationService.Configure("AboutView", typeof(AboutView));
             navigationService.Configure("AntennaSettingsView", typeof(AntennaSettingsView));
             navigationService.Configure("DeveloperTestingView", typeof(DeveloperTestingView));
-            navigationService.Configure("DrawView", typeof(DrawView));
+            navigationService.Configure("DrawView", typeof(Common.DrawView));
             navigationService.Configure("FeatureListView", typeof(FeatureListView));
             navigationService.Configure("FeatureTypesListView", typeof(FeatureTypesListView));
             navigationService.Configure("FormView", typeof(FormView));

@@ -61,6 +61,12 @@ namespace Brimeto.OBVANEX.FieldApp
             BindViewClickToCommand(Resource.Id.gnss_status, this.ViewModel.ShowGnssStatusCommand);
             BindViewClickToCommand(Resource.Id.settings_option, this.ViewModel.ShowSettingsCommand);
             BindViewClickToCommand(Resource.Id.about_terraflex, this.ViewModel.ShowAboutCommand);
+            // The main area: the project (its name), its jobs and its forms.
+            Button project = FindViewById<Button>(Resource.Id.home_projects);
+            AddBinding(this.SetBinding(() => this.ViewModel.ProjectName, project, () => project.Text, BindingMode.OneWay));
+            BindViewClickToCommand(Resource.Id.home_projects, this.ViewModel.ShowProjectsCommand);
+            BindViewClickToCommand(Resource.Id.home_jobs, this.ViewModel.ShowJobsCommand);
+            BindViewClickToCommand(Resource.Id.home_forms, this.ViewModel.ShowFormsCommand);
             
             // Must run before OnPostCreate, which calls SyncState on the toggle created here.
             CreateDrawerLayout();

@@ -12,7 +12,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
     /// The application's state shared by every screen: the position source, the network, the
     /// signed-in account and the data.
     /// </summary>
-    public class ApplicationController
+    public partial class ApplicationController
     {
         private IPositionSource _positionSource;
         private string _userName;
@@ -25,6 +25,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             Edition = new Edition(true);
             DataManager = new DataManager();
             Instance = this;
+            RestoreProject();
         }
 
         public static ApplicationController Instance { get; private set; }
@@ -179,8 +180,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
                 UserName = null;
                 return "Please sign in again";
             }
-            // The projects, jobs and forms are exchanged here.
-            return "Up to date";
+            return SyncData(client);
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         /// </summary>
         public void RemoveProjectForms()
         {
-            Log.Instance.Info("Removing the project's forms");
+            RemoveCurrentProjectForms();
         }
 
         public void SetLocale(string locale)

@@ -20,6 +20,10 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             ShowGnssStatusCommand = new RelayCommand(() => NavigationService.NavigateTo("GnssView"));
             ShowSettingsCommand = new RelayCommand(() => NavigationService.NavigateTo("SettingsView"));
             ShowAboutCommand = new RelayCommand(() => NavigationService.NavigateTo("AboutView"));
+            ApplicationController.Instance.ProjectChanged += (sender, e) => RaisePropertyChanged(() => ProjectName);
+            ShowProjectsCommand = new RelayCommand(() => NavigationService.NavigateTo("ProjectListView"));
+            ShowJobsCommand = new RelayCommand(() => NavigationService.NavigateTo("JobListView"), () => ApplicationController.Instance.DataManager.CurrentProject != null);
+            ShowFormsCommand = new RelayCommand(() => NavigationService.NavigateTo("FeatureListView"), () => ApplicationController.Instance.DataManager.CurrentJob != null);
         }
 
         public string AccountLabel { get { return "Account"; } }
@@ -45,6 +49,24 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         {
             get { return ApplicationController.Instance.UserName; }
         }
+
+        /// <summary>
+        /// The current project's name, or what to do without one.
+        /// </summary>
+        public string ProjectName
+        {
+            get
+            {
+                var project = ApplicationController.Instance.DataManager.CurrentProject;
+                return project != null ? project.Name : "Choose a project";
+            }
+        }
+
+        public RelayCommand ShowProjectsCommand { get; private set; }
+
+        public RelayCommand ShowJobsCommand { get; private set; }
+
+        public RelayCommand ShowFormsCommand { get; private set; }
 
         public RelayCommand LogoutCommand { get; private set; }
 

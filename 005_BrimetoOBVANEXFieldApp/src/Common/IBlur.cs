@@ -5,5 +5,9 @@ namespace Brimeto.OBVANEX.FieldApp.Common
     /// </summary>
     public interface IBlur
     {
+        /// <summary>
+        /// The encoded image, blurred, as a JPEG.
+        /// </summary>
+        byte[] BlurImage(byte[] image);
     }
 }

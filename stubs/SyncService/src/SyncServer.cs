@@ -1,7 +1,8 @@
 // Stand-in for the sign-in and sync service (a server that can't be had): an HTTP server on 127.0.0.1 that keeps
 // everything in a folder. accounts.txt holds the accounts, one "user<TAB>password" a line; a sign-in with a wrong
-// password is refused, a good one opens a session (a token, kept in sessions/). With a session, files/ is a plain
-// store: what is uploaded (PUT) is stored, what is stored is served (GET), listed (list/) and deleted (DELETE).
+// password is refused, a good one opens a session (a token, kept in sessions/). With a session, files/USER/ is the
+// account's plain store: what is uploaded (PUT) is stored, what is stored is served (GET), listed (list/) and deleted
+// (DELETE). The app keeps its projects there (projects/ID/: project.json, image.jpg, jobs/, templates/, forms/, files/).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -120,8 +121,9 @@ namespace SyncService
             }
             else if (path.StartsWith("files/") || path.StartsWith("list/"))
             {
-                string file = Path.GetFullPath(Path.Combine(_filesRoot, Uri.UnescapeDataString(path.Substring(path.IndexOf('/') + 1))));
-                if (!(file + Path.DirectorySeparatorChar).StartsWith(_filesRoot))
+                string root = Path.Combine(_filesRoot, sessionUser) + Path.DirectorySeparatorChar;
+                string file = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(path.Substring(path.IndexOf('/') + 1))));
+                if (!(file + Path.DirectorySeparatorChar).StartsWith(root))
                 {
                     Reply(response, 400, Encoding.UTF8.GetBytes("Path outside the store"));
                 }

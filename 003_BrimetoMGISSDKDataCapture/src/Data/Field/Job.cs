@@ -38,6 +38,11 @@ namespace Brimeto.MGISSDK.Data.Field
         public bool Downloaded { get; set; }
 
         /// <summary>
+        /// Whether the job is gone from the service while forms not sent yet keep it here.
+        /// </summary>
+        public bool PendingDelete { get; set; }
+
+        /// <summary>
         /// The open session, null while the job is not open.
         /// </summary>
         [JsonIgnore]

@@ -1,0 +1,53 @@
+using System.Collections.ObjectModel;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+
+namespace Brimeto.OBVANEX.FieldApp.Common
+{
+    /// <summary>
+    /// A list adapter over an observable collection: the list is redrawn when the collection
+    /// changes. Subclasses name each row's layout and fill the row's views.
+    /// </summary>
+    public abstract class ObservableCollectionAdapter<T> : BaseAdapter<T>
+    {
+        private readonly Activity _context;
+        private readonly ObservableCollection<T> _items;
+
+        protected ObservableCollectionAdapter(Activity context, ObservableCollection<T> items)
+        {
+            _context = context;
+            _items = items;
+            _items.CollectionChanged += (sender, e) => NotifyDataSetChanged();
+        }
+
+        public override T this[int position]
+        {
+            get { return _items[position]; }
+        }
+
+        public override int Count
+        {
+            get { return _items.Count; }
+        }
+
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            var view = convertView ?? _context.LayoutInflater.Inflate(GetResourceId(position), parent, false);
+            PrepareView(position, _items[position], view);
+            return view;
+        }
+
+        /// <summary>
+        /// The layout of the row at position.
+        /// </summary>
+        protected abstract int GetResourceId(int position);
+
+        protected abstract void PrepareView(int position, T item, View view);
+    }
+}
