@@ -11,6 +11,7 @@ using Brimeto.BRANELOR.GalneNix.CoralReef.DeviceCatalog;
 using Brimeto.BRANELOR.GalneNix.Oyster;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC.SendData;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
 using Brimeto.MGISSDK.Positions;
 using Brimeto.MGISSDK.Utilities;
@@ -38,6 +39,8 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         /// </summary>
         public static void Initialize()
         {
+            // The antenna definitions (antenna.ini, receiverantenna.ini) are installed beside the app.
+            AntennaStore.ConfigurationFolder = AppContext.BaseDirectory;
             var metadata = new DeviceMetadata(new AndroidSettingsStore(Application.Context));
             SimpleIoc.Default.Register<IDeviceCatalog>(() => new BluetoothManagement(metadata));
         }
@@ -118,6 +121,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             }
 
             Log.Instance.InfoFormat("BranelorPositionSource: connecting to {0} ({1})", device.Name, device.Identifier);
+            AntennaSettings = AntennaSettingsViewModel.CreateAntennaSettings();
             OnConnectionStateChanged(ConnectionState.Connecting);
             var thread = new Thread(() => OpenDevice(device, attempt)) { IsBackground = true, Name = "BranelorPositionSource" };
             thread.Start();
@@ -179,6 +183,18 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             engine.HardwareStatusReceived += status => OnMainThread(attempt, () => OnHardwareStatus(status));
             engine.RTCStatusReceived += status => OnMainThread(attempt, () => OnRealtimeStatus(status));
             engine.RTXSubscriptionStatusReceived += subscriptions => OnMainThread(attempt, () => OnRtxSubscriptions(subscriptions));
+
+            // The correction source chosen in the settings is sent once the receiver is opened.
+            RTCSourceType realtimeSource;
+            if (Enum.TryParse(SettingsManager.Instance.RealtimeSource, out realtimeSource))
+            {
+                var realtimeSettings = new RealtimeSettings(new RTCSettings { Source = realtimeSource });
+                if (realtimeSource == RTCSourceType.SBAS)
+                {
+                    realtimeSettings.SBASSettings = new RTCSettingsSBAS();
+                }
+                engine.RealtimeSettings = realtimeSettings;
+            }
 
             lock (_lock)
             {
