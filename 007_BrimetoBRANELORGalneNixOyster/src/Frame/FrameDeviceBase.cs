@@ -73,9 +73,6 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
                 Close();
             }
 
-            // WorkQueue stays set after Close; only Dispose clears it.
-            WorkQueue = connection.WorkQueue;
-
             connection.EndOfConnection += OnEndOfConnection;
             connection.StatusChanged += OnConnectionStatusChanged;
             connection.DataReceived += OnConnectionDataReceived;
@@ -95,6 +92,10 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
             // Connection is set only after the link is open, so IsOpen stays false until then and
             // a failed open leaves Connection null.
             Connection = connection;
+
+            // Taken once the link is open: a NetworkConnection has its work queue only from then on.
+            // WorkQueue stays set after Close; only Dispose clears it.
+            WorkQueue = connection.WorkQueue;
 
             PublishOpened();
         }

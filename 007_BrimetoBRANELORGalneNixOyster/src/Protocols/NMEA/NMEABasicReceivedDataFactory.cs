@@ -43,6 +43,12 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA
                     case "GPGLL":
                         data = new NMEAGPGLL(receivedFrame);
                         break;
+                    case "GPGSA":
+                        data = new NMEAGPGSA(receivedFrame);
+                        break;
+                    case "GPGSV":
+                        data = new NMEAGPGSV(receivedFrame);
+                        break;
                     case "GPRMC":
                         data = new NMEAGPRMC(receivedFrame);
                         break;
