@@ -1,75 +1,34 @@
 using Android.App;
-using Android.OS;
 using Brimeto.MGISSDK.Utilities;
 
 namespace Brimeto.OBVANEX.FieldApp.Common
 {
     /// <summary>
-    /// Follows the app's activities to tell when the app goes to the background and comes back.
+    /// Keeps the application object and logs the app's passages to other apps' screens.
     /// </summary>
-    public class AndroidLifecycleMonitor : Java.Lang.Object, Application.IActivityLifecycleCallbacks
+    public class AndroidLifecycleMonitor
     {
-        private int _startedActivities;
+        private readonly Application _application;
 
-        private AndroidLifecycleMonitor()
+        private AndroidLifecycleMonitor(Application application)
         {
+            _application = application;
         }
 
         public static AndroidLifecycleMonitor Instance { get; private set; }
 
         public static void Create(Application application)
         {
-            Instance = new AndroidLifecycleMonitor();
-            application.RegisterActivityLifecycleCallbacks(Instance);
+            Instance = new AndroidLifecycleMonitor(application);
+            Log.Instance.InfoFormat("Application {0} started", application.PackageName);
         }
 
         /// <summary>
-        /// Set when the app hands over to another app's screen, so that going to the background is expected.
+        /// The app hands over to another app's screen (camera, e-mail) and expects to come back.
         /// </summary>
-        public bool ExternalActivityStarting { get; set; }
-
-        public bool IsInForeground
+        public void ExternalActivityStarting()
         {
-            get { return _startedActivities > 0; }
-        }
-
-        public void OnActivityStarted(Activity activity)
-        {
-            if (_startedActivities++ == 0)
-            {
-                Log.Instance.Info("Application in the foreground");
-                ExternalActivityStarting = false;
-            }
-        }
-
-        public void OnActivityStopped(Activity activity)
-        {
-            if (--_startedActivities == 0)
-            {
-                Log.Instance.Info(ExternalActivityStarting ? "Application behind an external activity" : "Application in the background");
-            }
-        }
-
-        public void OnActivityCreated(Activity activity, Bundle savedInstanceState)
-        {
-            Log.Instance.DebugFormat("{0} created", activity.GetType().Name);
-        }
-
-        public void OnActivityDestroyed(Activity activity)
-        {
-            Log.Instance.DebugFormat("{0} destroyed", activity.GetType().Name);
-        }
-
-        public void OnActivityPaused(Activity activity)
-        {
-        }
-
-        public void OnActivityResumed(Activity activity)
-        {
-        }
-
-        public void OnActivitySaveInstanceState(Activity activity, Bundle outState)
-        {
+            Log.Instance.Info("Starting an external activity");
         }
     }
 }

@@ -205,8 +205,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         /// </summary>
         public void StartingExternalActivity()
         {
-            Log.Instance.Info("Starting an external activity");
-            AndroidLifecycleMonitor.Instance.ExternalActivityStarting = true;
+            AndroidLifecycleMonitor.Instance.ExternalActivityStarting();
         }
 
         /// <summary>
