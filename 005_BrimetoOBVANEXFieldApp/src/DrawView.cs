@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Android.Content;
 using Android.Graphics;
@@ -82,14 +83,9 @@ namespace Brimeto.OBVANEX.FieldApp
 
         public void SaveInstanceState(Bundle outState)
         {
-            // Each stroke as x, y pairs; strokes separated by NaN.
-            var values = new List<float>();
-            foreach (var stroke in _strokes)
-            {
-                values.AddRange(stroke.SelectMany(p => new[] { p.X, p.Y }));
-                values.Add(float.NaN);
-            }
-            outState.PutFloatArray(StrokesKey, values.ToArray());
+            // A stroke per line, as x y pairs.
+            outState.PutString(StrokesKey, string.Join("\n", _strokes.Select(stroke =>
+                string.Join(" ", stroke.Select(p => p.X.ToString(CultureInfo.InvariantCulture) + " " + p.Y.ToString(CultureInfo.InvariantCulture))))));
         }
 
         /// <summary>
@@ -97,22 +93,17 @@ namespace Brimeto.OBVANEX.FieldApp
         /// </summary>
         public bool RestoreInstanceState(Bundle savedInstanceState)
         {
-            var values = savedInstanceState != null ? savedInstanceState.GetFloatArray(StrokesKey) : null;
-            if (values == null)
+            var text = savedInstanceState != null ? savedInstanceState.GetString(StrokesKey) : null;
+            if (text == null)
                 return false;
             _strokes.Clear();
-            var stroke = new List<PointF>();
-            for (int i = 0; i < values.Length; i++)
+            foreach (var line in text.Split('\n'))
             {
-                if (float.IsNaN(values[i]))
-                {
-                    _strokes.Add(stroke);
-                    stroke = new List<PointF>();
-                }
-                else
-                {
-                    stroke.Add(new PointF(values[i], values[++i]));
-                }
+                var values = line.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                var stroke = new List<PointF>();
+                for (int i = 0; i + 1 < values.Length; i += 2)
+                    stroke.Add(new PointF(values[i], values[i + 1]));
+                _strokes.Add(stroke);
             }
             Invalidate();
             return true;

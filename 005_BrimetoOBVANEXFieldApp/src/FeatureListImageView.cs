@@ -80,10 +80,10 @@ namespace Brimeto.OBVANEX.FieldApp
             }
 
             // Check thumbnail cache
-            if (ThumbnailCache.Instance.ThumbnailExists(ThumbnailType.Small, imageFileName))
+            if (ThumbnailCache.Instance.ThumbnailExists(ThumbnailType.FeatureList, imageFileName))
             {
                 // Get thumbnail file from thumbnail cache
-                SetImageBitmap(ThumbnailCache.Instance.GetThumbnail(ThumbnailType.Small, imageFileName));
+                SetImageBitmap(ThumbnailCache.Instance.GetThumbnail(ThumbnailType.FeatureList, imageFileName));
                 // A cached small thumbnail is shown synchronously, and no worker task is started.
                 return;
             }

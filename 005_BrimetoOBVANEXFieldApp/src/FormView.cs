@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
-using Android.Provider;
 using Android.Views;
 using Brimeto.MGISSDK.Utilities;
 using Brimeto.OBVANEX.Dialog.Common;
@@ -129,8 +128,9 @@ namespace Brimeto.OBVANEX.FieldApp
         private void TakePhoto(ImageElement element)
         {
             _resultElement = element;
-            var intent = new Intent(MediaStore.ActionImageCapture);
-            intent.PutExtra(MediaStore.ExtraOutput, ImageContentProvider.ContentUri);
+            // MediaStore.ActionImageCapture with MediaStore.ExtraOutput.
+            var intent = new Intent("android.media.action.IMAGE_CAPTURE");
+            intent.PutExtra("output", ImageContentProvider.ContentUri);
             ApplicationController.Instance.StartingExternalActivity();
             StartActivityForResult(intent, PhotoRequest);
         }

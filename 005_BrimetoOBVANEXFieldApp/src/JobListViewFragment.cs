@@ -10,7 +10,6 @@ using Brimeto.MGISSDK.Utilities;
 using System.Collections.ObjectModel;
 using Android.App;
 using Android.SupportV13.App;
-using Brimeto.OBVANEX.FieldApp.Common.Extensions;
 #if ARM_TEST
 using Brimeto.OBVANEX.FieldApp.Atk;
 #else

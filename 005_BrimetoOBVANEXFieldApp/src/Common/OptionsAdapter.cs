@@ -36,6 +36,11 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             get { return _rows.Count; }
         }
 
+        public override Java.Lang.Object GetItem(int position)
+        {
+            return null;
+        }
+
         public override long GetItemId(int position)
         {
             return position;

@@ -509,6 +509,13 @@ namespace Android.Content
 			var provider = Provider(uri) ?? throw new Java.IO.FileNotFoundException("No content provider: " + uri);
 			return provider.OpenFile(uri, "r").OpenStream();
 		}
+
+		public System.IO.Stream OpenOutputStream(Android.Net.Uri uri)
+		{
+			if (uri.Scheme == "file") return System.IO.File.Create(uri.Path);
+			var provider = Provider(uri) ?? throw new Java.IO.FileNotFoundException("No content provider: " + uri);
+			return provider.OpenFile(uri, "w").OpenStream();
+		}
 	}
 
 	public interface IDialogInterface

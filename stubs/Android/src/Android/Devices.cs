@@ -599,7 +599,7 @@ namespace Android.Media
 namespace Android.Net
 {
 	/// <summary>A URI (file://, content://, http...).</summary>
-	public class Uri : Java.Lang.Object
+	public class Uri : Java.Lang.Object, Android.OS.IParcelable
 	{
 		private readonly System.Uri _uri;
 		private readonly string _text;
