@@ -141,9 +141,10 @@ namespace GnssDevices
             }
             if (page == 91)
             {
-                // Option blocks: block 1 bit 0 GLONASS, bit 11 login check supported; block 2 bit 2 SBAS/QZSS.
+                // Option blocks: block 0 bit 18 Bluetooth; block 1 bit 0 GLONASS, bit 11 login check
+                // supported; block 2 bit 2 SBAS/QZSS.
                 uint block1 = 1u | (loginCheck ? 1u << 11 : 0u);
-                return w.Byte(91).Byte(3).Short(0).Short(0).Short(0).UInt(0).UInt(block1).UInt(1u << 2).Short(1)
+                return w.Byte(91).Byte(3).Short(0).Short(0).Short(0).UInt(1u << 18).UInt(block1).UInt(1u << 2).Short(1)
                         .Bytes(new byte[6]).Byte(0).Byte(0).Byte(0).Byte(0).ToArray();
             }
             // Page 92: subscription dates, none set.

@@ -11,8 +11,9 @@ namespace GnssDevices
 {
     internal sealed class ReceiverSession
     {
-        // The port this connection reaches: network socket 1 (zero-based 20 in APPFILE records).
-        private const int PortIndex = 20;
+        // The receiver port this connection reaches (network socket 1), as the break reply names it
+        // and as APPFILE records address it.
+        private const int PortId = 21;
 
         private readonly ReceiverStandIn _receiver;
         private readonly TcpClient _client;
@@ -66,7 +67,7 @@ namespace GnssDevices
         }
 
         // DCOL framing: STX, status, ID, length (two bytes for option keys), payload, checksum, ETX.
-        // Bytes outside a frame are skipped; a frame with a bad checksum or no ETX is refused with NAK.
+        // Bytes outside a frame, and a frame without its ETX, are skipped; a bad checksum is refused with NAK.
         private void ReadFrames()
         {
             while (!_closed)
@@ -95,7 +96,12 @@ namespace GnssDevices
                     sum += payload[i];
                 }
                 int checksum = Next(), etx = Next();
-                if (checksum != (sum & 0xFF) || etx != DcolOutput.ETX)
+                if (etx != DcolOutput.ETX)
+                {
+                    // Not a frame after all: noise, dropped.
+                    continue;
+                }
+                if (checksum != (sum & 0xFF))
                 {
                     Write(new[] { DcolOutput.NAK });
                     continue;
@@ -133,7 +139,7 @@ namespace GnssDevices
                         Write(new[] { DcolOutput.NAK });
                         break;
                     }
-                    Reply(75, DcolOutput.OptionPage(p[0], PortIndex + 1, true));
+                    Reply(75, DcolOutput.OptionPage(p[0], PortId, true));
                     break;
                 case 65:    // GETADSTAT
                     Reply(65, DcolOutput.ADStat(_receiver.BatteryPercent));
@@ -212,11 +218,11 @@ namespace GnssDevices
                     int message = p[i + 2], port = p[i + 3], frequency = p[i + 4], subtype = p[i + 6];
                     lock (_gsof)
                     {
-                        if (message == 0 || (message == 255 && port == PortIndex))
+                        if (message == 0 || (message == 255 && port == PortId))
                         {
                             _gsof.Clear();
                         }
-                        else if (message == 10 && port == PortIndex)
+                        else if (message == 10 && port == PortId)
                         {
                             if (frequency == 0)
                             {
@@ -291,7 +297,7 @@ namespace GnssDevices
         // The version string BREAKRET carries.
         private string BreakString()
         {
-            return "PRODUCT,StandIn;VERSION,5.10,01/01/2024;SERIAL,SI000001;PORT," + (PortIndex + 1);
+            return "PRODUCT,StandIn;VERSION,5.10;COMM PORT," + PortId + ";SERIAL,SI" + _receiver.Port.ToString("000000");
         }
 
         private void Reply(byte id, byte[] payload)

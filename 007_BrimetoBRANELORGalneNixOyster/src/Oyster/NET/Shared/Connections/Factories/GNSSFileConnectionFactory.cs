@@ -33,8 +33,8 @@ namespace Oyster.NET.Shared.Connections.Factories
             // Validate URI
             ToIdentifier(receiverLocation);
 
-            // Open the file stream
-            var fileStream = File.Open(receiverLocation.LocalPath, FileMode.Open);
+            // Open the file stream, read-only: a replay takes no commands and ends at the end of the file
+            var fileStream = File.Open(receiverLocation.LocalPath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
             // Create the connection
             return new GNSSReplayConnection(fileStream);

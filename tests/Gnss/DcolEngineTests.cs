@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
+using Brimeto.BRANELOR.GalneNix.Oyster;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC.SendData;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.SendData;
+using GnssDevices;
+using Xunit;
+using static Tests.Gnss.ConnectionTests;
+
+namespace Tests.Gnss
+{
+    // Job 4: the engine boots a DCOL receiver, reports from its GSOF output and sends its commands.
+    public class DcolEngineTests
+    {
+        internal sealed class Session : IDisposable
+        {
+            public readonly ReceiverStandIn Receiver;
+            public readonly GNSSEngine Engine = new GNSSEngine();
+            public IReceiverInfo Info;
+            public IReceiverCapabilities Capabilities;
+            public bool Failed;
+            public DisconnectedReason? Disconnected;
+
+            public Session(bool demandLogin = false)
+            {
+                Receiver = new ReceiverStandIn(-43.5, 172.6, 20.0, 8, ReceiverProtocol.DCOL) { DemandLogin = demandLogin };
+                Receiver.Start();
+                Engine.Connected += (i, c) => { Info = i; Capabilities = c; };
+                Engine.ConnectFailed += r => Failed = true;
+                Engine.Disconnected += r => Disconnected = r;
+                var connection = new NetworkConnection(new Uri("tcp://127.0.0.1:" + Receiver.Port));
+                connection.Open();
+                Engine.Connect(connection);
+            }
+
+            public ReceivedFrame[] Sent(byte id) => Receiver.Received.Where(f => f.ID == id).ToArray();
+
+            public void Dispose()
+            {
+                Engine.Dispose();
+                Receiver.Stop();
+            }
+        }
+
+        [Fact]
+        public void BootsAndReportsPositionTimeTrackingAndHardware()
+        {
+            using var s = new Session();
+            IPositionSolution position = null;
+            IWeekTime time = null;
+            ITrackingState tracking = null;
+            IHardwareStatus hardware = null;
+            s.Engine.PositionSolutionReceived += p => position = p;
+            s.Engine.WeekTimeReceived += t => time = t;
+            s.Engine.TrackingStateReceived += t => { if (t.Count > 0) tracking = t; };
+            s.Engine.HardwareStatusReceived += h => hardware = h;
+
+            Assert.True(WaitFor(() => s.Info != null, 15000));
+            Assert.Equal("StandIn", s.Info.DeviceID);
+            Assert.IsType<NetworkSocketReceiverPort>(s.Capabilities.ConnectedPort);
+            Assert.True(WaitFor(() => position != null && time != null && tracking != null && hardware != null, 15000));
+            Assert.Equal(-43.5, position.Position.Latitude * 180 / Math.PI, 6);
+            Assert.Equal(172.6, position.Position.Longitude * 180 / Math.PI, 6);
+            Assert.Equal(20.0, position.Position.Altitude, 3);
+            Assert.Equal(8, position.Satellites.Length);
+            Assert.Equal(8, tracking.Count);
+            Assert.InRange((time.DateTime.ToUTC() - DateTime.UtcNow).TotalSeconds, -30, 30);
+            Assert.Equal(0.8, hardware.PowerPercent, 3);
+            Assert.False(s.Failed);
+        }
+
+        [Fact]
+        public void CommandsReachTheReceiverAsDcolFrames()
+        {
+            using (var s = new Session())
+            {
+                Assert.True(WaitFor(() => s.Info != null, 15000));
+                var sbas = new RealtimeSettings(new RTCSettings { Source = RTCSourceType.SBAS });
+                s.Engine.RealtimeSettings = sbas;
+                Assert.True(WaitFor(() => s.Sent(163).Length > 0));     // SBASCONTROL
+
+                var spp = s.Capabilities.ReceiverPorts.OfType<BluetoothReceiverPort>().ElementAt(1);
+                var nmea = new NMEASettings(spp);
+                nmea.SetItems(new List<NMEASettingsItem> { new NMEASettingsItem(NMEASettingsItem.NMEAType.GGA, 1) });
+                s.Engine.ConfigureNMEASettings(nmea);
+                // COMMOUT for that port: configure, GGA (0x1A), every 10 epochs.
+                Assert.True(WaitFor(() => s.Sent(73).Any(f => f.Payload[2] == 0x1A && f.Payload[3] == 0 && f.Payload[4] == 10)));
+
+                s.Engine.InstallOption("ABC123");
+                Assert.True(WaitFor(() => s.Sent(193).Length > 0));
+                Assert.Equal("\0ABC123", Encoding.ASCII.GetString(s.Sent(193)[0].Payload));
+
+                s.Engine.Reset();
+                Assert.True(WaitFor(() => s.Disconnected.HasValue));
+                Assert.Equal(DisconnectedReason.ReceiverReset, s.Disconnected);
+                Assert.Equal("RESET", Encoding.ASCII.GetString(s.Sent(88)[0].Payload, 2, 5));
+            }
+            using (var s = new Session())
+            {
+                Assert.True(WaitFor(() => s.Info != null, 15000));
+                s.Engine.PowerDown();
+                Assert.True(WaitFor(() => s.Disconnected.HasValue));
+                Assert.Equal(DisconnectedReason.ReceiverPowerDown, s.Disconnected);
+                Assert.Equal(9, s.Sent(90)[0].Payload.Length);
+            }
+        }
+
+        [Fact]
+        public void ReceiverDemandingLoginFailsTheBoot()
+        {
+            using var s = new Session(demandLogin: true);
+            Assert.True(WaitFor(() => s.Failed, 20000));
+            Assert.Null(s.Info);
+            // It asked for the challenge and answered it; the stand-in refused the answer.
+            Assert.Contains(s.Sent(182), f => f.Payload[0] == 2);
+        }
+    }
+}
