@@ -70,6 +70,28 @@ namespace Android.App
 
 		public virtual void OnLowMemory() { }
 
+		internal static readonly List<IActivityLifecycleCallbacks> LifecycleCallbacks = new List<IActivityLifecycleCallbacks>();
+
+		public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) { LifecycleCallbacks.Add(callback); }
+
+		public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) { LifecycleCallbacks.Remove(callback); }
+
+		internal static void Notify(Action<IActivityLifecycleCallbacks> call)
+		{
+			foreach (var c in LifecycleCallbacks.ToList()) call(c);
+		}
+
+		public interface IActivityLifecycleCallbacks
+		{
+			void OnActivityCreated(Activity activity, Bundle savedInstanceState);
+			void OnActivityStarted(Activity activity);
+			void OnActivityResumed(Activity activity);
+			void OnActivityPaused(Activity activity);
+			void OnActivityStopped(Activity activity);
+			void OnActivitySaveInstanceState(Activity activity, Bundle outState);
+			void OnActivityDestroyed(Activity activity);
+		}
+
 		public static System.Threading.SynchronizationContext SynchronizationContext { get; } = new UiSynchronizationContext();
 
 		private sealed class UiSynchronizationContext : System.Threading.SynchronizationContext
@@ -447,6 +469,7 @@ namespace Android.App
 		{
 			OnCreate(state);
 			State = LifeState.Created;
+			Application.Notify(c => c.OnActivityCreated(this, state));
 			FragmentManager.MoveTo(LifeState.Created);
 		}
 
@@ -454,6 +477,7 @@ namespace Android.App
 		{
 			OnStart();
 			State = LifeState.Started;
+			Application.Notify(c => c.OnActivityStarted(this));
 			FragmentManager.ExecutePendingTransactions();
 			FragmentManager.MoveTo(LifeState.Started);
 		}
@@ -465,6 +489,7 @@ namespace Android.App
 			IsInBackground = false;
 			OnResume();
 			State = LifeState.Resumed;
+			Application.Notify(c => c.OnActivityResumed(this));
 			FragmentManager.MoveTo(LifeState.Resumed);
 			OnPostResume();
 			BuildOptionsMenu();
@@ -487,6 +512,7 @@ namespace Android.App
 			FragmentManager.MoveTo(LifeState.Started);
 			OnPause();
 			State = LifeState.Started;
+			Application.Notify(c => c.OnActivityPaused(this));
 		}
 
 		internal void PerformStop()
@@ -495,6 +521,7 @@ namespace Android.App
 			FragmentManager.MoveTo(LifeState.Created);
 			OnStop();
 			State = LifeState.Created;
+			Application.Notify(c => c.OnActivityStopped(this));
 		}
 
 		internal void PerformDestroy()
@@ -502,6 +529,7 @@ namespace Android.App
 			FragmentManager.MoveTo(LifeState.Destroyed);
 			OnDestroy();
 			State = LifeState.Destroyed;
+			Application.Notify(c => c.OnActivityDestroyed(this));
 			foreach (var d in Dialog.ShowingDialogs.Where(d => d.Context == this).ToList()) d.Dismiss();
 		}
 

@@ -116,6 +116,7 @@ namespace Android.Content
 				case BluetoothService: return new Android.Bluetooth.BluetoothManager();
 				case AccountService: return Android.Accounts.AccountManager.Instance;
 				case NotificationService: return new NotificationManager();
+				case ConnectivityService: return new Android.Net.ConnectivityManager();
 				default: return null;
 			}
 		}

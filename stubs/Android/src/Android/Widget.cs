@@ -806,6 +806,13 @@ namespace Android.Widget
 	{
 		protected BaseAdapter() { }
 		public abstract T this[int position] { get; }
+
+		/// <summary>The item at the position as a Java object (wrapped when it is a plain .NET object).</summary>
+		public override Java.Lang.Object GetItem(int position)
+		{
+			var item = this[position];
+			return item == null ? null : item as Java.Lang.Object ?? new Java.Lang.BoxedValue<T>(item);
+		}
 	}
 
 	/// <summary>Rows of text (or the given row layout, its android:id/text1 or itself as the TextView).</summary>
