@@ -4,13 +4,15 @@ using System.Net;
 using System.Text;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
 using Brimeto.BRANELOR.GalneNix.Oyster.Core;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC.SendData;
 using GnssDevices;
 using Xunit;
 using static Tests.Gnss.ConnectionTests;
 
 namespace Tests.Gnss
 {
-    // Job 7: NTRIP source table and mountpoint against the caster stand-in.
+    // Job 7: NTRIP source table and mountpoint against the caster stand-in; corrections into the receiver.
     public class NtripTests
     {
         internal static readonly string[] Table =
@@ -51,6 +53,28 @@ namespace Tests.Gnss
             {
                 source.Close();
             }
+        }
+
+        [Fact]
+        public void InternetSourceMovesCorrectionsIntoTheReceiverAndGgaToTheCaster()
+        {
+            byte[] corrections = { 0xD3, 0x00, 0x13, 0x3E, 0xD0, 0x00, 0x03 };
+            using var caster = new CasterStandIn(Table, corrections);
+            caster.Start();
+            using var s = new DcolEngineTests.Session();
+            Assert.True(WaitFor(() => s.Info != null, 15000));
+            var entry = NTRIPSourceTableEntry.FromString(Table[1]);
+            entry.RequiresPosition = true;
+            var settings = new RealtimeSettings(new RTCSettings { Source = RTCSourceType.Internet });
+            settings.InternetSettings = new RTCSettingsInternet(SourceBaseType.Auto, new Uri("http://127.0.0.1:" + caster.Port),
+                new SettingsNTRIP(entry, "user", "pass"));
+            s.Engine.RealtimeSettings = settings;
+
+            // GENERALMSG carries the caster's bytes to the receiver, each byte inverted.
+            Assert.True(WaitFor(() => s.Sent(153).Any(f => Convert.ToHexString(f.Payload.Skip(1).Select(b => (byte)~b).ToArray())
+                .Contains(Convert.ToHexString(corrections))), 15000));
+            Assert.True(WaitFor(() => caster.Received.Contains("$GPGGA,"), 15000));
+            Assert.Contains("GET /NEAR", caster.Received);
         }
 
         [Fact]
