@@ -12,7 +12,7 @@ namespace Brimeto.OBVANEX.Dialog.Droid
 	{
 		private readonly WeakReference bitmapWorkerTaskReference;
 
-		public AsyncDrawable(Resources res, BitmapWorkerTask bitmapWorkerTask)
+		public AsyncDrawable(Android.Content.Res.Resources res, BitmapWorkerTask bitmapWorkerTask)
 			: base(res)
 		{
 			bitmapWorkerTaskReference = new WeakReference(bitmapWorkerTask);
