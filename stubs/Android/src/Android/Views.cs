@@ -778,12 +778,34 @@ namespace Android.Views
 		protected override void OnLayout(bool changed, int l, int t, int r, int b)
 		{
 			int width = r - l - PaddingLeft - PaddingRight, height = b - t - PaddingTop - PaddingBottom;
-			int x = PaddingLeft, y = PaddingTop;
-			foreach (var child in _children.ToList())
+			var children = _children.ToList();
+			var sizes = new (int Width, int Height)[children.Count];
+			var weights = children.Select(c => c.Visibility == ViewStates.Gone ? 0f : (c.LayoutParameters as Android.Widget.LinearLayout.LayoutParams)?.Weight ?? 0f).ToArray();
+			int used = 0;
+			for (int i = 0; i < children.Count; i++)
 			{
+				if (children[i].Visibility == ViewStates.Gone) continue;
+				sizes[i] = ChildSize(children[i], IsHorizontal ? System.Math.Max(0, width - used) : width,
+					IsHorizontal || IsStacked ? height : System.Math.Max(0, height - used));
+				if (weights[i] > 0 && !IsStacked)
+				{
+					if (IsHorizontal) sizes[i].Width = 0; else sizes[i].Height = 0;
+				}
+				if (!IsStacked) used += IsHorizontal ? sizes[i].Width : sizes[i].Height;
+			}
+			float totalWeight = IsStacked ? 0 : weights.Sum();
+			int remaining = System.Math.Max(0, (IsHorizontal ? width : height) - used);
+			int x = PaddingLeft, y = PaddingTop;
+			for (int i = 0; i < children.Count; i++)
+			{
+				var child = children[i];
 				if (child.Visibility == ViewStates.Gone) { child.Layout(x, y, x, y); continue; }
-				var size = ChildSize(child, IsHorizontal ? System.Math.Max(0, width - x + PaddingLeft) : width,
-					IsHorizontal || IsStacked ? height : System.Math.Max(0, height - y + PaddingTop));
+				var size = sizes[i];
+				if (totalWeight > 0 && weights[i] > 0)
+				{
+					int share = (int)(remaining * weights[i] / totalWeight);
+					if (IsHorizontal) size.Width = share; else size.Height = share;
+				}
 				child.Layout(x, y, x + size.Width, y + size.Height);
 				if (IsHorizontal) x += size.Width;
 				else if (!IsStacked) y += size.Height;

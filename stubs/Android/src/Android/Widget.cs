@@ -154,6 +154,18 @@ namespace Android.Widget
 
 		public void SetMaxLines(int maxLines) { MaxLines = maxLines; }
 
+		/// <summary>The lines the field shows: its text's lines (wrapped at its width once laid out), at least the number set by SetLines.</summary>
+		public int LineCount
+		{
+			get
+			{
+				var charWidth = System.Math.Max(1, (int)(TextSize * 0.55f * DisplayMetrics.Default.ScaledDensity));
+				var content = Width - PaddingLeft - PaddingRight;
+				var textLines = _text.Split('\n').Sum(l => content <= 0 ? 1 : System.Math.Max(1, (l.Length * charWidth + content - 1) / content));
+				return System.Math.Max(textLines, Lines);
+			}
+		}
+
 		public void SetMinLines(int minLines) { }
 
 		public Android.Text.TextUtils.TruncateAt Ellipsize { get; set; }
