@@ -183,10 +183,10 @@ namespace Android.Bluetooth
 
 		public BluetoothClass BluetoothClass { get { return Endpoint == null ? null : new BluetoothClass(); } }
 
-		/// <summary>Bonds with a device of the settings (broadcasting the change); a device unknown to them never bonds.</summary>
+		/// <summary>Starts bonding with a device of the settings (broadcasting the changes); false when already bonded or unknown to them.</summary>
 		public bool CreateBond()
 		{
-			if (Endpoint == null) return false;
+			if (Endpoint == null || BondState != Bond.None) return false;
 			SetBond(Bond.Bonding);
 			new Handler(Looper.MainLooper).Post(() => SetBond(Bond.Bonded));
 			return true;
