@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Android.App;
 using Android.Content;
@@ -31,13 +32,15 @@ namespace HostRunner
             foreach (string setting in settings)
             {
                 int equals = setting.IndexOf('=');
-                Environment.SetEnvironmentVariable(setting.Substring(0, equals), setting.Substring(equals + 1));
+                System.Environment.SetEnvironmentVariable(setting.Substring(0, equals), setting.Substring(equals + 1));
             }
             var phone = new Phone();
+            // The phone's camera app is installed: loading it lets intents find its activity.
+            RuntimeHelpers.RunClassConstructor(typeof(Camera.CameraActivity).TypeHandle);
             Looper.PrepareMainLooper();
             Application.Install(new Application());
 
-            string serviceUrl = Environment.GetEnvironmentVariable("FIELDAPP_SERVICE_URL");
+            string serviceUrl = System.Environment.GetEnvironmentVariable("FIELDAPP_SERVICE_URL");
             if (serviceUrl != null)
             {
                 new XmlSettingsStore(Path.Combine(Application.Context.FilesDir.AbsolutePath, AndroidSettingsStore.FileName)).Save("ServiceUrl", serviceUrl);
@@ -52,7 +55,7 @@ namespace HostRunner
         }
 
         /// <summary>
-        /// Runs one action (tap ID, type ID TEXT, item ID N, menu ID, back, up, dialog BUTTON, wait MS, screen)
+        /// Runs one action (tap ID, type ID TEXT, item ID N, menu ID, back, up, dialog BUTTON, draw ID, wait MS, screen)
         /// and returns the screen after it.
         /// </summary>
         public string Do(string action)
@@ -92,6 +95,13 @@ namespace HostRunner
                     break;
                 case "dialog":
                     ClickDialogButton(action.Trim().Substring(6).Trim());
+                    break;
+                case "draw":
+                    // A finger stroke across the view, from its left quarter to its right quarter.
+                    var pad = FindView<View>(words[1]);
+                    pad.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, pad.Width / 4f, pad.Height / 2f));
+                    pad.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, pad.Width / 2f, pad.Height / 3f));
+                    pad.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, pad.Width * 3 / 4f, pad.Height / 2f));
                     break;
                 case "wait":
                     Looper.MainLooper.RunFor(TimeSpan.FromMilliseconds(int.Parse(words[1])));
@@ -155,24 +165,31 @@ namespace HostRunner
 
         private void ClickDialogButton(string label)
         {
-            var dialog = Dialog.ShowingDialogs.LastOrDefault() as AlertDialog;
+            var dialog = Dialog.ShowingDialogs.LastOrDefault();
             if (dialog == null)
             {
                 throw new ActionException("No dialog is open");
             }
-            var button = new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral }
-                .Select(b => dialog.GetButton(b)).FirstOrDefault(b => b != null && string.Equals(b.Text, label, StringComparison.OrdinalIgnoreCase));
+            var alert = dialog as AlertDialog;
+            var button = alert == null ? null : new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral }
+                .Select(b => alert.GetButton(b)).FirstOrDefault(b => b != null && string.Equals(b.Text, label, StringComparison.OrdinalIgnoreCase));
             if (button != null)
             {
                 button.PerformClick();
                 return;
             }
-            int item = dialog.Items == null ? -1 : dialog.Items.ToList().FindIndex(i => string.Equals(i, label, StringComparison.OrdinalIgnoreCase));
-            if (item < 0)
+            int item = alert == null || alert.Items == null ? -1 : alert.Items.ToList().FindIndex(i => string.Equals(i, label, StringComparison.OrdinalIgnoreCase));
+            if (item >= 0)
+            {
+                alert.ClickItem(item);
+                return;
+            }
+            // A choice the dialog's own view shows (a pick list's row, an option).
+            var choice = Views(dialog.Window.DecorView).OfType<TextView>().FirstOrDefault(v => v.IsShown && string.Equals(v.Text, label, StringComparison.OrdinalIgnoreCase));
+            if (choice == null || !choice.PerformClick())
             {
                 throw new ActionException("The dialog has no button " + label);
             }
-            dialog.ClickItem(item);
         }
 
         private static int Id(string name)
@@ -190,14 +207,48 @@ namespace HostRunner
             return id;
         }
 
+        private static IEnumerable<View> Views(View view)
+        {
+            yield return view;
+            var group = view as ViewGroup;
+            for (int i = 0; group != null && i < group.ChildCount; i++)
+            {
+                foreach (var child in Views(group.GetChildAt(i)))
+                {
+                    yield return child;
+                }
+            }
+        }
+
         /// <summary>
-        /// In the open dialog first, else in the activity.
+        /// In the open dialog first, else in the activity. LIST[N].ID names the view ID in row N of the list LIST.
         /// </summary>
         private static T FindView<T>(string name) where T : View
         {
-            int id = Id(name);
-            View view = Dialog.ShowingDialogs.Select(d => d.Window.DecorView.FindViewById(id)).LastOrDefault(v => v != null && v.IsShown)
-                ?? ActivityHost.Current.Window.DecorView.FindViewById(id);
+            int bracket = name.IndexOf('[');
+            if (bracket > 0 && name.Contains("]."))
+            {
+                var list = FindView<AdapterView>(name.Substring(0, bracket));
+                int row = int.Parse(name.Substring(bracket + 1, name.IndexOf(']') - bracket - 1));
+                var rowView = list.GetChildAt(row - list.FirstVisiblePosition);
+                var inRow = rowView == null ? null : rowView.FindViewById(Id(name.Substring(name.IndexOf("].") + 2)));
+                if (inRow == null || !inRow.IsShown || !(inRow is T))
+                {
+                    throw new ActionException(name + " is not on the screen");
+                }
+                return (T)inRow;
+            }
+            // The app's id of that name, else Android's (a list is often @android:id/list).
+            View view = null;
+            foreach (int id in new[] { Id(name), Application.Context.Resources.GetIdentifier("android:" + name, "id", "android") }.Where(i => i != 0))
+            {
+                view = Dialog.ShowingDialogs.Select(d => d.Window.DecorView.FindViewById(id)).LastOrDefault(v => v != null && v.IsShown)
+                    ?? ActivityHost.Current.Window.DecorView.FindViewById(id);
+                if (view != null && view.IsShown)
+                {
+                    break;
+                }
+            }
             if (view == null || !view.IsShown)
             {
                 throw new ActionException(name + " is not on the screen");

@@ -171,7 +171,15 @@ namespace GalaSoft.MvvmLight.Helpers
 			var type = member is PropertyInfo p ? p.PropertyType : ((FieldInfo)member).FieldType;
 			if (value != null && !type.IsInstanceOfType(value))
 			{
-				value = type == typeof(string) ? value.ToString() : Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type, System.Globalization.CultureInfo.CurrentCulture);
+				try
+				{
+					value = type == typeof(string) ? value.ToString() : Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type, System.Globalization.CultureInfo.CurrentCulture);
+				}
+				catch (InvalidCastException)
+				{
+					// No converter yet (SetBinding(...).ConvertSourceToTarget(...) sets it next and updates then).
+					return;
+				}
 			}
 			_updating = true;
 			try
