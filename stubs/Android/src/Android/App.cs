@@ -192,8 +192,7 @@ namespace Android.App
 
 		internal static IEnumerable<Type> AllTypes()
 		{
-			return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
-				.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } });
+			return Java.Lang.Class.LoadedTypes();
 		}
 
 		private static Activity Launch(Activity caller, Intent intent, int requestCode)

@@ -491,7 +491,7 @@ namespace Android.Content
 			{
 				if (!_providers.TryGetValue(uri.Authority, out var provider))
 				{
-					var type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
+					var type = Java.Lang.Class.LoadedTypes()
 						.FirstOrDefault(t => t.GetCustomAttributes(typeof(ContentProviderAttribute), false).Cast<ContentProviderAttribute>().Any(c => c.Authorities.Contains(uri.Authority)));
 					if (type == null) return null;
 					provider = (ContentProvider)Activator.CreateInstance(type, true);

@@ -164,8 +164,7 @@ namespace Android.Views
 			lock (_types)
 			{
 				if (_types.TryGetValue(name, out var cached)) return cached;
-				var views = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
-					.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+				var views = Java.Lang.Class.LoadedTypes()
 					.Where(t => typeof(View).IsAssignableFrom(t) && !t.IsAbstract)
 					.ToList();
 				Type type;
@@ -180,7 +179,7 @@ namespace Android.Views
 				{
 					type = WidgetNamespaces.Select(ns => views.FirstOrDefault(t => t.FullName == ns + name)).FirstOrDefault(t => t != null);
 				}
-				if (type == null && !name.Contains('.'))
+				if (type == null && (!name.Contains('.') || name.StartsWith("android.", StringComparison.Ordinal)))
 				{
 					type = hasChildren ? typeof(Android.Widget.FrameLayout) : typeof(View);
 				}

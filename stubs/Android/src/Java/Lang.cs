@@ -130,12 +130,34 @@ namespace Java.Lang
 			return FromType(type);
 		}
 
+		private static List<Type> _loadedTypes;
+		private static int _loadedAssemblies;
+
+		/// <summary>
+		/// The types of the assemblies loaded beside this one (in its assembly load context, so that an
+		/// app loaded afresh into a context of its own finds its own classes).
+		/// </summary>
+		internal static List<Type> LoadedTypes()
+		{
+			var context = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Object).Assembly);
+			var assemblies = (context ?? System.Runtime.Loader.AssemblyLoadContext.Default).Assemblies.Where(a => !a.IsDynamic).ToList();
+			lock (_classes)
+			{
+				if (_loadedTypes == null || assemblies.Count != _loadedAssemblies)
+				{
+					_loadedTypes = assemblies
+						.SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+						.ToList();
+					_loadedAssemblies = assemblies.Count;
+				}
+				return _loadedTypes;
+			}
+		}
+
 		internal static Type FindType(string className)
 		{
 			var name = className.Replace('/', '.').Replace('$', '+');
-			var types = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
-				.SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-				.ToList();
+			var types = LoadedTypes();
 			return types.FirstOrDefault(t => t.FullName == name)
 				?? types.FirstOrDefault(t => string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase))
 				?? types.FirstOrDefault(t => t.Name == name.Split('.').Last() && typeof(Object).IsAssignableFrom(t));
