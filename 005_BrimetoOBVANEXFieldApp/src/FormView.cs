@@ -8,6 +8,7 @@ using Brimeto.OBVANEX.Dialog.Common;
 using Brimeto.OBVANEX.Dialog.Droid;
 using Brimeto.OBVANEX.FieldApp.Common;
 using Brimeto.OBVANEX.Resources;
+using Data.Field;
 
 namespace Brimeto.OBVANEX.FieldApp
 {
@@ -152,7 +153,10 @@ namespace Brimeto.OBVANEX.FieldApp
             switch (requestCode)
             {
                 case PhotoRequest:
-                    ((ImageElement)_resultElement).AddOrUpdateItem(new ImageElementItem(ImageContentProvider.LastImageFilePath));
+                    // Kept in the project's files at once: the camera's file is a temporary one.
+                    var store = FieldStore.Local;
+                    var name = store.ImportFile(ViewModel.Feature.ProjectId, ImageContentProvider.LastImageFilePath);
+                    ((ImageElement)_resultElement).AddOrUpdateItem(new ImageElementItem(System.IO.Path.Combine(store.FilesFolder(ViewModel.Feature.ProjectId), name)));
                     break;
                 case ReviewRequest:
                     if (ImageReviewResult.FromIntent(data).Replaced)

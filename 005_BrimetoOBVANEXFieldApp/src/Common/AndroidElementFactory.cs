@@ -78,7 +78,10 @@ namespace Brimeto.OBVANEX.FieldApp.Common
                     value = ((SubInspectionElement)element).Tag as string;
                     break;
                 default:
-                    value = element.Value != null ? element.Value.ToString().Trim() : null;
+                    // An entry's text as shown, also while it is still being typed.
+                    var entry = element as EntryElement;
+                    object shown = entry != null && entry.EditText != null ? entry.EditText.Text : element.Value;
+                    value = shown != null ? shown.ToString().Trim() : null;
                     break;
             }
             return string.IsNullOrEmpty(value) ? null : value;

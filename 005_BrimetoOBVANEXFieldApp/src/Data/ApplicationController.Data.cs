@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Brimeto.MGISSDK.Data.Field;
 using Brimeto.MGISSDK.Utilities;
+using Brimeto.OBVANEX.Dialog.Common;
 using Brimeto.OBVANEX.FieldApp.Data;
 using Data.Field;
 using Data.Field.Feature;
@@ -49,10 +50,12 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         }
 
         /// <summary>
-        /// Opens the project that was current when the app last ran, if it is still on the device.
+        /// Opens the project that was current when the app last ran, if it is still on the device,
+        /// and the thumbnail cache the forms' photos and signatures are shown from.
         /// </summary>
         private void RestoreProject()
         {
+            ThumbnailCache.Create(DataFolder, DataFolder, new ThumbnailHandler());
             if (!File.Exists(CurrentProjectFile))
                 return;
             var project = FieldStore.Local.GetProject(File.ReadAllText(CurrentProjectFile));
