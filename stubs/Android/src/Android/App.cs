@@ -370,7 +370,8 @@ namespace Android.App
 
 		public void SetTitle(int titleId) { Title = Resources.GetString(titleId); }
 
-		protected virtual void OnTitleChanged(string title) { }
+		/// <summary>Shows the title in the action bar.</summary>
+		protected virtual void OnTitleChanged(string title) { ActionBar.Title = title; }
 
 		public ActionBar ActionBar { get; } = new ActionBar();
 
@@ -602,6 +603,8 @@ namespace Android.App
 
 		internal int ContainerId { get; set; }
 
+		private bool _activityCreatedPending;
+
 		public Activity Activity { get; internal set; }
 
 		public Context Context { get { return Activity; } }
@@ -708,9 +711,17 @@ namespace Android.App
 					if (IsHidden) View.Visibility = ViewStates.Gone;
 					OnViewCreated(View, null);
 				}
-				OnActivityCreated(null);
 				State = LifeState.Created;
+				_activityCreatedPending = true;
 			}
+			// As on a phone, a fragment made while its activity is still in OnCreate (a <fragment> tag)
+			// hears OnActivityCreated only once the activity's OnCreate has returned.
+			if (State == LifeState.Created && _activityCreatedPending && Activity.State != LifeState.Initialized)
+			{
+				_activityCreatedPending = false;
+				OnActivityCreated(null);
+			}
+			if (_activityCreatedPending) return;
 			if (State == LifeState.Created && target >= LifeState.Started) { OnStart(); State = LifeState.Started; }
 			if (State == LifeState.Started && target == LifeState.Resumed) { OnResume(); State = LifeState.Resumed; }
 			if (State == LifeState.Resumed && target < LifeState.Resumed) { OnPause(); State = LifeState.Started; }

@@ -323,11 +323,49 @@ namespace Android.Content.Res
 			return Value(id, "array").Elements("item").Select(i => int.Parse(Table.Resolve(i.Value, "integer"), CultureInfo.InvariantCulture)).ToArray();
 		}
 
+		/// <summary>
+		/// A string value as aapt reads it: backslash escapes (\n, \t, \', \", \\, \uXXXX) are decoded,
+		/// unescaped double quotes are dropped and keep the spaces between them, other runs of spaces
+		/// become one.
+		/// </summary>
 		internal static string UnescapeString(string s)
 		{
+			var result = new System.Text.StringBuilder();
+			bool quoted = false, space = false;
 			s = s.Trim();
-			if (s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"') return s.Substring(1, s.Length - 2);
-			return s.Replace("\\'", "'").Replace("\\\"", "\"").Replace("\\n", "\n").Replace("\\t", "\t");
+			for (int i = 0; i < s.Length; i++)
+			{
+				char c = s[i];
+				if (c == '\\' && i + 1 < s.Length)
+				{
+					char n = s[++i];
+					if (n == 'u' && i + 4 < s.Length && int.TryParse(s.Substring(i + 1, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var code))
+					{
+						result.Append((char)code);
+						i += 4;
+					}
+					else
+					{
+						result.Append(n == 'n' ? '\n' : n == 't' ? '\t' : n);
+					}
+					space = false;
+				}
+				else if (c == '"')
+				{
+					quoted = !quoted;
+				}
+				else if (!quoted && char.IsWhiteSpace(c))
+				{
+					if (!space) result.Append(' ');
+					space = true;
+				}
+				else
+				{
+					result.Append(c);
+					space = false;
+				}
+			}
+			return result.ToString();
 		}
 
 		public Color GetColor(int id)
@@ -338,7 +376,15 @@ namespace Android.Content.Res
 			var e = Table.GetValue(id, "color");
 			if (e == null)
 			{
-				throw new NotFoundException("Resource ID #0x" + id.ToString("x") + " is not a colour");
+				// A colour state list (res/color/NAME.xml): its last item is the default state's colour.
+				var file = Table.GetFile(id);
+				var item = file == null ? null : XDocument.Load(file).Root.Elements("item").LastOrDefault();
+				var itemColor = (string)item?.Attribute(XName.Get("color", AttributeSet.AndroidNs));
+				if (itemColor == null)
+				{
+					throw new NotFoundException("Resource ID #0x" + id.ToString("x") + " is not a colour");
+				}
+				return Color.ParseColor(Table.Resolve(itemColor, "color"));
 			}
 			var text = Table.Resolve(e.Value.Trim(), "color");
 			if (text.Length == 0 && e.Element("item") != null)

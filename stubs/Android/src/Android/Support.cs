@@ -25,7 +25,14 @@ namespace Android.Support.V7.App
 	{
 		private ActionBar _actionBar;
 
-		public ActionBar SupportActionBar { get { return _actionBar ?? (_actionBar = new ActionBar()); } }
+		public ActionBar SupportActionBar { get { return _actionBar ?? (_actionBar = new ActionBar { Title = Title }); } }
+
+		/// <summary>Shows the title in the support action bar.</summary>
+		protected override void OnTitleChanged(string title)
+		{
+			base.OnTitleChanged(title);
+			SupportActionBar.Title = title;
+		}
 
 		public void SetSupportActionBar(View toolbar) { }
 	}
