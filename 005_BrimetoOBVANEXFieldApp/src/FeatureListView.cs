@@ -19,6 +19,8 @@ namespace Brimeto.OBVANEX.FieldApp
             Log.Instance.Info("FeatureListView created");
             base.OnCreate(bundle);
 
+            // The forms may have changed since the list was last shown (sync, a download, removal).
+            ViewModel.Refresh();
             var dataManager = ApplicationController.Instance.DataManager;
             Title = dataManager.CurrentJob == null || dataManager.CurrentJob.IsDefaultJob ? "Forms" : dataManager.CurrentJob.Name;
 
