@@ -460,7 +460,7 @@ namespace Android.Widget
 			if (src != null)
 			{
 				var id = ResourceTable.Current.GetId(src, "drawable");
-				if (id != 0) ImageResource = id;
+				if (id != 0) SetImageResource(id);
 			}
 		}
 
@@ -982,32 +982,45 @@ namespace Android.Widget
 			Populate();
 		}
 
-		/// <summary>Builds a row view for each item through the adapter's GetView, reusing the old row when its view type is the same.</summary>
+		/// <summary>
+		/// Builds a row view for each item through the adapter's GetView, offering the old row of that
+		/// position when its view type is the same; a row given back stays in place (and keeps its focus).
+		/// </summary>
 		internal virtual void Populate()
 		{
 			var adapter = RawAdapter;
 			var old = Enumerable.Range(0, ChildCount).Select(GetChildAt).ToList();
 			var oldTypes = old.Select(v => v.GetTag(RowTypeKey) is Java.Lang.Integer i ? i.IntValue() : -1).ToList();
-			RemoveAllViews();
-			if (adapter == null) return;
-			int count = adapter.Count;
+			var rows = new List<View>();
+			int count = adapter?.Count ?? 0;
 			for (int i = 0; i < count; i++)
 			{
 				int type = adapter.GetItemViewType(i);
 				View convert = i < old.Count && oldTypes[i] == type && type >= 0 ? old[i] : null;
 				var row = adapter.GetView(i, convert, this);
-				if (row == null) continue;
-				(row.Parent as ViewGroup)?.RemoveView(row);
+				if (row == null || rows.Contains(row)) continue;
 				row.SetTag(RowTypeKey, new Java.Lang.Integer(type));
-				AddRow(row);
+				rows.Add(row);
+			}
+			foreach (var child in old.Where(v => !rows.Contains(v)))
+			{
+				RemoveView(child);
+			}
+			for (int i = 0; i < rows.Count; i++)
+			{
+				var row = rows[i];
+				if (GetChildAt(i) == row) continue;
+				if (row.Parent == this) base.RemoveView(row);
+				else (row.Parent as ViewGroup)?.RemoveView(row);
+				AddRow(row, i);
 			}
 			if (EmptyView != null) EmptyView.Visibility = count == 0 ? ViewStates.Visible : ViewStates.Gone;
 			OnPopulated();
 		}
 
-		internal virtual void AddRow(View row)
+		internal virtual void AddRow(View row, int index)
 		{
-			base.AddView(row, -1, row.LayoutParameters ?? new AbsListView.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent));
+			base.AddView(row, index, row.LayoutParameters ?? new AbsListView.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent));
 		}
 
 		internal virtual void OnPopulated() { }
