@@ -60,7 +60,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             return this;
         }
 
-        public override Dialog OnCreateDialog(Bundle savedInstanceState)
+        public override Android.App.Dialog OnCreateDialog(Bundle savedInstanceState)
         {
             var builder = Utility.CreateAlertDialogBuilder(Activity);
             builder.SetTitle(_title);

@@ -1,26 +1,32 @@
 using Android.App;
+using Android.OS;
 using Brimeto.MGISSDK.Utilities;
 
 namespace Brimeto.OBVANEX.FieldApp.Common
 {
     /// <summary>
-    /// Keeps the application object and logs the app's passages to other apps' screens.
+    /// Follows the app's activities to tell when the app goes to the background and comes back.
     /// </summary>
-    public class AndroidLifecycleMonitor
+    public class AndroidLifecycleMonitor : Java.Lang.Object, Application.IActivityLifecycleCallbacks
     {
-        private readonly Application _application;
+        private int _startedActivities;
+        private bool _externalActivityStarting;
 
-        private AndroidLifecycleMonitor(Application application)
+        private AndroidLifecycleMonitor()
         {
-            _application = application;
         }
 
         public static AndroidLifecycleMonitor Instance { get; private set; }
 
         public static void Create(Application application)
         {
-            Instance = new AndroidLifecycleMonitor(application);
-            Log.Instance.InfoFormat("Application {0} started", application.PackageName);
+            Instance = new AndroidLifecycleMonitor();
+            application.RegisterActivityLifecycleCallbacks(Instance);
+        }
+
+        public bool IsInForeground
+        {
+            get { return _startedActivities > 0; }
         }
 
         /// <summary>
@@ -28,7 +34,47 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         /// </summary>
         public void ExternalActivityStarting()
         {
-            Log.Instance.Info("Starting an external activity");
+            _externalActivityStarting = true;
+        }
+
+        public void OnActivityStarted(Activity activity)
+        {
+            if (_startedActivities++ == 0)
+            {
+                Log.Instance.Info("Application in the foreground");
+                _externalActivityStarting = false;
+            }
+        }
+
+        public void OnActivityStopped(Activity activity)
+        {
+            // Activities started before the monitor was created are not counted.
+            if (_startedActivities > 0 && --_startedActivities == 0)
+            {
+                Log.Instance.Info(_externalActivityStarting ? "Application behind an external activity" : "Application in the background");
+            }
+        }
+
+        public void OnActivityCreated(Activity activity, Bundle savedInstanceState)
+        {
+            Log.Instance.DebugFormat("{0} created", activity.GetType().Name);
+        }
+
+        public void OnActivityDestroyed(Activity activity)
+        {
+            Log.Instance.DebugFormat("{0} destroyed", activity.GetType().Name);
+        }
+
+        public void OnActivityPaused(Activity activity)
+        {
+        }
+
+        public void OnActivityResumed(Activity activity)
+        {
+        }
+
+        public void OnActivitySaveInstanceState(Activity activity, Bundle outState)
+        {
         }
     }
 }

@@ -65,12 +65,19 @@ namespace HostRunner
             switch (words.Length == 0 ? "screen" : words[0])
             {
                 case "tap":
-                    if (!FindView<View>(words[1]).PerformClick())
+                    var tapped = FindView<View>(words[1]);
+                    if (!tapped.PerformClick() && !(tapped is CompoundButton))
                     {
                         throw new ActionException(words[1] + " does nothing when tapped");
                     }
                     break;
                 case "type":
+                    var field = FindView<View>(words[1]);
+                    if (field is SearchView)
+                    {
+                        ((SearchView)field).SetQuery(words.Length > 2 ? words[2] : string.Empty, false);
+                        break;
+                    }
                     FindView<EditText>(words[1]).Text = words.Length > 2 ? words[2] : string.Empty;
                     break;
                 case "item":
@@ -136,17 +143,27 @@ namespace HostRunner
             {
                 var alert = dialog as AlertDialog;
                 text.AppendLine(string.Format("-- dialog \"{0}\"", dialog.Title));
-                if (alert != null && alert.Message != null)
+                if (alert == null)
+                {
+                    Print(dialog.Window.DecorView, 2, text);
+                    continue;
+                }
+                if (alert.Message != null)
                 {
                     text.AppendLine("   " + alert.Message);
                 }
-                Print(dialog.Window.DecorView, 2, text);
-                if (alert != null)
+                for (int i = 0; alert.Items != null && i < alert.Items.Count; i++)
                 {
-                    var buttons = new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral }
-                        .Select(b => alert.GetButton(b)).Where(b => b != null).Select(b => "[" + b.Text + "]");
-                    text.AppendLine("   " + string.Join(" ", buttons));
+                    text.AppendLine(string.Format("   [{0}] {1}{2}", i, alert.Items[i], i == alert.CheckedItem ? " (checked)" : string.Empty));
                 }
+                if (alert.CustomView != null)
+                {
+                    Print(alert.CustomView, 2, text);
+                }
+                // The buttons the dialog shows (those given a text).
+                var buttons = new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral }
+                    .Select(b => alert.GetButton(b)).Where(b => b != null && !string.IsNullOrEmpty(b.Text)).Select(b => "[" + b.Text + "]");
+                text.AppendLine("   " + string.Join(" ", buttons));
             }
             foreach (string toast in _toasts)
             {
