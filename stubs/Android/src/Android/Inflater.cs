@@ -106,7 +106,7 @@ namespace Android.Views
 		{
 			var attrs = new AttributeSet(element);
 			var className = attrs.Get("name") ?? (string)element.Attribute("class");
-			var activity = Context as Activity ?? throw new InflateException("<fragment> needs an activity to inflate into");
+			var activity = ActivityOf(Context) ?? throw new InflateException("<fragment> needs an activity to inflate into");
 			var id = ResourceTable.Current.GetId(attrs.Get("id"), "id");
 			var tag = attrs.Get("tag");
 			var existing = id != 0 ? activity.FragmentManager.FindFragmentById(id) : tag != null ? activity.FragmentManager.FindFragmentByTag(tag) : null;
@@ -120,6 +120,19 @@ namespace Android.Views
 				if (fragment.View.Id == 0) fragment.View.Id = id;
 				fragment.View.LayoutParameters = parent.GenerateLayoutParams(attrs);
 			}
+		}
+
+		/// <summary>The activity a context is or wraps.</summary>
+		private static Activity ActivityOf(Context context)
+		{
+			for (int i = 0; i < 10 && context != null; i++)
+			{
+				if (context is Activity activity) return activity;
+				var next = (context as ContextWrapper)?.BaseContext;
+				if (next == context) break;
+				context = next;
+			}
+			return null;
 		}
 
 		/// <summary>Creates the view of an element and its children.</summary>
