@@ -58,7 +58,7 @@ namespace Brimeto.OBVANEX.FieldApp
                     element.Activated += (sender, e) =>
                     {
                         if (element.Active)
-                            Services.Get<GalaSoft.MvvmLight.Views.INavigationService>().NavigateTo("LeafletMapCaptureView");
+                            Maps.MapModel.Instance.StartCapture(ViewModel.Feature, ViewModel.FeatureType);
                     };
                 }
             }

@@ -88,18 +88,18 @@ namespace Brimeto.OBVANEX.FieldApp
 
             switch (_geometryCollector.GeometryType)
             {
-                case GeometryType.POINT:
+                case GeometryType.Point:
                     _collectPointButton.Visibility = ViewStates.Visible;
                     _digitizePointButton.Visibility = ViewStates.Visible;
                     break;
 
-                case GeometryType.LINE:
+                case GeometryType.Line:
                     _startTrackButton.Visibility = ViewStates.Visible;
                     _collectLineVertexButton.Visibility = ViewStates.Visible;
                     _digitizeLineButton.Visibility = ViewStates.Visible;
                     break;
 
-                case GeometryType.AREA:
+                case GeometryType.Polygon:
                     _startTrackButton.Visibility = ViewStates.Visible;
                     _collectAreaVertexButton.Visibility = ViewStates.Visible;
                     _digitizeAreaButton.Visibility = ViewStates.Visible;

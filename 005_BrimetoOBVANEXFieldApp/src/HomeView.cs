@@ -67,6 +67,7 @@ namespace Brimeto.OBVANEX.FieldApp
             BindViewClickToCommand(Resource.Id.home_projects, this.ViewModel.ShowProjectsCommand);
             BindViewClickToCommand(Resource.Id.home_jobs, this.ViewModel.ShowJobsCommand);
             BindViewClickToCommand(Resource.Id.home_forms, this.ViewModel.ShowFormsCommand);
+            BindViewClickToCommand(Resource.Id.home_map, this.ViewModel.ShowMapCommand);
             
             // Must run before OnPostCreate, which calls SyncState on the toggle created here.
             CreateDrawerLayout();

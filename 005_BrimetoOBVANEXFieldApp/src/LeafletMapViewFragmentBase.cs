@@ -97,9 +97,9 @@ namespace Brimeto.OBVANEX.FieldApp
 
 			SetHasOptionsMenu(true);
 
-			// Any mode other than None makes this a capture map. This decides the toolbar, the
-			// digitize hint, the menu items and the accuracy override for the fragment's lifetime.
-			_isCaptureMap = MapModel.Mode != MapMode.None;
+			// Any mode other than View makes this a capture map, as for the activity. This decides the
+			// toolbar, the digitize hint, the menu items and the accuracy override for the fragment's lifetime.
+			_isCaptureMap = MapModel.Mode != MapMode.View;
 		}
 
 		public override void OnActivityCreated(Bundle savedInstanceState)
@@ -535,7 +535,7 @@ namespace Brimeto.OBVANEX.FieldApp
 		{
 			PositionStatus status = MapModel.PositionStatus;
 
-			bool isDevicePosition = status.ProviderType == ProviderType.Device;
+			bool isDevicePosition = status.ProviderType == ProviderType.GNSS;
 			_leafletMap.TowerIcon = !isDevicePosition;
 			_leafletMap.GnssStatusAlert = status.NoPosition;
 			_leafletMap.SetGnssStatusControlInfo(status.AccuracyValue, status.AccuracyUnits);

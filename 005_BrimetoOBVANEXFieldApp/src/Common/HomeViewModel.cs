@@ -24,6 +24,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             ShowProjectsCommand = new RelayCommand(() => NavigationService.NavigateTo("ProjectListView"));
             ShowJobsCommand = new RelayCommand(() => NavigationService.NavigateTo("JobListView"), () => ApplicationController.Instance.DataManager.CurrentProject != null);
             ShowFormsCommand = new RelayCommand(() => NavigationService.NavigateTo("FeatureListView"), () => ApplicationController.Instance.DataManager.CurrentJob != null);
+            ShowMapCommand = new RelayCommand(() => Maps.MapModel.Instance.ShowMap(), () => ApplicationController.Instance.DataManager.CurrentJob != null);
         }
 
         public string AccountLabel { get { return "Account"; } }
@@ -67,6 +68,8 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         public RelayCommand ShowJobsCommand { get; private set; }
 
         public RelayCommand ShowFormsCommand { get; private set; }
+
+        public RelayCommand ShowMapCommand { get; private set; }
 
         public RelayCommand LogoutCommand { get; private set; }
 

@@ -22,6 +22,12 @@ namespace TerraFlex.Core.Features
         /// </summary>
         public int Color { get; set; }
 
+        /// <summary>
+        /// The worst horizontal accuracy (metres) a position may have to be used for the geometry;
+        /// null uses every position.
+        /// </summary>
+        public double? RequiredAccuracy { get; set; }
+
         public List<FieldDefinition> Fields { get; set; } = new List<FieldDefinition>();
     }
 
