@@ -87,6 +87,7 @@ namespace Brimeto.OBVANEX.FieldApp
             navigationService.Configure("FIHomeView", typeof(FIHomeView));
             navigationService.Configure("FIInspectionListView", typeof(FIInspectionListView));
             navigationService.Configure("FISubInspectionView", typeof(FISubInspectionView));
+            navigationService.Configure("TutorialView", typeof(TutorialView));
             return navigationService;
         }
     }

@@ -53,6 +53,10 @@ namespace Brimeto.OBVANEX.FieldApp
                             Sign((SignatureElement)element);
                     };
                 }
+                else if (element is SubInspectionElement)
+                {
+                    element.ValueChanged += (sender, e) => FISubInspectionView.Open((SubInspectionElement)element);
+                }
                 else if (element is PositionElement)
                 {
                     element.Activated += (sender, e) =>

@@ -6,10 +6,14 @@ using Brimeto.OBVANEX.Resources;
 
 namespace Brimeto.OBVANEX.FieldApp
 {
+    public class LoginViewFragment : LoginViewFragment<LoginViewModel>
+    {
+    }
+
     /// <summary>
     /// The sign-in form: user name (filled with the last one used), password and the Login button.
     /// </summary>
-    public class LoginViewFragment : FragmentBase<LoginViewModel>
+    public class LoginViewFragment<T> : FragmentBase<T> where T : LoginViewModel
     {
         private LoginEditText _userName;
         private LoginEditText _password;

@@ -35,8 +35,10 @@ namespace Brimeto.OBVANEX.FieldApp
 			_pageIndicator.SetSnap (true);
 			var skipButton = view.FindViewById<Button> (Resource.Id.tutorial_skip);
 			skipButton.Text = TerraFlexStrings.Skip;
+			skipButton.Click += (sender, e) => ViewModel.CloseCommand.Execute (null);
 			var nextButton = view.FindViewById<Button> (Resource.Id.tutorial_next);
 			nextButton.Text = TerraFlexStrings.Next;
+			nextButton.Click += (sender, e) => ViewModel.NextCommand.Execute (null);
 			return view;
 		}
 

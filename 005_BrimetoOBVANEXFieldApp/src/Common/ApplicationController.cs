@@ -22,7 +22,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             Directory.CreateDirectory(DataFolder);
             Log.Instance = new FileLogger(DataFolder);
             ConnectionMonitor = new ConnectionMonitor();
-            Edition = new Edition(true);
+            Edition = new Edition(!SettingsManager.Instance.InspectionEdition);
             DataManager = new DataManager();
             Instance = this;
             RestoreProject();

@@ -66,6 +66,14 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 
             Message = string.Empty;
             Password = null;
+            ShowHome();
+        }
+
+        /// <summary>
+        /// Where a sign-in leads.
+        /// </summary>
+        protected virtual void ShowHome()
+        {
             ViewNavigator.ShowHome();
         }
     }

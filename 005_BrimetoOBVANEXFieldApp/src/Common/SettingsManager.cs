@@ -136,6 +136,14 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             set { SetStringValue("RealtimeSource", value ?? string.Empty); }
         }
 
+        /// <summary>
+        /// Whether the app is the inspection edition: projects of inspections, without jobs.
+        /// </summary>
+        public bool InspectionEdition
+        {
+            get { return GetBoolValue("InspectionEdition"); }
+        }
+
         public bool DebugOptionsEnabled
         {
             get { return GetBoolValue("DebugOptionsEnabled"); }

@@ -14,15 +14,19 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 
         /// <summary>
         /// Home when signed in, else the sign-in screen. Either one replaces the screen shown now.
+        /// The inspection edition (projects without jobs) has its own home and sign-in.
         /// </summary>
         public static void ShowHome()
         {
-            Replace(ApplicationController.Instance.IsSignedIn ? "HomeView" : "LoginView");
+            if (ApplicationController.Instance.IsSignedIn)
+                Replace(ApplicationController.Instance.Edition.SupportsJobs ? "HomeView" : "FIHomeView");
+            else
+                ShowLogin();
         }
 
         public static void ShowLogin()
         {
-            Replace("LoginView");
+            Replace(ApplicationController.Instance.Edition.SupportsJobs ? "LoginView" : "FILoginView");
         }
 
         public static void GoBack()
