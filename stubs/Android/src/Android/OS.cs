@@ -103,13 +103,16 @@ namespace Android.OS
 			}
 		}
 
-		/// <summary>Runs every message that is due now (including those they post with no delay); returns how many ran.</summary>
+		/// <summary>
+		/// Runs every message that is due now (including those they post with no delay); returns how
+		/// many ran. It stops after 100000 messages, so that work re-posting itself forever can't hang the host.
+		/// </summary>
 		public int RunPending()
 		{
 			Thread = Thread.CurrentThread;
 			int count = 0;
 			Message message;
-			while ((message = NextDue()) != null)
+			while (count < 100000 && (message = NextDue()) != null)
 			{
 				message.Action();
 				count++;

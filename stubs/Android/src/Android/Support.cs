@@ -339,7 +339,8 @@ namespace Android.Webkit
 
 	/// <summary>
 	/// A web view without a browser engine: it records the pages loaded (LoadedUrls) and the scripts run
-	/// ("javascript:" URLs and EvaluateJavascript, in Scripts). The host plays the page's side with
+	/// ("javascript:" URLs and EvaluateJavascript, in Scripts); file:///android_asset/ is the assets/ folder
+	/// beside the program (a page missing there fails to load). The host plays the page's side with
 	/// NavigateFrom (a link or callback URL the page opens), which goes through the client as on a phone.
 	/// </summary>
 	public class WebView : Android.Widget.AbsoluteLayout
@@ -382,6 +383,13 @@ namespace Android.Webkit
 			LoadedUrls.Add(url);
 			new Handler(Looper.MainLooper).Post(() =>
 			{
+				// The app's assets are the assets/ folder beside the program, as the app's build copies them.
+				const string assets = "file:///android_asset/";
+				if (url.StartsWith(assets) && !System.IO.File.Exists(System.IO.Path.Combine(AppContext.BaseDirectory, "assets", url.Substring(assets.Length))))
+				{
+					_client.OnReceivedError(this, ClientError.FileNotFound, "net::ERR_FILE_NOT_FOUND", url);
+					return;
+				}
 				_client.OnPageStarted(this, url, null);
 				_chrome.OnProgressChanged(this, 100);
 				_client.OnPageFinished(this, url);

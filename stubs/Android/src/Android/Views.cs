@@ -1018,7 +1018,7 @@ namespace Android.Views
 	public class InflateException : Java.Lang.RuntimeException
 	{
 		public InflateException(string message) : base(message) { }
-		public InflateException(string message, System.Exception cause) : base(message) { }
+		public InflateException(string message, System.Exception cause) : base(message, cause) { }
 	}
 
 	[Flags]
