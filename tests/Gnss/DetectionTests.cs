@@ -17,6 +17,7 @@ namespace Tests.Gnss
         [Theory]
         [InlineData(ReceiverProtocol.DCOL, "DCOL")]
         [InlineData(ReceiverProtocol.NMEA, "NMEA")]
+        [InlineData(ReceiverProtocol.SiRF, "SiRF")]
         public void DetectorNamesTheReceiversProtocol(ReceiverProtocol protocol, string expected)
         {
             using var receiver = new ReceiverStandIn(-43.5, 172.6, 20.0, 6, protocol);

@@ -24,6 +24,10 @@ namespace GnssDevices
         private readonly Random _random = new Random();
         private Timer _timer;
         private int _transmission;
+        // What the port speaks now: a SiRF chip switches to NMEA when told to.
+        private ReceiverProtocol _protocol;
+        // NMEA sentence types switched on (null: all of them).
+        private HashSet<string> _nmeaTypes;
         private volatile bool _closed;
 
         public ReceiverSession(ReceiverStandIn receiver, TcpClient client)
@@ -31,16 +35,21 @@ namespace GnssDevices
             _receiver = receiver;
             _client = client;
             _stream = client.GetStream();
+            _protocol = receiver.Protocol;
         }
 
         public void Run()
         {
-            if (_receiver.Protocol == ReceiverProtocol.NMEA)
+            if (_protocol == ReceiverProtocol.NMEA)
             {
                 _timer = new Timer(OnEpoch, null, 0, _receiver.EpochMs);
             }
             try
             {
+                if (_protocol == ReceiverProtocol.SiRF)
+                {
+                    ReadSiRFFrames();
+                }
                 ReadFrames();
             }
             catch (IOException)
@@ -108,11 +117,106 @@ namespace GnssDevices
                 }
                 var frame = new ReceivedFrame((byte)id, payload);
                 _receiver.Log(frame);
-                if (_receiver.Protocol == ReceiverProtocol.DCOL)
+                if (_protocol == ReceiverProtocol.DCOL)
                 {
                     Answer(frame);
                 }
             }
+        }
+
+        // SiRF binary framing: A0 A2, 15-bit length, payload (message ID first), 15-bit sum of the
+        // payload, B0 B3. Runs until the client switches the port to NMEA.
+        private void ReadSiRFFrames()
+        {
+            int previous = -1;
+            while (!_closed && _protocol == ReceiverProtocol.SiRF)
+            {
+                int b = _stream.ReadByte();
+                if (b < 0)
+                {
+                    throw new IOException("connection closed");
+                }
+                if (previous != 0xA0 || b != 0xA2)
+                {
+                    previous = b;
+                    continue;
+                }
+                previous = -1;
+                int length = (Next() << 8) | Next();
+                var payload = new byte[length];
+                int sum = 0;
+                for (int i = 0; i < length; i++)
+                {
+                    payload[i] = (byte)Next();
+                    sum += payload[i];
+                }
+                int checksum = (Next() << 8) | Next();
+                if (Next() != 0xB0 || Next() != 0xB3 || length == 0 || checksum != (sum & 0x7FFF))
+                {
+                    continue;
+                }
+                var data = new byte[length - 1];
+                Array.Copy(payload, 1, data, 0, data.Length);
+                var frame = new ReceivedFrame(payload[0], data);
+                _receiver.Log(frame);
+                AnswerSiRF(frame);
+            }
+        }
+
+        private void AnswerSiRF(ReceivedFrame frame)
+        {
+            switch (frame.ID)
+            {
+                case 132:   // poll software version
+                    SiRFReply(6, Encoding.ASCII.GetBytes("GSW3.5.0 StandIn"));
+                    break;
+                case 152:   // poll navigation parameters
+                    SiRFReply(19, SiRFNavigationParameters());
+                    break;
+                case 129:   // switch to NMEA: mode, then rate and checksum pairs GGA, GLL, GSA, GSV, RMC, VTG, MSS, -, ZDA
+                    SiRFReply(11, new[] { frame.ID });
+                    var types = new HashSet<string>();
+                    string[] names = { "GGA", "GLL", "GSA", "GSV", "RMC", "VTG", "MSS", "", "ZDA" };
+                    for (int i = 0; i < names.Length; i++)
+                    {
+                        if (1 + 2 * i < frame.Payload.Length && frame.Payload[1 + 2 * i] > 0)
+                        {
+                            types.Add(names[i]);
+                        }
+                    }
+                    _nmeaTypes = types;
+                    _protocol = ReceiverProtocol.NMEA;
+                    _timer = new Timer(OnEpoch, null, 0, _receiver.EpochMs);
+                    break;
+                default:    // other commands are acknowledged
+                    SiRFReply(11, new[] { frame.ID });
+                    break;
+            }
+        }
+
+        // Message 19: sub ID, mode and mask settings; elevation mask 5 degrees, power mask 12 dB-Hz.
+        private static byte[] SiRFNavigationParameters()
+        {
+            return new BigEndianWriter().Byte(0).Bytes(new byte[3]).Byte(0).Byte(0).Short(0)
+                .Byte(0).Byte(0).Byte(0).Byte(1).Byte(0).Byte(0).Bytes(new byte[4])
+                .Byte(0).Short(50).Byte(12).Bytes(new byte[4])
+                .Byte(0).Byte(0).Byte(0).Bytes(new byte[4])
+                .Byte(0).UInt(0).UInt(0).Byte(0).UInt(0).Byte(0).UInt(0).UInt(0)
+                .Byte(0).Short(0).Short(0).Byte(0).Byte(0).Byte(0).ToArray();
+        }
+
+        private void SiRFReply(byte id, byte[] data)
+        {
+            var payload = new byte[data.Length + 1];
+            payload[0] = id;
+            data.CopyTo(payload, 1);
+            int sum = 0;
+            foreach (byte p in payload)
+            {
+                sum += p;
+            }
+            Write(new BigEndianWriter().Byte(0xA0).Byte(0xA2).Short(payload.Length).Bytes(payload)
+                .Short(sum & 0x7FFF).Byte(0xB0).Byte(0xB3).ToArray());
         }
 
         private int Next()
@@ -255,11 +359,14 @@ namespace GnssDevices
             try
             {
                 var utc = DateTime.UtcNow;
-                if (_receiver.Protocol == ReceiverProtocol.NMEA)
+                if (_protocol == ReceiverProtocol.NMEA)
                 {
                     foreach (var s in NmeaOutput.Epoch(_receiver.Latitude, _receiver.Longitude, _receiver.Height, _receiver.Sky, utc))
                     {
-                        Write(Encoding.ASCII.GetBytes(s));
+                        if (_nmeaTypes == null || _nmeaTypes.Contains(s.Substring(3, 3)))
+                        {
+                            Write(Encoding.ASCII.GetBytes(s));
+                        }
                     }
                     return;
                 }

@@ -1,7 +1,8 @@
 // Stand-in for a GNSS receiver: a TCP server on 127.0.0.1 that behaves like a receiver for a fixed
 // position and satellite count. In DCOL mode it answers the break request, option pages, status and
 // login queries and acknowledges commands, and streams the GSOF records the client switches on; in
-// NMEA mode it streams GGA, GSA, GSV, RMC, VTG and ZDA. It keeps a log of the DCOL frames it receives.
+// NMEA mode it streams GGA, GSA, GSV, RMC, VTG and ZDA; in SiRF mode it answers version and navigation
+// parameter polls and acknowledges commands until told to switch to NMEA. It logs the frames it receives.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -13,10 +14,12 @@ namespace GnssDevices
     public enum ReceiverProtocol
     {
         DCOL,
-        NMEA
+        NMEA,
+        // SiRF binary until the client switches the port to NMEA (no binary navigation output).
+        SiRF
     }
 
-    /// <summary>A DCOL frame received from a client: its packet ID and payload.</summary>
+    /// <summary>A DCOL or SiRF frame received from a client: its message ID and payload.</summary>
     public sealed class ReceivedFrame
     {
         public ReceivedFrame(byte id, byte[] payload)
@@ -67,7 +70,7 @@ namespace GnssDevices
         /// <summary>The TCP port it listens on, on 127.0.0.1 (0 until started).</summary>
         public int Port { get; private set; }
 
-        /// <summary>A copy of the DCOL frames received so far, in order.</summary>
+        /// <summary>A copy of the frames received so far, in order.</summary>
         public ReceivedFrame[] Received
         {
             get { lock (_received) { return _received.ToArray(); } }

@@ -48,9 +48,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
             // Only do this if connection can accept data and send it to the receiver.
             if(connection.CanSendData)
             {
-                // The builder is given the Connection property, not the connection argument; that
-                // property is only set by base.Open further down, so the two can differ here.
-                OutputBuilder = new SiRFOutputBuilder(WorkQueue, Connection);
+                // The builder is given the connection argument: the Connection property is only set
+                // by base.Open further down, and the builder needs the connection now.
+                OutputBuilder = new SiRFOutputBuilder(WorkQueue, connection);
             }
             
             // The boot manager must exist before SubscribeToConverters so that it is wired to the

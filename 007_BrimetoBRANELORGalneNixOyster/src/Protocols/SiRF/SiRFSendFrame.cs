@@ -82,8 +82,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
             AddChecksum();
 
             // Add the terminator
-            FrameAccessor.Add(this, 0xB0);
-            FrameAccessor.Add(this, 0xB3);
+            FrameAccessor.Add(this, (byte)0xB0);
+            FrameAccessor.Add(this, (byte)0xB3);
 
             // Frames shorter than the minimum (9 bytes, which is 8 bytes of framing plus an ID)
             // are never published.
@@ -106,8 +106,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
         private void AddHeader()
         {
         	// SiRF data frames must start STX1, STX2, and Length(2).
-            FrameAccessor.Add(this, 0xA0);		// STX1 
-            FrameAccessor.Add(this, 0xA2);		// STX2
+            FrameAccessor.Add(this, (byte)0xA0);		// STX1 
+            FrameAccessor.Add(this, (byte)0xA2);		// STX2
             // Reserves two bytes for the length, which Complete fills in later.
             FrameAccessor.Add(this, (ushort)0);	// payload length
             FrameAccessor.Add(this, (byte)_sendID);

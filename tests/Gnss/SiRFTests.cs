@@ -1,0 +1,47 @@
+using System;
+using System.Text;
+using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
+using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF;
+using GnssDevices;
+using Xunit;
+using static Tests.Gnss.ConnectionTests;
+
+namespace Tests.Gnss
+{
+    // Job 5: a SiRF receiver boots through its version and navigation-parameter polls and is switched to NMEA.
+    public class SiRFTests
+    {
+        [Fact]
+        public void SiRFReceiverBootsAndSwitchesToNmea()
+        {
+            using var receiver = new ReceiverStandIn(-43.5, 172.6, 20.0, 6, ReceiverProtocol.SiRF);
+            receiver.Start();
+            var connection = new NetworkConnection(new Uri("tcp://127.0.0.1:" + receiver.Port));
+            connection.Open();
+            var text = new StringBuilder();
+            connection.DataBufferReceived += b => { lock (text) text.Append(Encoding.ASCII.GetString(b)); };
+            var sirf = new SiRFReceiver();
+            IReceiverInfo info = null;
+            sirf.Initialised += (i, c) => info = i;
+            sirf.Open(connection);
+            try
+            {
+                Assert.True(WaitFor(() => info != null, 15000));
+                Assert.Equal("SiRF", info.Protocol);
+                Assert.Equal("GSW3", info.Chipset);
+
+                // GGA every second, no GLL.
+                var toNmea = new SiRFSwitchToNMEA(4800, 1, 0, 1, 1, 1, 0, 0, 1);
+                Assert.True(connection.SendData(toNmea.ConstructFrame().Store()));
+                Assert.True(WaitFor(() => { lock (text) return text.ToString().Contains("$GPGGA,"); }));
+                lock (text) Assert.DoesNotContain("$GPGLL", text.ToString());
+            }
+            finally
+            {
+                sirf.Close();
+                connection.Close();
+            }
+        }
+    }
+}
