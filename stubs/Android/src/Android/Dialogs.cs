@@ -34,7 +34,7 @@ namespace Android.App
 
 		public int ThemeResId { get; }
 
-		public Window Window { get { return _window ?? (_window = new Window(Context)); } }
+		public Window Window { get { return _window ?? (_window = new Window(Context) { IsDialog = true }); } }
 
 		public bool IsShowing { get; private set; }
 

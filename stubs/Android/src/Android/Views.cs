@@ -906,13 +906,13 @@ namespace Android.Views
 
 		public bool IsAttached { get; private set; }
 
+		/// <summary>A dialog's window, which takes the height its content needs.</summary>
+		internal bool IsDialog { get; set; }
+
 		public void SetContentView(View view)
 		{
 			_content.RemoveAllViews();
-			var lp = view.LayoutParameters;
-			_content.AddView(view, lp == null || (lp.Width == ViewGroup.LayoutParams.WrapContent && lp.Height == ViewGroup.LayoutParams.WrapContent && !(Context is Android.App.Activity))
-				? lp ?? new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent)
-				: lp);
+			_content.AddView(view, view.LayoutParameters ?? new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
 		}
 
 		public void SetContentView(int layoutResId) { SetContentView(new LayoutInflater(Context).Inflate(layoutResId, null)); }
@@ -974,7 +974,7 @@ namespace Android.Views
 			var metrics = DisplayMetrics.Default;
 			int width = Attributes.Width > 0 ? Attributes.Width : metrics.WidthPixels;
 			int height = Attributes.Height > 0 ? Attributes.Height : metrics.HeightPixels;
-			if (!(Context is Android.App.Activity) && Attributes.Height <= 0)
+			if (IsDialog && Attributes.Height <= 0)
 			{
 				height = System.Math.Min(height, ((ViewGroup)DecorView).MeasureContent(width, height).Height);
 			}
