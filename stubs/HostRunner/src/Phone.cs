@@ -55,7 +55,7 @@ namespace HostRunner
         }
 
         /// <summary>
-        /// Runs one action (tap ID, type ID TEXT, item ID N, menu ID, back, up, dialog BUTTON, draw ID, wait MS, screen)
+        /// Runs one action (tap ID, type ID TEXT, item ID N, menu ID, back, up, dialog BUTTON, draw ID, web ID URL, wait MS, screen)
         /// and returns the screen after it.
         /// </summary>
         public string Do(string action)
@@ -109,6 +109,10 @@ namespace HostRunner
                     pad.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, pad.Width / 4f, pad.Height / 2f));
                     pad.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, pad.Width / 2f, pad.Height / 3f));
                     pad.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, pad.Width * 3 / 4f, pad.Height / 2f));
+                    break;
+                case "web":
+                    // The map page opens a URL (a callback: on a tap), as its script would.
+                    FindView<Android.Webkit.WebView>(words[1]).NavigateFrom(words[2]);
                     break;
                 case "wait":
                     Looper.MainLooper.RunFor(TimeSpan.FromMilliseconds(int.Parse(words[1])));
@@ -289,6 +293,15 @@ namespace HostRunner
                 text.Append(' ', depth * 2).AppendLine(line);
                 depth++;
             }
+            var web = view as Android.Webkit.WebView;
+            if (web != null)
+            {
+                // What the page shows: the last call of each of its functions that the app made.
+                foreach (var call in web.Scripts.GroupBy(c => c.Split('(')[0]).Select(g => g.Last()))
+                {
+                    text.Append(' ', depth * 2).AppendLine(call);
+                }
+            }
             var group = view as ViewGroup;
             if (group == null)
             {
@@ -326,6 +339,10 @@ namespace HostRunner
             }
             var textView = view as TextView;
             string content = textView == null ? null : textView.Text;
+            if (view is Android.Webkit.WebView)
+            {
+                content = ((Android.Webkit.WebView)view).Url;
+            }
             if (textView != null && content != null && (textView.InputType & InputTypes.TextVariationPassword) == InputTypes.TextVariationPassword)
             {
                 content = new string('*', content.Length);
@@ -335,10 +352,10 @@ namespace HostRunner
                 return null;
             }
             var line = new StringBuilder(name ?? "-").Append(' ').Append(view.GetType().Name);
-            if (textView != null)
+            if (textView != null || content != null)
             {
                 line.Append(" \"").Append(content).Append('"');
-                if (string.IsNullOrEmpty(content) && !string.IsNullOrEmpty(textView.Hint))
+                if (textView != null && string.IsNullOrEmpty(content) && !string.IsNullOrEmpty(textView.Hint))
                 {
                     line.Append(" (hint \"").Append(textView.Hint).Append("\")");
                 }
