@@ -4,6 +4,7 @@ using Android.OS;
 using Android.Widget;
 using GalaSoft.MvvmLight.Helpers;
 using Brimeto.OBVANEX.FieldApp.Common;
+using Brimeto.OBVANEX.Resources;
 
 namespace Brimeto.OBVANEX.FieldApp
 {
@@ -17,6 +18,7 @@ namespace Brimeto.OBVANEX.FieldApp
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
+            Title = TerraFlexStrings.BrimetoTerraFlex;
             SetContentView(Resource.Layout.FIHomeView);
 
             var projectImage = FindViewById<FIProjectImageView>(Resource.Id.fi_project_image);

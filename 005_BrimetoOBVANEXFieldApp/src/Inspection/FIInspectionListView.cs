@@ -47,7 +47,7 @@ namespace Brimeto.OBVANEX.FieldApp
             base.OnResume();
             _items = ViewModel.FeatureList.ToList();
             _list.Adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleListItem1,
-                _items.Select(i => string.Format("{0} {1} ({2})", i.Layer, i.Label1, i.FeatureStatus)).ToList());
+                _items.Select(i => string.Join(" ", new[] { i.Layer, i.Label1, "(" + i.FeatureStatus + ")" }.Where(t => !string.IsNullOrEmpty(t)))).ToList());
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)
