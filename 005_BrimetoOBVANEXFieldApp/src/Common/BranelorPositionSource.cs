@@ -347,7 +347,8 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             state.AntennaConnected = status.AntennaConnected;
             state.ExternalAntenna = status.ExternalAntenna;
             state.SupportsPowerLevel = !double.IsNaN(status.PowerPercent);
-            state.PowerPercent = status.PowerPercent;
+            // The GNSS library reports the charge as a fraction (1.0 = full).
+            state.PowerPercent = status.PowerPercent * 100.0;
             if (AntennaSettings != null)
             {
                 AntennaSettings.ActualAntennaStatusChanged(status.AntennaConnected, !status.ExternalAntenna);

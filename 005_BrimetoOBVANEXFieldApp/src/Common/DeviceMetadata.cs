@@ -14,14 +14,22 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 
         public bool TryGetValue(string identifier, out string value)
         {
-            value = GetStringValue("DeviceModel_" + identifier);
+            value = GetStringValue(Key(identifier));
             return value.Length > 0;
         }
 
         public bool TrySetValue(string identifier, string value)
         {
-            SetStringValue("DeviceModel_" + identifier, value ?? string.Empty);
+            SetStringValue(Key(identifier), value ?? string.Empty);
             return true;
+        }
+
+        /// <summary>
+        /// A settings name: a Bluetooth address's colons can't stand in one.
+        /// </summary>
+        private static string Key(string identifier)
+        {
+            return "DeviceModel_" + identifier.Replace(':', '_');
         }
     }
 }

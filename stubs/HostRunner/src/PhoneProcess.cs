@@ -67,6 +67,12 @@ namespace HostRunner
 
             protected override Assembly Load(AssemblyName name)
             {
+                // The folder's System.Drawing.Common is the package's refusing facade; the default context
+                // has the Unix one (runtimes/unix) that the program's deps.json names.
+                if (name.Name == "System.Drawing.Common")
+                {
+                    return null;
+                }
                 string file = Path.Combine(_folder, name.Name + ".dll");
                 return File.Exists(file) ? LoadFromAssemblyPath(file) : null;
             }
