@@ -27,13 +27,14 @@ namespace Tests.Gnss
             public bool Failed;
             public DisconnectedReason? Disconnected;
 
-            public Session(bool demandLogin = false)
+            public Session(bool demandLogin = false, Action<GNSSEngine> beforeConnect = null)
             {
                 Receiver = new ReceiverStandIn(-43.5, 172.6, 20.0, 8, ReceiverProtocol.DCOL) { DemandLogin = demandLogin };
                 Receiver.Start();
                 Engine.Connected += (i, c) => { Info = i; Capabilities = c; };
                 Engine.ConnectFailed += r => Failed = true;
                 Engine.Disconnected += r => Disconnected = r;
+                beforeConnect?.Invoke(Engine);
                 var connection = new NetworkConnection(new Uri("tcp://127.0.0.1:" + Receiver.Port));
                 connection.Open();
                 Engine.Connect(connection);
@@ -109,6 +110,18 @@ namespace Tests.Gnss
                 Assert.Equal(DisconnectedReason.ReceiverPowerDown, s.Disconnected);
                 Assert.Equal(9, s.Sent(90)[0].Payload.Length);
             }
+        }
+
+        // Settings given before the receiver has booted wait for the boot, then go out.
+        [Fact]
+        public void SettingsGivenBeforeTheBootAreSentAfterIt()
+        {
+            using var s = new Session(beforeConnect: e => e.RealtimeSettings = new RealtimeSettings(new RTCSettings { Source = RTCSourceType.SBAS }));
+            s.Engine.InstallOption("ABC123");
+            Assert.True(WaitFor(() => s.Sent(163).Length > 0 && s.Sent(193).Length == 1, 15000));
+            var ids = s.Receiver.Received.Select(f => f.ID).ToList();
+            int boot = ids.IndexOf(65);     // ADSTAT, asked in the boot's second phase
+            Assert.True(ids.IndexOf(163) > boot && ids.IndexOf(193) > boot);
         }
 
         [Fact]

@@ -58,7 +58,7 @@ namespace Tests.Gnss
         [Fact]
         public void InternetSourceMovesCorrectionsIntoTheReceiverAndGgaToTheCaster()
         {
-            byte[] corrections = { 0xD3, 0x00, 0x13, 0x3E, 0xD0, 0x00, 0x03 };
+            byte[] corrections = Enumerable.Range(0, 600).Select(i => (byte)(i * 7)).ToArray();
             using var caster = new CasterStandIn(Table, corrections);
             caster.Start();
             using var s = new DcolEngineTests.Session();
@@ -70,9 +70,10 @@ namespace Tests.Gnss
                 new SettingsNTRIP(entry, "user", "pass"));
             s.Engine.RealtimeSettings = settings;
 
-            // GENERALMSG carries the caster's bytes to the receiver, each byte inverted.
-            Assert.True(WaitFor(() => s.Sent(153).Any(f => Convert.ToHexString(f.Payload.Skip(1).Select(b => (byte)~b).ToArray())
-                .Contains(Convert.ToHexString(corrections))), 15000));
+            // GENERALMSG carries the caster's bytes to the receiver, each byte inverted, at most 250 to a message.
+            Assert.True(WaitFor(() => Convert.ToHexString(s.Sent(153).SelectMany(f => f.Payload.Skip(1)).Select(b => (byte)~b).ToArray())
+                .Contains(Convert.ToHexString(corrections)), 15000));
+            Assert.All(s.Sent(153), f => Assert.InRange(f.Payload.Length, 2, 251));
             Assert.True(WaitFor(() => caster.Received.Contains("$GPGGA,"), 15000));
             Assert.Contains("GET /NEAR", caster.Received);
         }
