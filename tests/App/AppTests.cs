@@ -65,6 +65,19 @@ namespace Tests.App
         }
 
         [Fact]
+        public void StartDropsASessionTheServiceRefusesAndKeepsTheUserWhenTheServiceIsAway()
+        {
+            SignIn(StartPhone());
+            Directory.Delete(Path.Combine(_folder, "service", "sessions"), true);
+            Directory.CreateDirectory(Path.Combine(_folder, "service", "sessions"));
+            Assert.StartsWith("== LoginView", StartPhone().Screen);
+
+            SignIn(StartPhone());
+            _service.Dispose();
+            Assert.StartsWith("== HomeView", StartPhone().Screen);
+        }
+
+        [Fact]
         public void SignInFlagsAnEmptyFieldRefusesAWrongPasswordAndSignsOut()
         {
             var phone = StartPhone();
