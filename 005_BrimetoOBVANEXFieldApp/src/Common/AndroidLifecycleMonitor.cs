@@ -24,11 +24,6 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             application.RegisterActivityLifecycleCallbacks(Instance);
         }
 
-        public bool IsInForeground
-        {
-            get { return _startedActivities > 0; }
-        }
-
         /// <summary>
         /// The app hands over to another app's screen (camera, e-mail) and expects to come back.
         /// </summary>
