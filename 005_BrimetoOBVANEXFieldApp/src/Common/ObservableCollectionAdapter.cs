@@ -7,7 +7,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 {
     /// <summary>
     /// A list adapter over an observable collection: the list is redrawn when the collection
-    /// changes. Subclasses name each row's layout and fill the row's views.
+    /// changes, while its activity lives. Subclasses name each row's layout and fill the row's views.
     /// </summary>
     public abstract class ObservableCollectionAdapter<T> : BaseAdapter<T>
     {
@@ -18,7 +18,21 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         {
             _context = context;
             _items = items;
-            _items.CollectionChanged += (sender, e) => NotifyDataSetChanged();
+            _items.CollectionChanged += Items_CollectionChanged;
+        }
+
+        /// <summary>
+        /// The collection outlives the screen: once its activity is gone, the adapter stops
+        /// following it.
+        /// </summary>
+        private void Items_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            if (_context.IsDestroyed)
+            {
+                _items.CollectionChanged -= Items_CollectionChanged;
+                return;
+            }
+            NotifyDataSetChanged();
         }
 
         public override T this[int position]
