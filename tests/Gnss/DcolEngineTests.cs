@@ -22,6 +22,7 @@ namespace Tests.Gnss
         {
             public readonly ReceiverStandIn Receiver;
             public readonly GNSSEngine Engine = new GNSSEngine();
+            readonly NetworkConnection _connection;
             public IReceiverInfo Info;
             public IReceiverCapabilities Capabilities;
             public bool Failed;
@@ -35,9 +36,9 @@ namespace Tests.Gnss
                 Engine.ConnectFailed += r => Failed = true;
                 Engine.Disconnected += r => Disconnected = r;
                 beforeConnect?.Invoke(Engine);
-                var connection = new NetworkConnection(new Uri("tcp://127.0.0.1:" + Receiver.Port));
-                connection.Open();
-                Engine.Connect(connection);
+                _connection = new NetworkConnection(new Uri("tcp://127.0.0.1:" + Receiver.Port));
+                _connection.Open();
+                Engine.Connect(_connection);
             }
 
             public ReceivedFrame[] Sent(byte id) => Receiver.Received.Where(f => f.ID == id).ToArray();
@@ -45,6 +46,7 @@ namespace Tests.Gnss
             public void Dispose()
             {
                 Engine.Dispose();
+                _connection.Close();
                 Receiver.Stop();
             }
         }

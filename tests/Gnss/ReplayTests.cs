@@ -61,6 +61,7 @@ namespace Tests.Gnss
                     replay.Close();
                 }
             }
+            File.Delete(path);
         }
     }
 }
