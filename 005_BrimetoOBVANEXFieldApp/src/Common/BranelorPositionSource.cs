@@ -32,6 +32,9 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         private IConnection _connection;
         private int _attempt;
         private IRTCStatus _realtimeStatus;
+        private int _satellitesUsed;
+        private int _satellitesTracked;
+        private DOPInfo _dops;
         private IDictionary<RTXType, IRTCStatusRTXSubscription> _rtxSubscriptions = new Dictionary<RTXType, IRTCStatusRTXSubscription>();
 
         /// <summary>
@@ -43,6 +46,20 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             AntennaStore.ConfigurationFolder = AppContext.BaseDirectory;
             var metadata = new DeviceMetadata(new AndroidSettingsStore(Application.Context));
             SimpleIoc.Default.Register<IDeviceCatalog>(() => new BluetoothManagement(metadata));
+
+            // The receiver chosen last (the selector keeps it in the settings) is connected again.
+            var settings = SettingsManager.Instance;
+            if (settings.PositionSourceType == PositionSourceType.Branelor && settings.PositionSourceDeviceInfo != null)
+            {
+                try
+                {
+                    Services.Get<IPositionSourceSelector>().SelectBranelorPositionSource(settings.PositionSourceDeviceInfo);
+                }
+                catch (AdapterNotAvailableException ex)
+                {
+                    Log.Instance.Error("BranelorPositionSource: the last receiver is not connected", ex);
+                }
+            }
         }
 
         /// <summary>
@@ -314,30 +331,35 @@ namespace Brimeto.OBVANEX.FieldApp.Common
                 position.AntennaAdjustedAltitude = position.Altitude - position.AntennaHeight;
             }
 
-            if (solution.Satellites != null)
+            if (solution.Satellites != null && solution.Satellites.Length > 0)
             {
-                var state = new SolutionState();
-                state.SatelliteCount = solution.Satellites.Length;
-                state.HDOP = solution.DOPInfo == null ? double.NaN : solution.DOPInfo.HDOP;
-                state.PDOP = solution.DOPInfo == null ? double.NaN : solution.DOPInfo.PDOP;
-                OnSolutionStateChanged(state);
+                _satellitesUsed = solution.Satellites.Length;
             }
+            _dops = solution.DOPInfo ?? _dops;
+            PublishSolutionState();
 
             OnReceivingPositionsChanged(true);
             OnNewPosition(position);
         }
 
-        /// <summary>
-        /// The satellites tracked, when the solution did not say which it used.
-        /// </summary>
         private void OnTrackingState(ITrackingState trackingState)
         {
-            if (SolutionState != null)
-            {
-                return;
-            }
+            _satellitesTracked = trackingState.Count;
+            PublishSolutionState();
+        }
+
+        /// <summary>
+        /// The satellites the solution used, or those tracked until the receiver says which it used.
+        /// </summary>
+        private void PublishSolutionState()
+        {
             var state = new SolutionState();
-            state.SatelliteCount = trackingState.Count;
+            state.SatelliteCount = _satellitesUsed > 0 ? _satellitesUsed : _satellitesTracked;
+            if (_dops != null)
+            {
+                state.HDOP = _dops.HDOP;
+                state.PDOP = _dops.PDOP;
+            }
             OnSolutionStateChanged(state);
         }
 
@@ -384,6 +406,9 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         {
             base.OnDisconnected();
             _realtimeStatus = null;
+            _satellitesUsed = 0;
+            _satellitesTracked = 0;
+            _dops = null;
             _rtxSubscriptions = new Dictionary<RTXType, IRTCStatusRTXSubscription>();
         }
 

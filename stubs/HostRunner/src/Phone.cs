@@ -22,6 +22,7 @@ namespace HostRunner
     public class Phone
     {
         private readonly List<string> _toasts = new List<string>();
+        private int _intentsShown;
 
         /// <summary>
         /// Starts the app. Settings (KEY=VALUE) are set as environment variables first, as the stand-ins read
@@ -62,6 +63,7 @@ namespace HostRunner
         {
             string[] words = action.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             _toasts.Clear();
+            _intentsShown = ActivityHost.ExternalIntents.Count;
             switch (words.Length == 0 ? "screen" : words[0])
             {
                 case "tap":
@@ -168,6 +170,13 @@ namespace HostRunner
                 var buttons = new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral }
                     .Select(b => alert.GetButton(b)).Where(b => b != null && !string.IsNullOrEmpty(b.Text)).Select(b => "[" + b.Text + "]");
                 text.AppendLine("   " + string.Join(" ", buttons));
+            }
+            // Intents for other apps (e-mail...) the last step sent, with the files they carry.
+            foreach (var intent in ActivityHost.ExternalIntents.Skip(_intentsShown))
+            {
+                var streams = intent.GetParcelableArrayListExtra(Intent.ExtraStream)
+                    ?? (intent.GetParcelableExtra(Intent.ExtraStream) is IParcelable stream ? new[] { stream } : new IParcelable[0]);
+                text.AppendLine(string.Format("-- intent {0} ({1}) {2}", intent.Action, intent.Type, string.Join(" ", streams)));
             }
             foreach (string toast in _toasts)
             {
