@@ -76,6 +76,14 @@ namespace Brimeto.OBVANEX.FieldApp
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
         }
 
+        protected override void OnResume()
+        {
+            base.OnResume();
+            // Back from capture: the position line tells of the form's geometry as it is now.
+            if (ViewModel.PositionElement != null)
+                ViewModel.PositionElement.StatusText = ViewModel.Feature.Geometry.Count == 0 ? "No position" : string.Format("{0} positions", ViewModel.Feature.Geometry.Count);
+        }
+
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             MenuInflater.Inflate(Resource.Menu.FormView_actions, menu);
