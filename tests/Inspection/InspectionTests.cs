@@ -130,6 +130,7 @@ namespace Tests.Inspection
         [Fact]
         public void TutorialPagesToTheLastPageWhereSkipBecomesClose()
         {
+            Assert.Contains("tutorialImg ImageView", _phone.Screen);
             for (int page = 1; page < 10; page++)
             {
                 Assert.Contains("tutorial_skip Button \"Skip\"", _phone.Do("tap tutorial_next"));

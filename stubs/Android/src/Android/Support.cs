@@ -278,6 +278,9 @@ namespace Android.Support.V13.App
 				_manager.BeginTransaction().Add(container.Id, fragment, tag).Commit();
 				_manager.ExecutePendingTransactions();
 			}
+			// A pager given its adapter before it is in the activity's views (in a fragment's OnCreateView) isn't found
+			// by its id: the page goes into the pager itself.
+			if (fragment.View != null && fragment.View.Parent == null) container.AddView(fragment.View);
 			return fragment;
 		}
 	}
