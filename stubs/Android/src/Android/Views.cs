@@ -760,14 +760,81 @@ namespace Android.Views
 			return (SizeFor(lp.Width, availableWidth, content.Width), SizeFor(lp.Height, availableHeight, content.Height));
 		}
 
+		private static float Weight(View child)
+		{
+			return child.Visibility == ViewStates.Gone ? 0f : (child.LayoutParameters as Android.Widget.LinearLayout.LayoutParams)?.Weight ?? 0f;
+		}
+
+		/// <summary>
+		/// The size of each child within the given inner width and height. Along a linear layout's
+		/// direction, weighted children share what the others leave (when the layout has that space to
+		/// give, i.e. fill is true) or take their content's size; a weighted child of a horizontal layout
+		/// is measured at its share of the width.
+		/// </summary>
+		private (int Width, int Height)[] MeasureChildren(int width, int height, bool fill)
+		{
+			var children = _children;
+			var sizes = new (int Width, int Height)[children.Count];
+			bool linear = !IsStacked;
+			float totalWeight = linear ? children.Sum(Weight) : 0f;
+			int used = 0;
+			for (int i = 0; i < children.Count; i++)
+			{
+				var child = children[i];
+				if (child.Visibility == ViewStates.Gone) continue;
+				bool weighted = totalWeight > 0 && Weight(child) > 0;
+				if (IsHorizontal)
+				{
+					if (weighted) continue;
+					sizes[i] = ChildSize(child, System.Math.Max(0, width - used), height);
+					used += sizes[i].Width;
+				}
+				else if (linear)
+				{
+					sizes[i] = ChildSize(child, width, System.Math.Max(0, height - used));
+					if (weighted && fill) sizes[i].Height = 0;
+					used += sizes[i].Height;
+				}
+				else
+				{
+					sizes[i] = ChildSize(child, width, height);
+				}
+			}
+			if (totalWeight > 0)
+			{
+				int remaining = System.Math.Max(0, (IsHorizontal ? width : height) - used);
+				for (int i = 0; i < children.Count; i++)
+				{
+					var child = children[i];
+					if (Weight(child) <= 0) continue;
+					int share = (int)(remaining * Weight(child) / totalWeight);
+					if (IsHorizontal)
+					{
+						var lp = child.LayoutParameters;
+						int h = lp.Height >= 0 ? lp.Height : lp.Height == LayoutParams.MatchParent ? height : System.Math.Min(height, child.MeasureContent(share, height).Height);
+						sizes[i] = (share, h);
+					}
+					else if (fill)
+					{
+						sizes[i].Height = share;
+					}
+				}
+			}
+			return sizes;
+		}
+
 		internal override (int Width, int Height) MeasureContent(int availableWidth, int availableHeight)
 		{
+			int innerWidth = System.Math.Max(0, availableWidth - PaddingLeft - PaddingRight), innerHeight = System.Math.Max(0, availableHeight - PaddingTop - PaddingBottom);
+			var sizes = MeasureChildren(innerWidth, innerHeight, false);
 			int w = 0, h = 0;
-			foreach (var child in _children.Where(c => c.Visibility != ViewStates.Gone))
+			for (int i = 0; i < _children.Count; i++)
 			{
+				var child = _children[i];
+				if (child.Visibility == ViewStates.Gone) continue;
+				var size = sizes[i];
 				var lp = child.LayoutParameters ?? GenerateDefaultLayoutParams();
-				var size = ChildSize(child, availableWidth - PaddingLeft - PaddingRight, System.Math.Max(0, availableHeight - PaddingTop - PaddingBottom));
-				if (lp.Height == LayoutParams.MatchParent) size.Height = System.Math.Min(size.Height, child.MeasureContent(size.Width, availableHeight).Height);
+				if (lp.Height == LayoutParams.MatchParent) size.Height = System.Math.Min(size.Height, child.MeasureContent(size.Width, innerHeight).Height);
 				if (IsHorizontal) { w += size.Width; h = System.Math.Max(h, size.Height); }
 				else if (IsStacked) { w = System.Math.Max(w, size.Width); h = System.Math.Max(h, size.Height); }
 				else { w = System.Math.Max(w, size.Width); h += size.Height; }
@@ -777,35 +844,15 @@ namespace Android.Views
 
 		protected override void OnLayout(bool changed, int l, int t, int r, int b)
 		{
-			int width = r - l - PaddingLeft - PaddingRight, height = b - t - PaddingTop - PaddingBottom;
+			int width = System.Math.Max(0, r - l - PaddingLeft - PaddingRight), height = System.Math.Max(0, b - t - PaddingTop - PaddingBottom);
 			var children = _children.ToList();
-			var sizes = new (int Width, int Height)[children.Count];
-			var weights = children.Select(c => c.Visibility == ViewStates.Gone ? 0f : (c.LayoutParameters as Android.Widget.LinearLayout.LayoutParams)?.Weight ?? 0f).ToArray();
-			int used = 0;
-			for (int i = 0; i < children.Count; i++)
-			{
-				if (children[i].Visibility == ViewStates.Gone) continue;
-				sizes[i] = ChildSize(children[i], IsHorizontal ? System.Math.Max(0, width - used) : width,
-					IsHorizontal || IsStacked ? height : System.Math.Max(0, height - used));
-				if (weights[i] > 0 && !IsStacked)
-				{
-					if (IsHorizontal) sizes[i].Width = 0; else sizes[i].Height = 0;
-				}
-				if (!IsStacked) used += IsHorizontal ? sizes[i].Width : sizes[i].Height;
-			}
-			float totalWeight = IsStacked ? 0 : weights.Sum();
-			int remaining = System.Math.Max(0, (IsHorizontal ? width : height) - used);
+			var sizes = MeasureChildren(width, height, true);
 			int x = PaddingLeft, y = PaddingTop;
 			for (int i = 0; i < children.Count; i++)
 			{
 				var child = children[i];
 				if (child.Visibility == ViewStates.Gone) { child.Layout(x, y, x, y); continue; }
 				var size = sizes[i];
-				if (totalWeight > 0 && weights[i] > 0)
-				{
-					int share = (int)(remaining * weights[i] / totalWeight);
-					if (IsHorizontal) size.Width = share; else size.Height = share;
-				}
 				child.Layout(x, y, x + size.Width, y + size.Height);
 				if (IsHorizontal) x += size.Width;
 				else if (!IsStacked) y += size.Height;

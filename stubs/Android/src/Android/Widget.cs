@@ -255,8 +255,8 @@ namespace Android.Widget
 			var lineHeight = (int)(TextSize * 1.5f * DisplayMetrics.Default.ScaledDensity);
 			var text = _text.Length > 0 ? _text : Hint ?? "";
 			var charWidth = System.Math.Max(1, (int)(TextSize * 0.55f * DisplayMetrics.Default.ScaledDensity));
-			var content = System.Math.Max(1, availableWidth - PaddingLeft - PaddingRight);
-			var lines = text.Split('\n').Sum(l => System.Math.Max(1, (l.Length * charWidth + content - 1) / content));
+			var content = availableWidth - PaddingLeft - PaddingRight;
+			var lines = text.Split('\n').Sum(l => content <= 0 ? 1 : System.Math.Max(1, (l.Length * charWidth + content - 1) / content));
 			lines = System.Math.Min(System.Math.Max(lines, Lines), MaxLines);
 			return (System.Math.Min(availableWidth, text.Split('\n').Max(l => l.Length) * charWidth + PaddingLeft + PaddingRight),
 				System.Math.Max(MinimumHeight, lines * lineHeight + PaddingTop + PaddingBottom));
