@@ -120,8 +120,9 @@ namespace GnssDevices
             }
         }
 
-        // Option pages 0, 91 and 92 as RETOPT payloads.
-        public static byte[] OptionPage(byte page, int portId, bool loginCheck)
+        // Option pages 0, 91 and 92 as RETOPT payloads; page 92 carries the RTX Standard subscription
+        // (start and end as days since the GPS epoch) when there is one.
+        public static byte[] OptionPage(byte page, int portId, bool loginCheck, DateTime? rtxStart = null, DateTime? rtxEnd = null)
         {
             var w = new BigEndianWriter();
             if (page < 91)
@@ -142,15 +143,26 @@ namespace GnssDevices
             if (page == 91)
             {
                 // Option blocks: block 0 bit 18 Bluetooth; block 1 bit 0 GLONASS, bit 11 login check
-                // supported; block 2 bit 2 SBAS/QZSS.
+                // supported; block 2 bit 2 SBAS/QZSS. Extra firmware options 2, bit 3: RTX capable (with a
+                // subscription).
                 uint block1 = 1u | (loginCheck ? 1u << 11 : 0u);
                 return w.Byte(91).Byte(3).Short(0).Short(0).Short(0).UInt(1u << 18).UInt(block1).UInt(1u << 2).Short(1)
-                        .Bytes(new byte[6]).Byte(0).Byte(0).Byte(0).Byte(0).ToArray();
+                        .Bytes(new byte[6]).Byte(0).Byte(0).Byte(0).Byte(rtxEnd.HasValue ? 0x08 : 0).ToArray();
             }
-            // Page 92: subscription dates, none set.
+            // Page 92: subscription dates (the reader counts from payload byte 3: end at +57, start at +70).
             var page2 = new byte[95];
             page2[0] = 92;
+            if (rtxStart.HasValue && rtxEnd.HasValue)
+            {
+                BinaryPrimitives.WriteInt16BigEndian(page2.AsSpan(3 + 57), GpsDays(rtxEnd.Value));
+                BinaryPrimitives.WriteInt16BigEndian(page2.AsSpan(3 + 70), GpsDays(rtxStart.Value));
+            }
             return page2;
+        }
+
+        private static short GpsDays(DateTime date)
+        {
+            return (short)(date.Date - new DateTime(1980, 1, 6)).TotalDays;
         }
 
         // ADSTAT: power port (battery), remaining percent, port voltages (V x 10), temperature (C + 50).

@@ -64,6 +64,11 @@ namespace GnssDevices
 
         public int BatteryPercent { get; set; }
 
+        /// <summary>The RTX Standard correction subscription it reports (option page 92); none when either is null.</summary>
+        public DateTime? RtxStart { get; set; }
+
+        public DateTime? RtxEnd { get; set; }
+
         /// <summary>Time between output epochs.</summary>
         public int EpochMs { get; set; }
 

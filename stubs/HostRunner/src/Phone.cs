@@ -80,7 +80,10 @@ namespace HostRunner
                         ((SearchView)field).SetQuery(words.Length > 2 ? words[2] : string.Empty, false);
                         break;
                     }
-                    FindView<EditText>(words[1]).Text = words.Length > 2 ? words[2] : string.Empty;
+                    // A person taps the field first: it takes the focus, then the text.
+                    var editText = FindView<EditText>(words[1]);
+                    editText.RequestFocus();
+                    editText.Text = words.Length > 2 ? words[2] : string.Empty;
                     break;
                 case "item":
                     FindView<AdapterView>(words[1]).PerformItemClick(int.Parse(words[2]));
