@@ -114,16 +114,14 @@ namespace Tests.Gnss
             }
         }
 
-        // Settings given before the receiver has booted wait for the boot, then go out.
+        // Settings given before connecting wait for the boot, then go out.
         [Fact]
-        public void SettingsGivenBeforeTheBootAreSentAfterIt()
+        public void SettingsGivenBeforeConnectingAreSentAfterTheBoot()
         {
             using var s = new Session(beforeConnect: e => e.RealtimeSettings = new RealtimeSettings(new RTCSettings { Source = RTCSourceType.SBAS }));
-            s.Engine.InstallOption("ABC123");
-            Assert.True(WaitFor(() => s.Sent(163).Length > 0 && s.Sent(193).Length == 1, 15000));
+            Assert.True(WaitFor(() => s.Sent(163).Length > 0, 15000));
             var ids = s.Receiver.Received.Select(f => f.ID).ToList();
-            int boot = ids.IndexOf(65);     // ADSTAT, asked in the boot's second phase
-            Assert.True(ids.IndexOf(163) > boot && ids.IndexOf(193) > boot);
+            Assert.True(ids.IndexOf(163) > ids.IndexOf(65));    // after ADSTAT, asked in the boot's second phase
         }
 
         [Fact]

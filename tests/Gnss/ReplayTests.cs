@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Factories;
 using Brimeto.BRANELOR.GalneNix.Oyster.Connections;
@@ -20,40 +22,47 @@ namespace Tests.Gnss
         public void RecordingPlaysBackFastOrTimed()
         {
             string path = Path.Combine(Path.GetTempPath(), "gnss-replay-" + Guid.NewGuid().ToString("N") + ".bin");
+            var writes = new List<long>();
             using (var receiver = new ReceiverStandIn(-43.5, 172.6, 20.0, 6, ReceiverProtocol.NMEA))
             using (var writer = new GNSSReplayFileWriter(path))
             {
                 receiver.Start();
                 var live = new NetworkConnection(new Uri("tcp://127.0.0.1:" + receiver.Port));
+                var clock = Stopwatch.StartNew();
                 int epochs = 0;
                 live.DataBufferReceived += b =>
                 {
-                    lock (writer)
+                    lock (writes)
                     {
                         writer.Write(b);
-                        epochs += System.Text.Encoding.ASCII.GetString(b).Split("$GPZDA").Length - 1;
+                        writes.Add(clock.ElapsedMilliseconds);
+                        epochs += Encoding.ASCII.GetString(b).Split("$GPZDA").Length - 1;
                     }
                 };
                 live.Open();
-                Assert.True(WaitFor(() => { lock (writer) return epochs >= 6; }));
+                Assert.True(WaitFor(() => { lock (writes) return epochs >= 6; }));
                 live.Close();
             }
+            long span = writes[writes.Count - 1] - writes[0];
             var factory = new CompositeConnectionFactory(new IConnectionFactory[] { new GNSSFileConnectionFactory() });
             foreach (bool fast in new[] { true, false })
             {
                 IConnection replay = factory.Create(new Uri("gnssfile://" + path));
                 replay.Settings = new ReplayConnectionSettings(fast);
+                bool ended = false;
+                replay.EndOfConnection += unexpected => ended = !unexpected;
                 var nmea = new NMEAReceiver();
+                int positions = 0;
+                nmea.PositionSolutionReceived += p => positions++;
                 var clock = Stopwatch.StartNew();
-                var times = new System.Collections.Generic.List<long>();
-                nmea.PositionSolutionReceived += p => { lock (times) times.Add(clock.ElapsedMilliseconds); };
                 nmea.Open(replay);
                 try
                 {
-                    Assert.True(WaitFor(() => { lock (times) return times.Count >= 4; }));
-                    // Epochs were recorded about 200 ms apart: fast replay bunches them, timed replay keeps the gaps.
-                    if (fast) Assert.InRange(times[3] - times[0], 0, 150);
-                    else Assert.InRange(times[3] - times[0], 300, 2000);
+                    Assert.True(WaitFor(() => ended, (int)span + 5000));
+                    Assert.True(positions >= 5);
+                    // Fast replay skips the recorded gaps, timed replay waits them out.
+                    if (fast) Assert.True(clock.ElapsedMilliseconds < span / 2);
+                    else Assert.True(clock.ElapsedMilliseconds >= span - 50);
                 }
                 finally
                 {

@@ -243,7 +243,7 @@ namespace GnssDevices
                         Write(new[] { DcolOutput.NAK });
                         break;
                     }
-                    Reply(75, DcolOutput.OptionPage(p[0], PortId, true));
+                    Reply(75, DcolOutput.OptionPage(p[0], PortId, true, _receiver.RtxStart, _receiver.RtxEnd));
                     break;
                 case 65:    // GETADSTAT
                     Reply(65, DcolOutput.ADStat(_receiver.BatteryPercent));
@@ -261,6 +261,12 @@ namespace GnssDevices
                 case 88:    // RESETRCVR: acknowledge, then restart, which drops the connection
                 case 90:    // PWRDWN: acknowledge, then switch off
                     Write(new[] { DcolOutput.ACK });
+                    // Shutting down takes the receiver a moment; output stops at once.
+                    lock (_gsof)
+                    {
+                        _gsof.Clear();
+                    }
+                    Thread.Sleep(500);
                     Close();
                     break;
                 case DcolOutput.OptionKeyOperation:
