@@ -346,9 +346,9 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             var point = _captureManager.CurrentGnssConstruction as AveragePointConstruction;
             if (point != null && point.GoodPositionsLogged >= point.GoodPositionsNeeded)
             {
+                // Ending clears the info panel, so the capture buttons show again.
                 EndState();
-                SetInfo(string.Format(CultureInfo.CurrentCulture, "Position collected from {0} positions, accuracy {1:0.00} m",
-                    point.GoodPositionsLogged, _geometry.FeatureAccuracy.HorizontalAccuracy.GetValueOrDefault()), false);
+                Log.Instance.InfoFormat("Position averaged from {0} positions", point.GoodPositionsLogged);
                 return;
             }
             ShowAveragingInfo();

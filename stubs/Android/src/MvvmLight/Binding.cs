@@ -77,8 +77,15 @@ namespace GalaSoft.MvvmLight.Helpers
 			{
 				if (m.Expression is ConstantExpression c)
 				{
-					// A closure field (a captured local or `this`) is the root's value, not a step of the path.
-					var root = m.Member is FieldInfo f ? f.GetValue(c.Value) : ((PropertyInfo)m.Member).GetValue(c.Value);
+					// A closure field (a captured local or `this`) is the root's value, not a step of the path;
+					// a property of the object itself (`this.Property`) is a step from that object.
+					if (m.Member is PropertyInfo)
+					{
+						path.Add(m.Member);
+						path.Reverse();
+						return (c.Value, path);
+					}
+					var root = ((FieldInfo)m.Member).GetValue(c.Value);
 					path.Reverse();
 					return (root, path);
 				}
