@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Text;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
 using Brimeto.BRANELOR.GalneNix.Oyster;
 using Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection;
@@ -37,6 +40,35 @@ namespace Tests.Gnss
                 Assert.True(WaitFor(() => result.HasValue, 15000));
                 Assert.Equal(DeviceDetectionResult.Detected, result);
                 Assert.Equal(expected, info.Protocol);
+            }
+            finally
+            {
+                detector.Close();
+                connection.Close();
+            }
+        }
+
+        // A DCOL break reply read off a stream names the receiver only when its checksum holds.
+        [Theory]
+        [InlineData(0, "R1")]
+        [InlineData(1, null)]
+        public void BreakReplyCountsOnlyWithItsChecksum(int checksumError, string expected)
+        {
+            byte[] text = Encoding.ASCII.GetBytes("PRODUCT,R1;VERSION,5.10;COMM PORT,1");
+            var frame = new byte[] { 0, 110, (byte)text.Length }.Concat(text).ToList();
+            frame.Add((byte)(frame.Sum(b => b) + checksumError));
+            frame.Insert(0, 2);
+            frame.Add(3);
+            var detector = new DeviceDetector();
+            detector.InstallRecogniser(new DCOLRecogniser());
+            IDeviceInfo info = null;
+            detector.DetectionCompleted += (r, i) => info = i;
+            var connection = new StreamConnection(new MemoryStream(frame.ToArray(), false));
+            detector.Start(connection);
+            try
+            {
+                WaitFor(() => info != null, 1000);
+                Assert.Equal(expected, info?.DeviceID);
             }
             finally
             {
