@@ -50,6 +50,7 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
             {
                 _geometryCollector.GeometryChanged -= geometryCollector_GeometryChanged;
                 _geometryCollector.StateChanged -= geometryCollector_GeometryChanged;
+                _mapModel.EndCapture();
             }
         }
 

@@ -163,8 +163,7 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
         /// </summary>
         public void ShowMap()
         {
-            Mode = MapMode.View;
-            MapTitle = TerraFlexStrings.Map;
+            EndCapture();
             Services.Get<INavigationService>().NavigateTo("LeafletMapView");
         }
 
@@ -194,6 +193,15 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
             MapTitle = featureType.Name;
             collector.Begin(feature, featureType);
             Services.Get<INavigationService>().NavigateTo("LeafletMapCaptureView");
+        }
+
+        /// <summary>
+        /// The capture map has closed: a map still open behind it is the view map again.
+        /// </summary>
+        public void EndCapture()
+        {
+            Mode = MapMode.View;
+            MapTitle = TerraFlexStrings.Map;
         }
 
         /// <summary>
