@@ -15,14 +15,15 @@ namespace Tests.Receivers
     {
         private readonly SyncServer _service;
 
-        public AppRun(string folder = null, bool bluetooth = true, DateTime? rtxStart = null, DateTime? rtxEnd = null)
+        public AppRun(string folder = null, bool bluetooth = true, DateTime? rtxStart = null, DateTime? rtxEnd = null,
+            ReceiverProtocol protocol = ReceiverProtocol.DCOL)
         {
             Folder = folder ?? Path.Combine(Path.GetTempPath(), "receivers-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(Folder, "service"));
             File.WriteAllText(Path.Combine(Folder, "service", "accounts.txt"), "surveyor\tsecret\n");
             _service = new SyncServer(Path.Combine(Folder, "service"));
             _service.Start();
-            Receiver = new ReceiverStandIn(47.5, 8.25, 412.5, 9, ReceiverProtocol.DCOL) { BatteryPercent = 64, RtxStart = rtxStart, RtxEnd = rtxEnd };
+            Receiver = new ReceiverStandIn(47.5, 8.25, 412.5, 9, protocol) { BatteryPercent = 64, RtxStart = rtxStart, RtxEnd = rtxEnd };
             Receiver.Start();
             Phone = PhoneProcess.Start("ANDROID_DATA_DIR=" + Path.Combine(Folder, "phone"), "FIELDAPP_SERVICE_URL=" + _service.Url,
                 "ANDROID_BLUETOOTH_ENABLED=" + (bluetooth ? "true" : "false"),
@@ -93,7 +94,7 @@ namespace Tests.Receivers
         public string ConnectRover()
         {
             Do("item android:list " + Row(OpenReceiverList(), "Rover"));
-            WaitFor(s => s.Contains("Rover | StandIn | Connected"));
+            WaitFor(s => s.Contains("] Rover |") && s.Contains("| Connected"));
             return Do("up");
         }
 

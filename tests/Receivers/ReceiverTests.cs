@@ -1,4 +1,5 @@
 using System;
+using GnssDevices;
 using Xunit;
 using static Tests.Receivers.AppRun;
 
@@ -32,19 +33,28 @@ namespace Tests.Receivers
             Assert.DoesNotContain("Recent receivers", app.Do("menu ReceiverListViewClearRecent"));
         }
 
-        [Fact]
-        public void GnssStatusShowsWhatTheReceiverSends()
+        [Theory]
+        [InlineData(ReceiverProtocol.DCOL, true)]
+        [InlineData(ReceiverProtocol.NMEA, false)]
+        public void GnssStatusShowsWhatTheReceiverSends(ReceiverProtocol protocol, bool reportsBattery)
         {
-            using var app = new AppRun();
+            using var app = new AppRun(protocol: protocol);
             app.ConnectRover();
             app.Do("up", "up", "tap gnss_status");
-            string screen = app.WaitFor(s => s.Contains("Battery: 64 %") && s.Contains("Satellites: 9"));
+            string screen = app.WaitFor(s => s.Contains("Satellites: 9") && s.Contains("Latitude: 47"));
             Assert.Contains("GnssReceiver TextView \"Rover\"", screen);
             Assert.Contains("Latitude: 47.5000000°", screen);
             Assert.Contains("Longitude: 8.2500000°", screen);
             Assert.Contains("Height: 412.500 m", screen);
             Assert.Matches("Accuracy: H [0-9.]+ m, V [0-9.]+ m", screen);
-            Assert.Contains("Battery: 64 %", screen);
+            if (reportsBattery)
+            {
+                Assert.Contains("Battery: 64 %", app.WaitFor(s => s.Contains("Battery: 64 %")));
+            }
+            else
+            {
+                Assert.DoesNotContain("Battery", screen);
+            }
         }
 
         [Fact]

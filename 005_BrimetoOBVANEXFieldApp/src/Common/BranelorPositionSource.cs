@@ -9,10 +9,13 @@ using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth;
 using Brimeto.BRANELOR.GalneNix.CoralReef.DeviceCatalog;
 using Brimeto.BRANELOR.GalneNix.Oyster;
+using Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC.SendData;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
+using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL;
+using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA;
 using Brimeto.MGISSDK.Positions;
 using Brimeto.MGISSDK.Utilities;
 using GalaSoft.MvvmLight.Ioc;
@@ -21,14 +24,14 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 {
     /// <summary>
     /// Positions from a BRANELOR receiver over the GNSS library, reached through the device catalogue
-    /// (Bluetooth). Connect opens the device's stream on a worker thread and runs a GNSSEngine on it;
-    /// the engine's position, tracking, hardware and correction reports become this source's events,
-    /// raised on the main thread.
+    /// (Bluetooth). Connect opens the device's stream on a worker thread and runs a GNSSEngine on it
+    /// (a DCOL receiver) or an NMEAReceiver (an NMEA one); their position, tracking, hardware and
+    /// correction reports become this source's events, raised on the main thread.
     /// </summary>
     public class BranelorPositionSource : PositionSourceBase
     {
         private readonly object _lock = new object();
-        private GNSSEngine _engine;
+        private Action _close;
         private IConnection _connection;
         private int _attempt;
         private IRTCStatus _realtimeStatus;
@@ -145,28 +148,28 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         }
 
         /// <summary>
-        /// Stops the engine and closes the receiver's stream; an attempt still opening is dropped.
+        /// Stops the receiver and closes its stream; an attempt still opening is dropped.
         /// </summary>
         public override void Disconnect()
         {
-            GNSSEngine engine;
+            Action close;
             IConnection connection;
             lock (_lock)
             {
                 _attempt++;
-                engine = _engine;
+                close = _close;
                 connection = _connection;
-                _engine = null;
+                _close = null;
                 _connection = null;
             }
-            if (engine == null && ConnectionState != ConnectionState.Connecting)
+            if (connection == null && ConnectionState != ConnectionState.Connecting)
             {
                 OnConnectionStateChanged(ConnectionState.Disconnected);
                 return;
             }
 
             OnConnectionStateChanged(ConnectionState.Disconnecting);
-            Release(engine, connection);
+            Release(close, connection);
             OnConnectionStateChanged(ConnectionState.Disconnected);
         }
 
@@ -176,6 +179,10 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             base.Dispose();
         }
 
+        /// <summary>
+        /// Opens the device's stream and finds out which protocol the receiver speaks: DCOL receivers
+        /// are run by the GNSSEngine, NMEA ones by the NMEAReceiver.
+        /// </summary>
         private void OpenDevice(ISupportedDevice device, int attempt)
         {
             Stream stream;
@@ -191,10 +198,60 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             }
 
             var connection = new StreamConnection(stream, true);
+            lock (_lock)
+            {
+                if (attempt != _attempt)
+                {
+                    connection.Dispose();
+                    return;
+                }
+                _connection = connection;
+            }
+
+            var detector = new DeviceDetector();
+            detector.InstallRecogniser(new DCOLRecogniser());
+            detector.InstallRecogniser(new NMEARecogniser());
+            // Handled on a thread of its own: the detector is closed there, not in its own callback.
+            detector.DetectionCompleted += (result, info) =>
+                new Thread(() => OnDetected(detector, device, attempt, result, info)) { IsBackground = true, Name = "BranelorPositionSource" }.Start();
+            detector.Start(connection);
+        }
+
+        private void OnDetected(DeviceDetector detector, ISupportedDevice device, int attempt, DeviceDetectionResult result, IDeviceInfo info)
+        {
+            detector.Close();
+            detector.Dispose();
+            IConnection connection;
+            lock (_lock)
+            {
+                connection = attempt == _attempt ? _connection : null;
+            }
+            if (connection == null)
+            {
+                return;
+            }
+            string protocol = result == DeviceDetectionResult.Detected && info != null ? info.Protocol : null;
+            Log.Instance.InfoFormat("BranelorPositionSource: {0} detection {1} ({2})", device.Name, result, protocol);
+            switch (protocol)
+            {
+                case "DCOL":
+                    StartEngine(device, attempt, connection);
+                    break;
+                case "NMEA":
+                    StartNmea(device, attempt, connection);
+                    break;
+                default:
+                    OnReceiverStopped(attempt, ConnectionState.Failed, result.ToString());
+                    break;
+            }
+        }
+
+        private void StartEngine(ISupportedDevice device, int attempt, IConnection connection)
+        {
             var engine = new GNSSEngine();
-            engine.Connected += (info, capabilities) => OnMainThread(attempt, () => OnEngineConnected(device, info));
-            engine.ConnectFailed += reason => OnEngineStopped(engine, attempt, ConnectionState.Failed, reason.ToString());
-            engine.Disconnected += reason => OnEngineStopped(engine, attempt, ConnectionState.Disconnected, reason.ToString());
+            engine.Connected += (info, capabilities) => OnMainThread(attempt, () => OnReceiverConnected(device, info));
+            engine.ConnectFailed += reason => OnReceiverStopped(attempt, ConnectionState.Failed, reason.ToString());
+            engine.Disconnected += reason => OnReceiverStopped(attempt, ConnectionState.Disconnected, reason.ToString());
             engine.PositionSolutionReceived += solution => OnMainThread(attempt, () => OnPositionSolution(solution));
             engine.TrackingStateReceived += state => OnMainThread(attempt, () => OnTrackingState(state));
             engine.HardwareStatusReceived += status => OnMainThread(attempt, () => OnHardwareStatus(status));
@@ -213,20 +270,50 @@ namespace Brimeto.OBVANEX.FieldApp.Common
                 engine.RealtimeSettings = realtimeSettings;
             }
 
+            if (SetClose(attempt, () =>
+            {
+                engine.Disconnect();
+                engine.Dispose();
+            }))
+            {
+                engine.Connect(connection);
+            }
+        }
+
+        /// <summary>
+        /// An NMEA receiver needs no boot: it is connected once its sentences are recognised.
+        /// </summary>
+        private void StartNmea(ISupportedDevice device, int attempt, IConnection connection)
+        {
+            var receiver = new NMEAReceiver();
+            receiver.PositionSolutionReceived += solution => OnMainThread(attempt, () => OnPositionSolution(solution));
+            receiver.TrackingStateReceived += state => OnMainThread(attempt, () => OnTrackingState(state));
+            receiver.Closed += () => OnReceiverStopped(attempt, ConnectionState.Disconnected, "closed");
+            receiver.TimeoutOccurred += () => OnReceiverStopped(attempt, ConnectionState.Disconnected, "timeout");
+            if (SetClose(attempt, receiver.Close))
+            {
+                receiver.Open(connection);
+                OnMainThread(attempt, () => OnReceiverConnected(device, null));
+            }
+        }
+
+        /// <summary>
+        /// Keeps how to stop the receiver, unless a newer Connect or a Disconnect has taken over.
+        /// </summary>
+        private bool SetClose(int attempt, Action close)
+        {
             lock (_lock)
             {
                 if (attempt != _attempt)
                 {
-                    connection.Dispose();
-                    return;
+                    return false;
                 }
-                _engine = engine;
-                _connection = connection;
+                _close = close;
+                return true;
             }
-            engine.Connect(connection);
         }
 
-        private void OnEngineConnected(ISupportedDevice device, IReceiverInfo info)
+        private void OnReceiverConnected(ISupportedDevice device, IReceiverInfo info)
         {
             if (info != null && !string.IsNullOrEmpty(info.DeviceID))
             {
@@ -237,38 +324,38 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         }
 
         /// <summary>
-        /// The engine failed to connect or lost the receiver: its stream is closed and the state
+        /// The receiver failed to connect or was lost: it is stopped, its stream closed and the state
         /// reported, unless a newer Connect or a Disconnect has taken over.
         /// </summary>
-        private void OnEngineStopped(GNSSEngine engine, int attempt, ConnectionState state, string reason)
+        private void OnReceiverStopped(int attempt, ConnectionState state, string reason)
         {
-            IConnection connection = null;
+            Action close;
+            IConnection connection;
             lock (_lock)
             {
-                if (attempt != _attempt || _engine != engine)
+                if (attempt != _attempt)
                 {
                     return;
                 }
+                _attempt++;
+                close = _close;
                 connection = _connection;
-                _engine = null;
+                _close = null;
                 _connection = null;
             }
             Log.Instance.InfoFormat("BranelorPositionSource: {0} ({1})", state, reason);
-            if (connection != null)
-            {
-                connection.Dispose();
-            }
-            OnMainThread(attempt, () => OnConnectionStateChanged(state));
+            // Stopped on a thread of its own: this may run in the receiver's own callback.
+            new Thread(() => Release(close, connection)) { IsBackground = true, Name = "BranelorPositionSource" }.Start();
+            OnMainThread(_attempt, () => OnConnectionStateChanged(state));
         }
 
-        private static void Release(GNSSEngine engine, IConnection connection)
+        private static void Release(Action close, IConnection connection)
         {
             try
             {
-                if (engine != null)
+                if (close != null)
                 {
-                    engine.Disconnect();
-                    engine.Dispose();
+                    close();
                 }
             }
             catch (Exception ex)
