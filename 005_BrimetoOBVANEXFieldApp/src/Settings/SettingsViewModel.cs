@@ -9,7 +9,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 {
     /// <summary>
     /// The settings screen's elements: the antenna (its own screen), the receiver's correction source
-    /// and RTX subscription, and the account group with the sign-in service's address. The screen
+    /// and RTX subscription, and the account group with the sign-in service's address (a debug option). The screen
     /// adds its own rows around these. Each screen gets new elements holding the stored values; Save
     /// stores what was changed.
     /// </summary>
@@ -75,11 +75,11 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         }
 
         /// <summary>
-        /// The sign-in service can be changed only while nobody is signed in.
+        /// The sign-in service's address is a debug option: changing it ends the use of the session.
         /// </summary>
         public void SetAuthenticationGroupVisibility()
         {
-            _authenticationGroup.Visible = !ApplicationController.Instance.IsSignedIn;
+            _authenticationGroup.Visible = SettingsManager.Instance.DebugOptionsEnabled;
             UpdateRows();
         }
 
