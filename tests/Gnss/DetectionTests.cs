@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
 using Brimeto.BRANELOR.GalneNix.Oyster;
@@ -74,6 +76,33 @@ namespace Tests.Gnss
             {
                 detector.Close();
                 connection.Close();
+            }
+        }
+
+        // A receiver that drops the link while it is probed ends the detection as Aborted.
+        [Fact]
+        public void LinkDroppedDuringDetectionAborts()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var detector = new DeviceDetector();
+            detector.InstallRecogniser(new DCOLRecogniser());
+            DeviceDetectionResult? result = null;
+            detector.DetectionCompleted += (r, i) => result = r;
+            var connection = new NetworkConnection(new Uri("tcp://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port));
+            connection.Open();
+            detector.Start(connection);
+            listener.AcceptTcpClient().Close();
+            try
+            {
+                Assert.True(WaitFor(() => result.HasValue, 15000));
+                Assert.Equal(DeviceDetectionResult.Aborted, result);
+            }
+            finally
+            {
+                detector.Close();
+                connection.Close();
+                listener.Stop();
             }
         }
     }

@@ -171,7 +171,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection
 
         protected virtual void OnAborted(IDeviceInfo deviceInfo)
         {
-            Connection.Suspend();
+            // Aborted is also the outcome of a detached connection, when there is none to suspend.
+            Connection?.Suspend();
             if (DetectionCompleted != null)
             {
                 DetectionCompleted.Publish(DeviceDetectionResult.Aborted, deviceInfo);

@@ -170,7 +170,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection
 			if (State == null || State.Param == null || State.Param.Recognisers == null)
 				return;
 
-			State.Param.Detector.Connection.EndOfConnection -= OnEndOfConnection;
+			State.Param.Detector.Connection?.EndOfConnection -= OnEndOfConnection;
 
 			foreach (var recogniser in State.Param.Recognisers)
 			{
