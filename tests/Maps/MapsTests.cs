@@ -178,6 +178,29 @@ namespace Tests.Maps
             Assert.StartsWith("== FormView \"Tree\"", phone.Do("tap editFeatureButton"));
         }
 
+        [Fact]
+        public void CollectorStartsFromTheFormsGeometryAndRefusesALineOfOneVertex()
+        {
+            var data = new DataManager();
+            data.OpenJob(new Job());
+            var collector = new GeometryCollector(data, new Tests.Capture.FedSource(), Path.GetTempPath());
+            var feature = new CollectedFeature();
+            feature.Geometry.Add(new[] { 47.5, 8.5, 400 });
+            collector.Begin(feature, new FeatureType { GeometryType = GeometryType.Line });
+            Assert.False(collector.ChangedSinceLastCheckPoint);
+            string message;
+            Assert.False(collector.ValidateGeometry(out message));
+            Assert.Equal("A line needs at least 2 positions; it has 1.", message);
+
+            collector.StartDigitizing();
+            collector.Digitize(47.6, 8.6);
+            Assert.True(collector.ValidateGeometry(out message));
+            collector.RevertToLastCheckPoint();
+            Assert.Single(collector.Vertices);
+            collector.Digitize(47.7, 8.7);                   // digitizing ended with the revert
+            Assert.Single(collector.Vertices);
+        }
+
         private string Form(string typeId, FeatureStatus status, string name, params double[][] vertices)
         {
             var feature = new CollectedFeature { Id = Guid.NewGuid().ToString(), ProjectId = "p1", JobId = FieldStore.DefaultJobId, TypeId = typeId, Status = status, Created = DateTime.UtcNow };
