@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Brimeto.MGISSDK.Data.Field;
 using Brimeto.MGISSDK.Geometries;
+using Brimeto.MGISSDK.Positions;
 using Brimeto.OBVANEX.FieldApp.Common;
 using Data.Field;
 using Data.Field.Feature;
@@ -185,7 +186,7 @@ namespace Tests.Maps
             data.OpenJob(new Job());
             var collector = new GeometryCollector(data, new Tests.Capture.FedSource(), Path.GetTempPath());
             var feature = new CollectedFeature();
-            feature.Geometry.Add(new[] { 47.5, 8.5, 400 });
+            feature.Geometry.Add(new[] { 0.829, 0.148, 400 });
             collector.Begin(feature, new FeatureType { GeometryType = GeometryType.Line });
             Assert.False(collector.ChangedSinceLastCheckPoint);
             string message;
@@ -193,12 +194,23 @@ namespace Tests.Maps
             Assert.Equal("A line needs at least 2 positions; it has 1.", message);
 
             collector.StartDigitizing();
-            collector.Digitize(47.6, 8.6);
+            collector.Digitize(0.830, 0.150);
             Assert.True(collector.ValidateGeometry(out message));
             collector.RevertToLastCheckPoint();
             Assert.Single(collector.Vertices);
-            collector.Digitize(47.7, 8.7);                   // digitizing ended with the revert
+            collector.Digitize(0.831, 0.152);                  // digitizing ended with the revert
             Assert.Single(collector.Vertices);
+        }
+
+        [Fact]
+        public void FormListDistanceAndBearingAreFromPositionsInRadians()
+        {
+            var feature = new CollectedFeature();
+            feature.Geometry.Add(new[] { 0.829, 0.14801, 400 });             // 1e-5 rad east of the position
+            var item = new FeatureListItem(feature, null, null);
+            item.UpdateDistance(new GnssPosition(0.829, 0.148));
+            Assert.Equal("43 m", item.DistanceText);
+            Assert.Equal(Math.PI / 2, item.Bearing, 3);
         }
 
         private string Form(string typeId, FeatureStatus status, string name, params double[][] vertices)
@@ -206,7 +218,7 @@ namespace Tests.Maps
             var feature = new CollectedFeature { Id = Guid.NewGuid().ToString(), ProjectId = "p1", JobId = FieldStore.DefaultJobId, TypeId = typeId, Status = status, Created = DateTime.UtcNow };
             feature.Values["Name"] = name;
             foreach (var vertex in vertices)
-                feature.Geometry.Add(new[] { vertex[0], vertex[1], 400 });
+                feature.Geometry.Add(new[] { vertex[0] * Math.PI / 180, vertex[1] * Math.PI / 180, 400 });   // degrees to radians
             _store.SaveFeature(feature);
             return feature.Id;
         }

@@ -43,8 +43,8 @@ namespace Tests.Receivers
             app.Do("up", "up", "tap gnss_status");
             string screen = app.WaitFor(s => s.Contains("Satellites: 9") && s.Contains("Latitude: 47"));
             Assert.Contains("GnssReceiver TextView \"Rover\"", screen);
-            Assert.Contains("Latitude: 47.5000000°", screen);
-            Assert.Contains("Longitude: 8.2500000°", screen);
+            Assert.Contains("Latitude: 47.50000000°N", screen);
+            Assert.Contains("Longitude: 8.25000000°E", screen);
             Assert.Contains("Height: 412.500 m", screen);
             Assert.Matches("Accuracy: H [0-9.]+ m, V [0-9.]+ m", screen);
             if (reportsBattery)

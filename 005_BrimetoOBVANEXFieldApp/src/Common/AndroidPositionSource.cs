@@ -2,11 +2,13 @@ using Android.Content;
 using Android.Locations;
 using Android.OS;
 using Brimeto.MGISSDK.Positions;
+using Brimeto.MGISSDK.Utilities;
 
 namespace Brimeto.OBVANEX.FieldApp.Common
 {
     /// <summary>
-    /// The phone's own GPS, through the LocationManager.
+    /// The phone's own GPS, through the LocationManager. Its degrees become radians here, as
+    /// GnssPosition holds them.
     /// </summary>
     public class AndroidPositionSource : PositionSourceBase
     {
@@ -46,7 +48,8 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 
         private void OnLocation(Location location)
         {
-            var position = new GnssPosition(location.Latitude, location.Longitude, location.Altitude);
+            var position = new GnssPosition(AngleConverter.ToRadians(location.Latitude, AngleUnits.Degrees),
+                                            AngleConverter.ToRadians(location.Longitude, AngleUnits.Degrees), location.Altitude);
             position.ProviderType = ProviderType.GNSS;
             OnReceivingPositionsChanged(true);
             OnNewPosition(position);

@@ -390,9 +390,8 @@ namespace Brimeto.OBVANEX.FieldApp.Common
                 return;
             }
 
-            const double degreesPerRadian = 180.0 / Math.PI;
-            var position = new GnssPosition(solution.Position.Latitude * degreesPerRadian,
-                                            solution.Position.Longitude * degreesPerRadian,
+            var position = new GnssPosition(solution.Position.Latitude,
+                                            solution.Position.Longitude,
                                             solution.Position.Altitude);
             position.ProviderType = ProviderType.GNSS;
             if (solution.CEA != null)

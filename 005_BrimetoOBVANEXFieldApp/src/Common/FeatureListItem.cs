@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Brimeto.MGISSDK.Geometries;
 using Brimeto.MGISSDK.Positions;
 using Data.Common.Feature;
 using Data.Field.Feature;
@@ -66,7 +67,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         public double Distance { get; private set; } = double.NaN;
 
         /// <summary>
-        /// Degrees from north to the form's first vertex.
+        /// Radians from north to the form's first vertex.
         /// </summary>
         public double Bearing { get; private set; } = double.NaN;
 
@@ -90,23 +91,15 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             if (position == null || Feature.Geometry.Count == 0)
                 return;
             var vertex = Feature.Geometry[0];
-            double lat1 = ToRadians(position.Latitude), lat2 = ToRadians(vertex[0]);
-            double dLat = lat2 - lat1, dLon = ToRadians(vertex[1] - position.Longitude);
-            double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
-            Distance = 2 * 6371008.8 * Math.Asin(Math.Min(1, Math.Sqrt(a)));
-            double y = Math.Sin(dLon) * Math.Cos(lat2);
-            double x = Math.Cos(lat1) * Math.Sin(lat2) - Math.Sin(lat1) * Math.Cos(lat2) * Math.Cos(dLon);
-            Bearing = (Math.Atan2(y, x) * 180 / Math.PI + 360) % 360;
+            double bearing, backBearing, distance;
+            new Ellipsoid().InverseOnEllipsoid(position.Latitude, position.Longitude, vertex[0], vertex[1], out bearing, out backBearing, out distance);
+            Distance = distance;
+            Bearing = bearing;
         }
 
         public static string FormatDistance(double metres)
         {
             return metres < 1000 ? string.Format("{0:0} m", metres) : string.Format("{0:0.0} km", metres / 1000);
-        }
-
-        private static double ToRadians(double degrees)
-        {
-            return degrees * Math.PI / 180;
         }
     }
 }

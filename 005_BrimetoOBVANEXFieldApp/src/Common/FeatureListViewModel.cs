@@ -129,7 +129,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             {
                 if (!NavigationInfoIsValid || float.IsNaN(_heading))
                     return float.NaN;
-                return (float)((_selectedItem.Bearing - _heading * 180 / Math.PI + 360) % 360);
+                return (float)(((_selectedItem.Bearing - _heading) * 180 / Math.PI + 360) % 360);
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using Brimeto.MGISSDK.Positions;
+using Brimeto.MGISSDK.Utilities;
 
 namespace Brimeto.OBVANEX.FieldApp.Common
 {
@@ -43,12 +44,12 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 
         public string LatitudeText
         {
-            get { return Position == null ? "Latitude: -" : Format("Latitude: {0:F7}°", Position.Latitude); }
+            get { return Position == null ? "Latitude: -" : "Latitude: " + LatitudeConverter.Format(Position.Latitude, AngleFormatOption.DecimalDegrees); }
         }
 
         public string LongitudeText
         {
-            get { return Position == null ? "Longitude: -" : Format("Longitude: {0:F7}°", Position.Longitude); }
+            get { return Position == null ? "Longitude: -" : "Longitude: " + LongitudeConverter.Format(Position.Longitude, AngleFormatOption.DecimalDegrees); }
         }
 
         public string HeightText

@@ -28,8 +28,8 @@ namespace Brimeto.OBVANEX.FieldApp.Common
     /// Captures the geometry of the form being edited, over the capture manager and the current
     /// position source: averaged points and vertices, tracks and points digitized on the map. The
     /// checkpoint is the form's own geometry: SetCheckPoint writes the vertices into the form, and
-    /// RevertToLastCheckPoint goes back to them. Positions are in degrees, as the app's position
-    /// sources give them.
+    /// RevertToLastCheckPoint goes back to them. Latitudes and longitudes are in radians, as 001's
+    /// positions and coordinates hold them.
     /// </summary>
     public class GeometryCollector
     {
@@ -92,7 +92,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         }
 
         /// <summary>
-        /// The vertices as [latitude, longitude, height].
+        /// The vertices as [latitude, longitude, height], latitude and longitude in radians.
         /// </summary>
         public List<double[]> Vertices
         {

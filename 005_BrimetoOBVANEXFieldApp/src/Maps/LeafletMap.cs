@@ -14,7 +14,8 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
     /// forms, the position, the geometry being captured, the status icons and the view, as
     /// "javascript:" calls of the page's functions, and takes its "callback:" messages:
     /// callback:ready (the page has loaded), callback:featureClick?id=ID,
-    /// callback:mapClick?lat=LAT&amp;lng=LNG and callback:markerDrag?lat=LAT&amp;lng=LNG (degrees).
+    /// callback:mapClick?lat=LAT&amp;lng=LNG and callback:markerDrag?lat=LAT&amp;lng=LNG. The page
+    /// works in degrees, the app in radians: latitudes and longitudes are converted here, both ways.
     /// </summary>
     public class LeafletMap : IDisposable
     {
@@ -145,10 +146,10 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
                         _mapModel.OnFeatureClick(Guid.Parse(parameters["id"]));
                         break;
                     case "mapClick":
-                        _mapModel.OnMapClick(Number(parameters["lat"]), Number(parameters["lng"]));
+                        _mapModel.OnMapClick(Radians(parameters["lat"]), Radians(parameters["lng"]));
                         break;
                     case "markerDrag":
-                        _mapModel.OnMarkerDrag(Number(parameters["lat"]), Number(parameters["lng"]));
+                        _mapModel.OnMarkerDrag(Radians(parameters["lat"]), Radians(parameters["lng"]));
                         break;
                     default:
                         Log.Instance.ErrorFormat("Unknown map callback: {0}", url);
@@ -161,9 +162,17 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
             }
         }
 
-        private static double Number(string text)
+        private static double Radians(string degrees)
         {
-            return double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
+            return AngleConverter.ToRadians(double.Parse(degrees, NumberStyles.Float, CultureInfo.InvariantCulture), AngleUnits.Degrees);
+        }
+
+        /// <summary>
+        /// Rounded to 1e-10° (about 0.01 mm), so that a tap at 47.6 comes back as 47.6, not 47.599999999999994.
+        /// </summary>
+        private static double Degrees(double radians)
+        {
+            return Math.Round(AngleConverter.FromRadians(radians, AngleUnits.Degrees), 10);
         }
 
         private void mapModel_FeaturesChanged(object sender, EventArgs e)
@@ -208,7 +217,7 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
             {
                 id = f.Feature.Id,
                 type = f.FeatureImageData.GeometryType.ToString(),
-                coords = f.Feature.Geometry.Select(v => new[] { v[0], v[1] }).ToArray(),
+                coords = f.Feature.Geometry.Select(v => new[] { Degrees(v[0]), Degrees(v[1]) }).ToArray(),
                 color = string.Format("#{0:x6}", f.FeatureImageData.Color & 0xffffff),
                 label = f.Layer,
                 selected = f.Feature.Id == selected
@@ -225,7 +234,7 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
             }
             else
             {
-                Call("setPosition", new { lat = position.Latitude, lng = position.Longitude, accuracy = position.HorizontalAccuracy });
+                Call("setPosition", new { lat = Degrees(position.Latitude), lng = Degrees(position.Longitude), accuracy = position.HorizontalAccuracy });
             }
         }
 
@@ -239,7 +248,7 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
                 return;
             }
             Call("setCapture", _geometryCollector.GeometryType.ToString(),
-                _geometryCollector.Vertices.Select(v => new[] { v[0], v[1] }).ToArray(),
+                _geometryCollector.Vertices.Select(v => new[] { Degrees(v[0]), Degrees(v[1]) }).ToArray(),
                 _geometryCollector.State == GeometryCaptureState.Digitized);
         }
 

@@ -67,7 +67,7 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
         public PositionStatus PositionStatus { get; private set; }
 
         /// <summary>
-        /// The last position (degrees), or null.
+        /// The last position (radians), or null.
         /// </summary>
         public GnssPosition Position { get; private set; }
 
