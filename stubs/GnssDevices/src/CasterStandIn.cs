@@ -4,20 +4,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace GnssDevices
 {
-    public class CasterStandIn : IDisposable
+    public class CasterStandIn : LoopbackServer
     {
         private readonly List<string> _strLines;
         private readonly byte[] _corrections;
         private readonly StringBuilder _received = new StringBuilder();
-        private readonly List<TcpClient> _clients = new List<TcpClient>();
-        private TcpListener _listener;
 
         /// <param name="strLines">Source-table lines ("STR;mountpoint;...").</param>
         /// <param name="corrections">The bytes a mountpoint streams after its header.</param>
@@ -27,72 +23,14 @@ namespace GnssDevices
             _corrections = corrections;
         }
 
-        /// <summary>The TCP port it listens on, on 127.0.0.1 (0 until started).</summary>
-        public int Port { get; private set; }
-
         /// <summary>Everything clients have sent so far, as text.</summary>
         public string Received
         {
             get { lock (_received) { return _received.ToString(); } }
         }
 
-        public void Start()
+        protected override void Serve(TcpClient client)
         {
-            _listener = new TcpListener(IPAddress.Loopback, 0);
-            _listener.Start();
-            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-            new Thread(AcceptLoop) { IsBackground = true, Name = "CasterStandIn" }.Start(_listener);
-        }
-
-        public void Stop()
-        {
-            var listener = _listener;
-            _listener = null;
-            if (listener != null)
-            {
-                listener.Stop();
-            }
-            lock (_clients)
-            {
-                foreach (var client in _clients)
-                {
-                    client.Close();
-                }
-                _clients.Clear();
-            }
-        }
-
-        public void Dispose()
-        {
-            Stop();
-        }
-
-        private void AcceptLoop(object state)
-        {
-            var listener = (TcpListener)state;
-            try
-            {
-                while (true)
-                {
-                    var client = listener.AcceptTcpClient();
-                    lock (_clients)
-                    {
-                        _clients.Add(client);
-                    }
-                    new Thread(Serve) { IsBackground = true, Name = "CasterSession" }.Start(client);
-                }
-            }
-            catch (SocketException)
-            {
-            }
-            catch (ObjectDisposedException)
-            {
-            }
-        }
-
-        private void Serve(object state)
-        {
-            var client = (TcpClient)state;
             try
             {
                 var stream = client.GetStream();

@@ -5,9 +5,7 @@
 // parameter polls and acknowledges commands until told to switch to NMEA. It logs the frames it receives.
 using System;
 using System.Collections.Generic;
-using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 
 namespace GnssDevices
 {
@@ -32,11 +30,9 @@ namespace GnssDevices
         public byte[] Payload { get; private set; }
     }
 
-    public class ReceiverStandIn : IDisposable
+    public class ReceiverStandIn : LoopbackServer
     {
         private readonly List<ReceivedFrame> _received = new List<ReceivedFrame>();
-        private readonly List<TcpClient> _clients = new List<TcpClient>();
-        private TcpListener _listener;
 
         /// <param name="latitude">Latitude in degrees.</param>
         /// <param name="longitude">Longitude in degrees.</param>
@@ -72,51 +68,10 @@ namespace GnssDevices
         /// <summary>Time between output epochs.</summary>
         public int EpochMs { get; set; }
 
-        /// <summary>The TCP port it listens on, on 127.0.0.1 (0 until started).</summary>
-        public int Port { get; private set; }
-
         /// <summary>A copy of the frames received so far, in order.</summary>
         public ReceivedFrame[] Received
         {
             get { lock (_received) { return _received.ToArray(); } }
-        }
-
-        public void Start()
-        {
-            Start(0);
-        }
-
-        /// <param name="port">The port to listen on; 0 takes any free one.</param>
-        public void Start(int port)
-        {
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
-            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-            var thread = new Thread(AcceptLoop) { IsBackground = true, Name = "ReceiverStandIn" };
-            thread.Start(_listener);
-        }
-
-        public void Stop()
-        {
-            var listener = _listener;
-            _listener = null;
-            if (listener != null)
-            {
-                listener.Stop();
-            }
-            lock (_clients)
-            {
-                foreach (var client in _clients)
-                {
-                    client.Close();
-                }
-                _clients.Clear();
-            }
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
 
         internal void Log(ReceivedFrame frame)
@@ -127,30 +82,10 @@ namespace GnssDevices
             }
         }
 
-        private void AcceptLoop(object state)
+        protected override void Serve(TcpClient client)
         {
-            var listener = (TcpListener)state;
-            try
-            {
-                while (true)
-                {
-                    var client = listener.AcceptTcpClient();
-                    client.NoDelay = true;
-                    lock (_clients)
-                    {
-                        _clients.Add(client);
-                    }
-                    var session = new ReceiverSession(this, client);
-                    new Thread(session.Run) { IsBackground = true, Name = "ReceiverSession" }.Start();
-                }
-            }
-            catch (SocketException)
-            {
-                // The listener was stopped.
-            }
-            catch (ObjectDisposedException)
-            {
-            }
+            client.NoDelay = true;
+            new ReceiverSession(this, client).Run();
         }
     }
 }
