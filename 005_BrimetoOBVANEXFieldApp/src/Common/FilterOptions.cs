@@ -49,11 +49,6 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             _options.AddRange(options.Copy());
         }
 
-        public bool IsFiltering
-        {
-            get { return _options.Any(g => g.Options.Any(o => !o.Selected)); }
-        }
-
         /// <summary>
         /// A corrupt form is always shown, so it can be seen and dealt with.
         /// </summary>

@@ -59,11 +59,6 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             Elements.AddRange(_fields.Select(f => f.Value));
         }
 
-        public FieldDefinition FieldOf(Element element)
-        {
-            return _fields.First(f => f.Value == element).Key;
-        }
-
         /// <summary>
         /// Saves the form; returns null, or why it was not saved. A required field left empty, or a
         /// number that doesn't read as one, is marked in error; a form with such a field can't be

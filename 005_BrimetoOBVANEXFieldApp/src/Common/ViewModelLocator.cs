@@ -24,15 +24,5 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             }
             return SimpleIoc.Default.GetInstance<T>();
         }
-
-        public HomeViewModel Home
-        {
-            get { return Get<HomeViewModel>(); }
-        }
-
-        public LoginViewModel Login
-        {
-            get { return Get<LoginViewModel>(); }
-        }
     }
 }

@@ -68,11 +68,6 @@ namespace Data.Field
             }
         }
 
-        public void DeleteProject(string projectId)
-        {
-            Directory.Delete(ProjectFolder(projectId), true);
-        }
-
         public byte[] GetProjectImage(string projectId)
         {
             string file = Path.Combine(ProjectFolder(projectId), "image.jpg");
@@ -152,11 +147,6 @@ namespace Data.Field
                     features.Add(feature);
             }
             return features;
-        }
-
-        public CollectedFeature GetFeature(string projectId, string featureId)
-        {
-            return Read<CollectedFeature>(Path.Combine(ProjectFolder(projectId), "forms", featureId + ".json"));
         }
 
         public void SaveFeature(CollectedFeature feature)
