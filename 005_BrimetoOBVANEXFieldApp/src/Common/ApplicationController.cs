@@ -183,14 +183,6 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             return SyncData(client);
         }
 
-        /// <summary>
-        /// Removes the forms collected in the open project from this device.
-        /// </summary>
-        public void RemoveProjectForms()
-        {
-            RemoveCurrentProjectForms();
-        }
-
         public void SetLocale(string locale)
         {
             var culture = new CultureInfo(locale);

@@ -116,12 +116,12 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         }
 
         /// <summary>
-        /// Removes the current project's forms from the device; returns how many.
+        /// Removes the forms collected in the open project from this device.
         /// </summary>
-        private int RemoveCurrentProjectForms()
+        public void RemoveProjectForms()
         {
             if (DataManager.CurrentProject == null)
-                return 0;
+                return;
             int count = FieldStore.Local.RemoveFeatures(DataManager.CurrentProject.Id);
             var jobs = FieldStore.Local.GetJobs(DataManager.CurrentProject.Id);
             foreach (var job in jobs.Where(j => j.PendingDelete))
@@ -132,7 +132,6 @@ namespace Brimeto.OBVANEX.FieldApp.Common
                 FieldStore.Local.SaveJob(job);
             }
             Log.Instance.InfoFormat("{0} forms removed from project {1}", count, DataManager.CurrentProject.Name);
-            return count;
         }
     }
 }
