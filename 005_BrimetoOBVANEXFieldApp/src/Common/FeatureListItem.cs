@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Brimeto.MGISSDK.Geometries;
 using Brimeto.MGISSDK.Positions;
+using Brimeto.MGISSDK.Utilities;
 using Data.Common.Feature;
 using Data.Field.Feature;
 using TerraFlex.Core.Features;
@@ -73,7 +74,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 
         public string DistanceText
         {
-            get { return double.IsNaN(Distance) ? null : FormatDistance(Distance); }
+            get { return double.IsNaN(Distance) ? null : DistanceConverter.Format(Distance, UnitSystem.Metric); }
         }
 
         /// <summary>
@@ -95,11 +96,6 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             new Ellipsoid().InverseOnEllipsoid(position.Latitude, position.Longitude, vertex[0], vertex[1], out bearing, out backBearing, out distance);
             Distance = distance;
             Bearing = bearing;
-        }
-
-        public static string FormatDistance(double metres)
-        {
-            return metres < 1000 ? string.Format("{0:0} m", metres) : string.Format("{0:0.0} km", metres / 1000);
         }
     }
 }
