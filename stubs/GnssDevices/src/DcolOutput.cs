@@ -4,6 +4,8 @@
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
+using Brimeto.BRANELOR.GalneNix.CoralReef;
+using Brimeto.BRANELOR.GalneNix.Oyster.Core;
 
 namespace GnssDevices
 {
@@ -41,11 +43,7 @@ namespace GnssDevices
             }
             w.Bytes(payload);
             byte[] head = w.ToArray();
-            int sum = 0;
-            for (int i = 1; i < head.Length; i++)
-            {
-                sum += head[i];
-            }
+            int sum = Checksums.SimpleAdditive(head, 1, head.Length - 1, false);
             return w.Byte(sum & 0xFF).Byte(ETX).ToArray();
         }
 
@@ -162,7 +160,7 @@ namespace GnssDevices
 
         private static short GpsDays(DateTime date)
         {
-            return (short)(date.Date - new DateTime(1980, 1, 6)).TotalDays;
+            return (short)(GPSDateTime.FromUTC(date.Date, 0).TimeMS / DateTimeConstants.DayMS);
         }
 
         // ADSTAT: power port (battery), remaining percent, port voltages (V x 10), temperature (C + 50).

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using Brimeto.BRANELOR.GalneNix.CoralReef;
 
 namespace GnssDevices
 {
@@ -72,11 +73,7 @@ namespace GnssDevices
 
         public static string Sentence(string body)
         {
-            byte sum = 0;
-            foreach (char c in body)
-            {
-                sum ^= (byte)c;
-            }
+            byte sum = Checksums.SimpleXORByte(Encoding.ASCII.GetBytes(body));
             return "$" + body + "*" + sum.ToString("X2", Inv) + "\r\n";
         }
     }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Brimeto.BRANELOR.GalneNix.CoralReef;
 
 namespace GnssDevices
 {
@@ -210,11 +211,7 @@ namespace GnssDevices
             var payload = new byte[data.Length + 1];
             payload[0] = id;
             data.CopyTo(payload, 1);
-            int sum = 0;
-            foreach (byte p in payload)
-            {
-                sum += p;
-            }
+            int sum = Checksums.SimpleAdditive(payload, 0, payload.Length, false);
             Write(new BigEndianWriter().Byte(0xA0).Byte(0xA2).Short(payload.Length).Bytes(payload)
                 .Short(sum & 0x7FFF).Byte(0xB0).Byte(0xB3).ToArray());
         }

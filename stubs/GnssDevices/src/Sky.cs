@@ -3,6 +3,7 @@
 // count and the clock; there is no real constellation behind it.
 using System;
 using System.Collections.Generic;
+using Brimeto.BRANELOR.GalneNix.Oyster.Core;
 
 namespace GnssDevices
 {
@@ -18,8 +19,6 @@ namespace GnssDevices
     {
         // GPS time ran ahead of UTC by 18 seconds from 2017 on.
         public const int LeapSeconds = 18;
-
-        private static readonly DateTime GpsEpoch = new DateTime(1980, 1, 6, 0, 0, 0, DateTimeKind.Utc);
 
         public Sky(int count)
         {
@@ -46,9 +45,9 @@ namespace GnssDevices
 
         public static void GpsTime(DateTime utc, out int week, out long timeOfWeekMs)
         {
-            long ms = (long)(utc - GpsEpoch).TotalMilliseconds + LeapSeconds * 1000L;
-            week = (int)(ms / (604800L * 1000L));
-            timeOfWeekMs = ms % (604800L * 1000L);
+            var time = GPSDateTime.FromUTC(utc, LeapSeconds);
+            week = time.Week;
+            timeOfWeekMs = time.TimeOfWeekMS;
         }
 
         // DOPs from the geometry: the diagonal of inverse(G^T G), G holding one row
