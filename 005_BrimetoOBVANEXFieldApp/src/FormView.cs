@@ -80,8 +80,7 @@ namespace Brimeto.OBVANEX.FieldApp
         {
             base.OnResume();
             // Back from capture: the position line tells of the form's geometry as it is now.
-            if (ViewModel.PositionElement != null)
-                ViewModel.PositionElement.StatusText = ViewModel.Feature.Geometry.Count == 0 ? "No position" : string.Format("{0} positions", ViewModel.Feature.Geometry.Count);
+            ViewModel.UpdatePositionStatus();
         }
 
         public override bool OnCreateOptionsMenu(IMenu menu)

@@ -53,10 +53,19 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             if (FeatureType.GeometryType != GeometryType.Null)
             {
                 PositionElement = new PositionElement();
-                PositionElement.StatusText = Feature.Geometry.Count == 0 ? "No position" : string.Format("{0} positions", Feature.Geometry.Count);
+                UpdatePositionStatus();
                 Elements.Add(PositionElement);
             }
             Elements.AddRange(_fields.Select(f => f.Value));
+        }
+
+        /// <summary>
+        /// The position line tells of the form's geometry as it is now.
+        /// </summary>
+        public void UpdatePositionStatus()
+        {
+            if (PositionElement != null)
+                PositionElement.StatusText = Feature.Geometry.Count == 0 ? "No position" : string.Format("{0} positions", Feature.Geometry.Count);
         }
 
         /// <summary>
