@@ -66,7 +66,6 @@ namespace Android.App
 
 		public virtual void OnCreate() { }
 
-		public virtual void OnTerminate() { }
 
 		public virtual void OnLowMemory() { }
 
@@ -74,7 +73,6 @@ namespace Android.App
 
 		public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) { LifecycleCallbacks.Add(callback); }
 
-		public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) { LifecycleCallbacks.Remove(callback); }
 
 		internal static void Notify(Action<IActivityLifecycleCallbacks> call)
 		{
@@ -375,8 +373,6 @@ namespace Android.App
 
 		public ActionBar ActionBar { get; } = new ActionBar();
 
-		/// <summary>The options menu as built by OnCreateOptionsMenu (null before the activity first resumed).</summary>
-		public IMenu OptionsMenu { get { return _menu; } }
 
 		/// <summary>True once MoveTaskToBack has sent the app to the background.</summary>
 		public bool IsInBackground { get; private set; }
@@ -565,8 +561,6 @@ namespace Android.App
 			if (keyCode == Keycode.Back) { OnBackPressed(); return true; }
 			return false;
 		}
-		public virtual void OnWindowFocusChanged(bool hasFocus) { }
-		public virtual void OnUserInteraction() { }
 		public virtual void OnAttachedToWindow() { }
 		public virtual void OnLowMemory() { }
 	}
@@ -575,22 +569,17 @@ namespace Android.App
 	public class ActionBar : Java.Lang.Object
 	{
 		public string Title { get; set; }
-		public string Subtitle { get; set; }
 		public bool IsShowing { get; private set; } = true;
 		public bool DisplayHomeAsUp { get; private set; }
 		public int IconResource { get; private set; }
 		public void Show() { IsShowing = true; }
 		public void Hide() { IsShowing = false; }
 		public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { DisplayHomeAsUp = showHomeAsUp; }
-		public void SetHomeButtonEnabled(bool enabled) { }
-		public void SetDisplayShowHomeEnabled(bool show) { }
-		public void SetDisplayShowTitleEnabled(bool show) { }
 		public void SetIcon(int resId) { IconResource = resId; }
 		public void SetIcon(Android.Graphics.Drawables.Drawable icon) { }
 		public void SetHomeAsUpIndicator(int resId) { }
 		public void SetHomeAsUpIndicator(Android.Graphics.Drawables.Drawable indicator) { }
 		public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) { }
-		public void SetCustomView(View view) { CustomView = view; }
 		public View CustomView { get; private set; }
 	}
 
@@ -625,19 +614,14 @@ namespace Android.App
 
 		public bool IsResumed { get { return State == LifeState.Resumed; } }
 
-		public bool IsDetached { get { return Activity == null; } }
 
 		public bool HasOptionsMenu { get; private set; }
 
-		public bool RetainInstance { get; set; }
 
-		public bool UserVisibleHint { get; set; } = true;
 
 		public FragmentManager FragmentManager { get; internal set; }
 
-		public FragmentManager ChildFragmentManager { get { return FragmentManager; } }
 
-		public Fragment ParentFragment { get { return null; } }
 
 		public Resources Resources { get { return Activity.Resources; } }
 
@@ -761,7 +745,6 @@ namespace Android.App
 
 		public void SetSelection(int position) { ListView?.SetSelection(position); }
 
-		public void SetEmptyText(string text) { }
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
@@ -798,7 +781,6 @@ namespace Android.App
 		/// <summary>The fragments added, in the order added.</summary>
 		public IList<Fragment> Fragments { get { return Added.ToList(); } }
 
-		public int BackStackEntryCount { get { return _backStack.Count; } }
 
 		public FragmentTransaction BeginTransaction() { return new FragmentTransaction(this); }
 
@@ -839,7 +821,6 @@ namespace Android.App
 			return true;
 		}
 
-		public void PopBackStack() { new Handler(Looper.MainLooper).Post(() => PopBackStackImmediate()); }
 
 		private void Run(FragmentTransaction t, bool reverse)
 		{
@@ -949,11 +930,8 @@ namespace Android.App
 
 		public FragmentTransaction Hide(Fragment fragment) { Ops.Add(new Op { Kind = OpKind.Hide, Fragment = fragment }); return this; }
 
-		public FragmentTransaction AddToBackStack(string name) { BackStackName = name ?? ""; return this; }
 
-		public FragmentTransaction SetTransition(int transit) { return this; }
 
-		public FragmentTransaction SetCustomAnimations(int enter, int exit) { return this; }
 
 		public int Commit()
 		{
@@ -963,7 +941,6 @@ namespace Android.App
 			return 0;
 		}
 
-		public int CommitAllowingStateLoss() { return Commit(); }
 	}
 
 	/// <summary>A background service of the app; StartService creates it and calls OnStartCommand on the UI loop.</summary>
@@ -983,9 +960,7 @@ namespace Android.App
 
 		public void StartForeground(int id, Notification notification) { ForegroundNotification = notification; NotificationManager.Posted[id] = notification; }
 
-		public void StopForeground(bool removeNotification) { ForegroundNotification = null; }
 
-		public void StopSelf() { ActivityHost.StopService(new Intent(this, GetType())); }
 	}
 
 	public class Notification : Java.Lang.Object
@@ -1005,7 +980,6 @@ namespace Android.App
 			public Builder SetSmallIcon(int icon) { _n.SmallIcon = icon; return this; }
 			public Builder SetOngoing(bool ongoing) { _n.Ongoing = ongoing; return this; }
 			public Builder SetContentIntent(PendingIntent intent) { _n.ContentIntent = intent; return this; }
-			public Builder SetAutoCancel(bool autoCancel) { return this; }
 			public Notification Build() { return _n; }
 		}
 	}
@@ -1016,7 +990,6 @@ namespace Android.App
 		public static Dictionary<int, Notification> Posted { get; } = new Dictionary<int, Notification>();
 		public void Notify(int id, Notification notification) { Posted[id] = notification; }
 		public void Cancel(int id) { Posted.Remove(id); }
-		public void CancelAll() { Posted.Clear(); }
 	}
 
 	[Flags]
@@ -1028,8 +1001,6 @@ namespace Android.App
 		public Context Context { get; }
 		public Intent Intent { get; }
 		public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent(context, intent); }
-		public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent(context, intent); }
-		public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent(context, intent); }
 		public void Send() { Context.StartActivity(Intent); }
 	}
 
@@ -1047,8 +1018,6 @@ namespace Android.App
 		public ScreenOrientation ScreenOrientation { get; set; }
 		public ConfigChanges ConfigurationChanges { get; set; }
 		public LaunchMode LaunchMode { get; set; }
-		public SoftInput WindowSoftInputMode { get; set; }
-		public string ParentActivity { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]

@@ -52,7 +52,6 @@ namespace Android.Content
 		/// <summary>The app's private files folder (ANDROID_DATA_DIR or a folder under the temp folder).</summary>
 		public virtual Java.IO.File FilesDir { get { return DataFolder("files"); } }
 
-		public virtual Java.IO.File CacheDir { get { return DataFolder("cache"); } }
 
 		public virtual Java.IO.File GetExternalFilesDir(string type)
 		{
@@ -61,9 +60,7 @@ namespace Android.Content
 			return dir;
 		}
 
-		public virtual Java.IO.File GetDir(string name, FileCreationMode mode) { return DataFolder("app_" + name); }
 
-		public virtual Java.IO.File GetDatabasePath(string name) { return new Java.IO.File(DataFolder("databases"), name); }
 
 		private Java.IO.File DataFolder(string name)
 		{
@@ -131,7 +128,6 @@ namespace Android.Content
 
 		public virtual void UnregisterReceiver(BroadcastReceiver receiver) { Broadcasts.Unregister(receiver); }
 
-		public virtual void SendBroadcast(Intent intent) { Broadcasts.Send(this, intent); }
 
 		public TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs)
 		{
@@ -163,7 +159,6 @@ namespace Android.Content
 
 		public string GetString(int resId, params Java.Lang.Object[] formatArgs) { return Resources.GetString(resId, formatArgs); }
 
-		public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) { return SharedPreferences.Get(name); }
 
 		public virtual void SetTheme(int resid) { }
 	}
@@ -296,15 +291,11 @@ namespace Android.Content
 
 		private Bundle ExtrasForWrite { get { return _extras ?? (_extras = new Bundle()); } }
 
-		public Intent SetAction(string action) { Action = action; return this; }
 
 		public Intent SetType(string type) { Type = type; return this; }
 
-		public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
 
-		public Intent SetClass(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); return this; }
 
-		public Intent SetComponent(ComponentName component) { Component = component; return this; }
 
 		public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
 
@@ -312,11 +303,8 @@ namespace Android.Content
 
 		public Intent AddCategory(string category) { Categories.Add(category); return this; }
 
-		public bool HasExtra(string name) { return _extras != null && _extras.ContainsKey(name); }
 
-		public void RemoveExtra(string name) { _extras?.Remove(name); }
 
-		public Intent PutExtras(Bundle extras) { ExtrasForWrite.PutAll(extras); return this; }
 
 		public Intent PutExtra(string name, string value) { ExtrasForWrite.PutRaw(name, value); return this; }
 		public Intent PutExtra(string name, int value) { ExtrasForWrite.PutRaw(name, value); return this; }
@@ -328,20 +316,13 @@ namespace Android.Content
 		public Intent PutExtra(string name, int[] value) { ExtrasForWrite.PutRaw(name, value); return this; }
 		public Intent PutExtra(string name, Bundle value) { ExtrasForWrite.PutRaw(name, value); return this; }
 		public Intent PutExtra(string name, IParcelable value) { ExtrasForWrite.PutRaw(name, value); return this; }
-		public Intent PutStringArrayListExtra(string name, IList<string> value) { ExtrasForWrite.PutRaw(name, value); return this; }
 		public Intent PutParcelableArrayListExtra(string name, IList<IParcelable> value) { ExtrasForWrite.PutRaw(name, value); return this; }
 
 		private T Read<T>(string name, T defaultValue) { return _extras != null && _extras.GetRaw(name) is T t ? t : defaultValue; }
 
 		public string GetStringExtra(string name) { return Read<string>(name, null); }
 		public int GetIntExtra(string name, int defaultValue) { return Read(name, defaultValue); }
-		public long GetLongExtra(string name, long defaultValue) { return Read(name, defaultValue); }
 		public bool GetBooleanExtra(string name, bool defaultValue) { return Read(name, defaultValue); }
-		public double GetDoubleExtra(string name, double defaultValue) { return Read(name, defaultValue); }
-		public float GetFloatExtra(string name, float defaultValue) { return Read(name, defaultValue); }
-		public string[] GetStringArrayExtra(string name) { return Read<string[]>(name, null); }
-		public IList<string> GetStringArrayListExtra(string name) { return Read<IList<string>>(name, null); }
-		public Bundle GetBundleExtra(string name) { return Read<Bundle>(name, null); }
 		public Java.Lang.Object GetParcelableExtra(string name) { return Read<object>(name, null) as Java.Lang.Object; }
 		public IList<IParcelable> GetParcelableArrayListExtra(string name) { return Read<IList<IParcelable>>(name, null); }
 
@@ -381,7 +362,6 @@ namespace Android.Content
 	{
 		public abstract void OnReceive(Context context, Intent intent);
 
-		public bool IsOrderedBroadcast { get { return false; } }
 	}
 
 	/// <summary>The process's broadcast receivers; a sent broadcast reaches each matching receiver on the UI thread.</summary>
@@ -463,7 +443,6 @@ namespace Android.Content
 		private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 		public void Put(string key, string value) { _values[key] = value; }
 		public void Put(string key, int value) { _values[key] = value; }
-		public string GetAsString(string key) { return _values.TryGetValue(key, out var v) ? v?.ToString() : null; }
 		public ICollection<string> KeySet() { return _values.Keys; }
 	}
 
@@ -574,7 +553,6 @@ namespace Android.Content
 		public ContentProviderAttribute(string[] authorities) { Authorities = authorities; }
 		public string[] Authorities { get; }
 		public bool Exported { get; set; }
-		public bool GrantUriPermissions { get; set; }
 		public string Name { get; set; }
 	}
 
@@ -584,8 +562,6 @@ namespace Android.Content
 		public IntentFilterAttribute(string[] actions) { Actions = actions; }
 		public string[] Actions { get; }
 		public string[] Categories { get; set; }
-		public string DataScheme { get; set; }
-		public string DataMimeType { get; set; }
 		public string Label { get; set; }
 		public string Icon { get; set; }
 		public int Priority { get; set; }
@@ -598,7 +574,6 @@ namespace Android.Content.PM
 	{
 		/// <summary>Native libraries sit beside the program here.</summary>
 		public string NativeLibraryDir { get; set; } = AppContext.BaseDirectory;
-		public string DataDir { get; set; }
 		public string PackageName { get { return Application.PackageNameValue; } }
 	}
 

@@ -147,8 +147,6 @@ namespace Android.Bluetooth
 
 	public class BluetoothClass : Java.Lang.Object
 	{
-		public int DeviceClass { get { return 0x1f00; } }
-		public int MajorDeviceClass { get { return 0x1f00; } }
 	}
 
 	/// <summary>A remote device; its RFCOMM sockets connect to its TCP endpoint.</summary>
@@ -212,7 +210,6 @@ namespace Android.Bluetooth
 
 		public BluetoothSocket CreateRfcommSocketToServiceRecord(Java.Util.UUID uuid) { return new BluetoothSocket(this, uuid); }
 
-		public BluetoothSocket CreateInsecureRfcommSocketToServiceRecord(Java.Util.UUID uuid) { return new BluetoothSocket(this, uuid); }
 
 		public override string ToString() { return Address; }
 
@@ -436,7 +433,6 @@ namespace Android.Locations
 		public float Speed { get; set; }
 		public long Time { get; set; }
 		public bool HasAltitude { get { return true; } }
-		public bool HasAccuracy { get { return Accuracy > 0; } }
 	}
 
 	public interface ILocationListener
@@ -463,7 +459,6 @@ namespace Android.Locations
 
 		public bool IsProviderEnabled(string provider) { lock (_enabled) return _enabled.TryGetValue(provider, out var e) && e; }
 
-		public IList<string> AllProviders { get { lock (_enabled) return _enabled.Keys.ToList(); } }
 
 		public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
 		{
@@ -476,7 +471,6 @@ namespace Android.Locations
 			lock (_listeners) _listeners.RemoveAll(l => l.Listener == listener);
 		}
 
-		public Location GetLastKnownLocation(string provider) { lock (_last) return _last.TryGetValue(provider, out var l) ? l : null; }
 
 		/// <summary>A fix from the provider: kept as its last known location and sent to its listeners.</summary>
 		public void SetTestProviderLocation(string provider, Location location)
@@ -592,7 +586,6 @@ namespace Android.Media
 			return int.TryParse(GetAttribute(tag), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
 		}
 
-		public void SetAttribute(string tag, string value) { _tags[tag] = value; }
 	}
 }
 
@@ -624,7 +617,6 @@ namespace Android.Net
 
 		public IList<string> PathSegments { get { return Path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).ToList(); } }
 
-		public string LastPathSegment { get { return PathSegments.LastOrDefault(); } }
 
 		public string Query { get { return _uri?.Query.TrimStart('?'); } }
 
@@ -658,7 +650,6 @@ namespace Android.Net.Wifi
 	public class WifiManager : Java.Lang.Object
 	{
 		public WifiInfo ConnectionInfo { get { return new WifiInfo(); } }
-		public bool IsWifiEnabled { get { return true; } }
 	}
 }
 
@@ -668,8 +659,6 @@ namespace Android.Telephony
 	{
 		/// <summary>The setting ANDROID_DEVICE_ID, else none (a phone without a modem).</summary>
 		public string DeviceId { get { return System.Environment.GetEnvironmentVariable("ANDROID_DEVICE_ID"); } }
-		public string Line1Number { get { return null; } }
-		public string NetworkOperatorName { get { return ""; } }
 	}
 }
 

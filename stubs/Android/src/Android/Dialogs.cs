@@ -44,7 +44,6 @@ namespace Android.App
 
 		public string Title { get; private set; }
 
-		public Activity OwnerActivity { get { return Context as Activity; } }
 
 		public LayoutInflater LayoutInflater { get { return new LayoutInflater(Context); } }
 
@@ -391,7 +390,6 @@ namespace Android.App
 
 		public int Max { get; set; } = 100;
 
-		public void SetProgressStyle(ProgressDialogStyle style) { }
 
 		public static ProgressDialog Show(Context context, string title, string message)
 		{

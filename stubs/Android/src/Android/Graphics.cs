@@ -34,7 +34,6 @@ namespace Android.Graphics
 
 		public static Color Rgb(int red, int green, int blue) { return new Color(red, green, blue); }
 
-		public static int GetAlphaComponent(int color) { return (color >> 24) & 0xff; }
 		public static int GetRedComponent(int color) { return (color >> 16) & 0xff; }
 		public static int GetGreenComponent(int color) { return (color >> 8) & 0xff; }
 		public static int GetBlueComponent(int color) { return color & 0xff; }
@@ -114,9 +113,7 @@ namespace Android.Graphics
 
 		public int ByteCount { get { return Width * Height * _config.BytesPerPixel; } }
 
-		public int RowBytes { get { return Width * _config.BytesPerPixel; } }
 
-		public bool HasAlpha { get { return _config != Config.Rgb565; } }
 
 		public bool IsRecycled { get { return _image == null; } }
 
@@ -217,7 +214,6 @@ namespace Android.Graphics
 			private readonly string _name;
 			private Config(string name, int bytes) { _name = name; BytesPerPixel = bytes; }
 			internal int BytesPerPixel { get; }
-			public static readonly Config Alpha8 = new Config("ALPHA_8", 1);
 			public static readonly Config Rgb565 = new Config("RGB_565", 2);
 			public static readonly Config Argb4444 = new Config("ARGB_4444", 2);
 			public static readonly Config Argb8888 = new Config("ARGB_8888", 4);
@@ -243,10 +239,7 @@ namespace Android.Graphics
 			public bool InJustDecodeBounds { get; set; }
 			public int InSampleSize { get; set; }
 			public bool InPurgeable { get; set; }
-			public bool InInputShareable { get; set; }
 			public bool InPreferQualityOverSpeed { get; set; }
-			public bool InMutable { get; set; }
-			public bool InScaled { get; set; } = true;
 			public Bitmap.Config InPreferredConfig { get; set; } = Bitmap.Config.Argb8888;
 			public int OutWidth { get; set; } = -1;
 			public int OutHeight { get; set; } = -1;
@@ -387,12 +380,6 @@ namespace Android.Graphics
 		private static float Rad(float degrees) { return (float)(degrees * System.Math.PI / 180.0); }
 		public bool PostRotate(float degrees) { Value = Value * System.Numerics.Matrix3x2.CreateRotation(Rad(degrees)); return true; }
 		public bool PostRotate(float degrees, float px, float py) { Value = Value * System.Numerics.Matrix3x2.CreateRotation(Rad(degrees), new System.Numerics.Vector2(px, py)); return true; }
-		public bool PreRotate(float degrees) { Value = System.Numerics.Matrix3x2.CreateRotation(Rad(degrees)) * Value; return true; }
-		public bool PostScale(float sx, float sy) { Value = Value * System.Numerics.Matrix3x2.CreateScale(sx, sy); return true; }
-		public bool PreScale(float sx, float sy) { Value = System.Numerics.Matrix3x2.CreateScale(sx, sy) * Value; return true; }
-		public bool PostTranslate(float dx, float dy) { Value = Value * System.Numerics.Matrix3x2.CreateTranslation(dx, dy); return true; }
-		public void SetRotate(float degrees) { Value = System.Numerics.Matrix3x2.CreateRotation(Rad(degrees)); }
-		public void SetScale(float sx, float sy) { Value = System.Numerics.Matrix3x2.CreateScale(sx, sy); }
 		public void Reset() { Value = System.Numerics.Matrix3x2.Identity; }
 		public bool IsIdentity { get { return Value.IsIdentity; } }
 	}
@@ -403,14 +390,9 @@ namespace Android.Graphics
 	{
 		private Typeface(TypefaceStyle style) { Style = style; }
 		public TypefaceStyle Style { get; }
-		public bool IsBold { get { return (Style & TypefaceStyle.Bold) != 0; } }
-		public bool IsItalic { get { return (Style & TypefaceStyle.Italic) != 0; } }
 		public static readonly Typeface Default = new Typeface(TypefaceStyle.Normal);
-		public static readonly Typeface DefaultBold = new Typeface(TypefaceStyle.Bold);
-		public static readonly Typeface SansSerif = new Typeface(TypefaceStyle.Normal);
 		public static readonly Typeface Monospace = new Typeface(TypefaceStyle.Normal);
 		public static Typeface Create(Typeface family, TypefaceStyle style) { return new Typeface(style); }
-		public static Typeface DefaultFromStyle(TypefaceStyle style) { return new Typeface(style); }
 	}
 
 	[Flags]
@@ -455,8 +437,6 @@ namespace Android.Graphics
 		public sealed class Mode : Java.Lang.Object
 		{
 			private Mode() { }
-			public static readonly Mode SrcIn = new Mode();
-			public static readonly Mode SrcAtop = new Mode();
 			public static readonly Mode Multiply = new Mode();
 			public static readonly Mode Clear = new Mode();
 		}
@@ -500,11 +480,8 @@ namespace Android.Graphics
 
 		public ColorFilter SetColorFilter(ColorFilter filter) { ColorFilter = filter; return filter; }
 
-		public void SetARGB(int a, int r, int g, int b) { Color = new Color(r, g, b, a); }
 
-		public float MeasureText(string text) { return (text ?? "").Length * TextSize * 0.55f; }
 
-		public Cap StrokeCap { get; set; }
 
 		public sealed class Style : Java.Lang.Object
 		{
@@ -512,14 +489,12 @@ namespace Android.Graphics
 			private Style(string name) { _name = name; }
 			public static readonly Style Fill = new Style("FILL");
 			public static readonly Style Stroke = new Style("STROKE");
-			public static readonly Style FillAndStroke = new Style("FILL_AND_STROKE");
 			public override string ToString() { return _name; }
 		}
 
 		public sealed class Cap : Java.Lang.Object
 		{
 			private Cap() { }
-			public static readonly Cap Butt = new Cap();
 			public static readonly Cap Round = new Cap();
 			public static readonly Cap Square = new Cap();
 		}
@@ -577,7 +552,6 @@ namespace Android.Graphics
 
 		public void DrawColor(Color color, PorterDuff.Mode mode) { DrawColor(color); }
 
-		public void DrawRGB(int r, int g, int b) { DrawColor(Color.Rgb(r, g, b)); }
 
 		public void DrawRect(float left, float top, float right, float bottom, Paint paint)
 		{
@@ -737,7 +711,6 @@ namespace Android.Graphics.Drawables
 
 		public int Alpha { get; set; } = 255;
 
-		public void SetAlpha(int alpha) { Alpha = alpha; }
 
 		public ColorFilter ColorFilter { get; private set; }
 
@@ -755,7 +728,6 @@ namespace Android.Graphics.Drawables
 
 		public Drawable Current { get { return this; } }
 
-		public Drawable Mutate() { return this; }
 
 		public override string ToString() { return ResourceName != null ? GetType().Name + " @drawable/" + ResourceName : GetType().Name; }
 	}
@@ -806,7 +778,6 @@ namespace Android.Graphics.Drawables
 
 		public void AddState(int[] stateSet, Drawable drawable) { _states.Add((stateSet ?? new int[0], drawable)); }
 
-		public int StateCount { get { return _states.Count; } }
 
 		public Drawable GetStateDrawable(int[] viewState)
 		{
@@ -836,13 +807,11 @@ namespace Android.Graphics.Drawables
 
 		public bool IsRunning { get; private set; }
 
-		public int NumberOfFrames { get { return _frames.Count; } }
 
 		public int CurrentFrame { get; private set; }
 
 		public void AddFrame(Drawable frame, int duration) { _frames.Add((frame, duration)); }
 
-		public Drawable GetFrame(int index) { return _frames[index].Frame; }
 
 		public void Start()
 		{
@@ -881,10 +850,7 @@ namespace Android.Graphics.Drawables
 
 	public class GradientDrawable : Drawable
 	{
-		public void SetColor(int argb) { Color = new Color(argb); }
 		public Color Color { get; private set; }
-		public void SetCornerRadius(float radius) { }
-		public void SetStroke(int width, Color color) { }
 	}
 
 	public interface IAnimatable

@@ -28,7 +28,6 @@ namespace Android.Views
 
 		public static LayoutInflater FromContext(Context context) { return new LayoutInflater(context); }
 
-		public LayoutInflater CloneInContext(Context newContext) { return new LayoutInflater(newContext); }
 
 		public View Inflate(int resource, ViewGroup root) { return Inflate(resource, root, root != null); }
 

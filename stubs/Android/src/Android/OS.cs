@@ -69,8 +69,6 @@ namespace Android.OS
 		/// <summary>Milliseconds since start, counting the time skipped by Advance.</summary>
 		public long UptimeMillis { get { return _clock.ElapsedMilliseconds + Interlocked.Read(ref _skippedMillis); } }
 
-		/// <summary>Messages waiting, due or not.</summary>
-		public int PendingCount { get { lock (_lock) { return _queue.Count; } } }
 
 		internal void Enqueue(Handler handler, Action action, long delayMillis, object token)
 		{
@@ -199,7 +197,6 @@ namespace Android.OS
 	public static class SystemClock
 	{
 		public static long UptimeMillis() { return Looper.MainLooper.UptimeMillis; }
-		public static long ElapsedRealtime() { return Looper.MainLooper.UptimeMillis; }
 	}
 
 	/// <summary>Posts actions to the UI-thread queue (Looper.MainLooper).</summary>
@@ -223,9 +220,7 @@ namespace Android.OS
 
 		public void RemoveCallbacks(Java.Lang.IRunnable runnable) { Looper.Remove(this, runnable); }
 
-		public void RemoveCallbacksAndMessages(Java.Lang.Object token) { Looper.Remove(this, token); }
 
-		public bool SendEmptyMessage(int what) { Looper.Enqueue(this, () => HandleMessage(new Message { What = what }), 0, null); return true; }
 
 		public virtual void HandleMessage(Message msg) { }
 	}
@@ -247,7 +242,6 @@ namespace Android.OS
 
 		public AsyncTask.Status CurrentStatus { get; private set; } = AsyncTask.Status.Pending;
 
-		public bool IsCancelled { get { return _cancelled; } }
 
 		public bool Cancel(bool mayInterruptIfRunning)
 		{
@@ -352,28 +346,16 @@ namespace Android.OS
 		public void PutInt(string key, int value) { _map[key] = value; }
 		public int GetInt(string key) { return Read(key, 0); }
 		public int GetInt(string key, int defaultValue) { return Read(key, defaultValue); }
-		public void PutLong(string key, long value) { _map[key] = value; }
 		public long GetLong(string key) { return Read(key, 0L); }
 		public long GetLong(string key, long defaultValue) { return Read(key, defaultValue); }
 		public void PutBoolean(string key, bool value) { _map[key] = value; }
 		public bool GetBoolean(string key) { return Read(key, false); }
 		public bool GetBoolean(string key, bool defaultValue) { return Read(key, defaultValue); }
-		public void PutDouble(string key, double value) { _map[key] = value; }
 		public double GetDouble(string key) { return Read(key, 0.0); }
 		public double GetDouble(string key, double defaultValue) { return Read(key, defaultValue); }
-		public void PutFloat(string key, float value) { _map[key] = value; }
 		public float GetFloat(string key) { return Read(key, 0f); }
-		public void PutStringArray(string key, string[] value) { _map[key] = value; }
 		public string[] GetStringArray(string key) { return Read<string[]>(key, null); }
-		public void PutStringArrayList(string key, IList<string> value) { _map[key] = value; }
-		public IList<string> GetStringArrayList(string key) { return Read<IList<string>>(key, null); }
-		public void PutIntArray(string key, int[] value) { _map[key] = value; }
 		public int[] GetIntArray(string key) { return Read<int[]>(key, null); }
-		public void PutParcelable(string key, IParcelable value) { _map[key] = value; }
-		public Java.Lang.Object GetParcelable(string key) { return Read<object>(key, null) as Java.Lang.Object; }
-		public void PutBundle(string key, Bundle value) { _map[key] = value; }
-		public Bundle GetBundle(string key) { return Read<Bundle>(key, null); }
-		public void PutSerializable(string key, object value) { _map[key] = value; }
 
 		public override string ToString() { return "Bundle[" + string.Join(", ", _map.Select(kv => kv.Key + "=" + kv.Value)) + "]"; }
 	}
@@ -416,18 +398,12 @@ namespace Android.OS
 	public static class Debug
 	{
 		public static long NativeHeapSize { get { return GC.GetGCMemoryInfo().HeapSizeBytes; } }
-		public static long NativeHeapAllocatedSize { get { return GC.GetTotalMemory(false); } }
-		public static bool IsDebuggerConnected { get { return Debugger.IsAttached; } }
 	}
 
 	/// <summary>Storage locations, under a folder of this machine (ANDROID_EXTERNAL_STORAGE or the temp folder).</summary>
 	public static class Environment
 	{
 		public const string MediaMounted = "mounted";
-		public static string DirectoryPictures = "Pictures";
-		public static string DirectoryDownloads = "Download";
-		public static string DirectoryDocuments = "Documents";
-		public static string ExternalStorageState { get { return MediaMounted; } }
 
 		public static Java.IO.File ExternalStorageDirectory
 		{
@@ -514,7 +490,6 @@ namespace Android.Runtime
 	[AttributeUsage(AttributeTargets.All)]
 	public sealed class PreserveAttribute : Attribute
 	{
-		public bool AllMembers;
 		public bool Conditional;
 	}
 }

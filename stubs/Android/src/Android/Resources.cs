@@ -287,7 +287,6 @@ namespace Android.Content.Res
 
 		public string GetResourceEntryName(int resid) { return Table.GetName(resid).Name; }
 
-		public string GetResourceTypeName(int resid) { return Table.GetName(resid).Type.Replace("android:", ""); }
 
 		private XElement Value(int id, string type)
 		{
@@ -311,7 +310,6 @@ namespace Android.Content.Res
 			return Java.Util.Formatter.Format(GetString(id), formatArgs);
 		}
 
-		public Java.Lang.ICharSequence GetText(int id) { return new Java.Lang.String(GetString(id)); }
 
 		public string[] GetStringArray(int id)
 		{
@@ -403,7 +401,6 @@ namespace Android.Content.Res
 
 		public int GetDimensionPixelSize(int id) { return (int)global::System.Math.Round(GetDimension(id)); }
 
-		public int GetDimensionPixelOffset(int id) { return (int)GetDimension(id); }
 
 		public int GetInteger(int id) { return int.Parse(Table.Resolve(Value(id, "integer").Value, "integer"), CultureInfo.InvariantCulture); }
 
@@ -533,7 +530,6 @@ namespace Android.Content.Res
 
 		public int Length() { return _values.Length; }
 
-		public int IndexCount { get { return _values.Count(v => v != null); } }
 
 		public bool HasValue(int index) { return index < _values.Length && _values[index] != null; }
 
@@ -570,8 +566,6 @@ namespace Android.Content.Res
 	public class Configuration : Java.Lang.Object
 	{
 		public Java.Util.Locale Locale { get; set; } = Java.Util.Locale.Default;
-		public int ScreenWidthDp { get; set; } = DisplayMetrics.Default.WidthPixels;
-		public int ScreenHeightDp { get; set; } = DisplayMetrics.Default.HeightPixels;
 	}
 
 	public interface IXmlResourceParser { }
@@ -597,7 +591,6 @@ namespace Android.Util
 		public int WidthPixels { get; set; } = 480;
 		public int HeightPixels { get; set; } = 800;
 		public float Xdpi { get; set; } = 160f;
-		public float Ydpi { get; set; } = 160f;
 	}
 
 	public interface IAttributeSet
@@ -675,7 +668,6 @@ namespace Android.Util
 		public static int Warn(string tag, string msg) { return Write("W", tag, msg); }
 		public static int Info(string tag, string msg) { return Write("I", tag, msg); }
 		public static int Debug(string tag, string msg) { return Write("D", tag, msg); }
-		public static int Verbose(string tag, string msg) { return Write("V", tag, msg); }
 
 		/// <summary>Lines written so far ("E/tag: message"); also sent to standard error.</summary>
 		public static List<string> Lines { get; } = new List<string>();

@@ -15,7 +15,6 @@ namespace Android.Support.V4.App
 {
 	public class FragmentActivity : Android.App.Activity
 	{
-		public virtual void SupportInvalidateOptionsMenu() { InvalidateOptionsMenu(); }
 	}
 }
 
@@ -34,7 +33,6 @@ namespace Android.Support.V7.App
 			SupportActionBar.Title = title;
 		}
 
-		public void SetSupportActionBar(View toolbar) { }
 	}
 
 	public class ActionBar : Android.App.ActionBar
@@ -89,8 +87,6 @@ namespace Android.Support.V4.View
 		public abstract int Count { get; }
 		public virtual void NotifyDataSetChanged() { Changed?.Invoke(this, EventArgs.Empty); }
 		public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) { throw new NotSupportedException("InstantiateItem"); }
-		public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) { }
-		public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) { return null; }
 	}
 
 	/// <summary>Pages from an adapter; only the current page's view is shown.</summary>
@@ -136,7 +132,6 @@ namespace Android.Support.V4.View
 			set { SetCurrentItem(value, false); }
 		}
 
-		public int OffscreenPageLimit { get; set; } = 1;
 
 		public void SetCurrentItem(int item, bool smoothScroll)
 		{
@@ -174,9 +169,7 @@ namespace Android.Support.V4.View
 			base.AddView(child, index, @params);
 		}
 
-		public void AddOnPageChangeListener(IOnPageChangeListener listener) { _listeners.Add(listener); }
 
-		public void RemoveOnPageChangeListener(IOnPageChangeListener listener) { _listeners.Remove(listener); }
 
 		public void SetOnPageChangeListener(IOnPageChangeListener listener) { _listeners.Clear(); if (listener != null) _listeners.Add(listener); }
 
@@ -212,11 +205,9 @@ namespace Android.Support.V4.Widget
 
 		public void SetDrawerListener(IDrawerListener listener) { _listener = listener; }
 
-		public void AddDrawerListener(IDrawerListener listener) { _listener = listener; }
 
 		public void SetDrawerShadow(int resId, int gravity) { }
 
-		public void SetDrawerLockMode(int lockMode) { }
 
 		public bool IsDrawerOpen(int gravity) { return _open; }
 
@@ -243,7 +234,6 @@ namespace Android.Support.V4.Widget
 
 		public void CloseDrawer(Android.Views.View drawer) { CloseDrawer(0); }
 
-		public void CloseDrawers() { CloseDrawer(0); }
 
 		public interface IDrawerListener
 		{
@@ -303,14 +293,10 @@ namespace Android.Webkit
 		public bool JavaScriptEnabled { get; set; }
 		public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
 		public bool BuiltInZoomControls { get; set; }
-		public bool DisplayZoomControls { get; set; }
-		public bool DomStorageEnabled { get; set; }
-		public bool AllowFileAccess { get; set; } = true;
 		public bool GeolocationEnabled { get; private set; }
 		public bool AppCacheEnabled { get; private set; }
 		public void SetGeolocationEnabled(bool flag) { GeolocationEnabled = flag; }
 		public void SetAppCacheEnabled(bool flag) { AppCacheEnabled = flag; }
-		public void SetAppCachePath(string path) { }
 	}
 
 	public static class GeolocationPermissions
@@ -373,7 +359,6 @@ namespace Android.Webkit
 
 		public Dictionary<string, Java.Lang.Object> JavascriptInterfaces { get; } = new Dictionary<string, Java.Lang.Object>();
 
-		public void AddJavascriptInterface(Java.Lang.Object @object, string name) { JavascriptInterfaces[name] = @object; }
 
 		public void LoadUrl(string url)
 		{
@@ -399,7 +384,6 @@ namespace Android.Webkit
 			});
 		}
 
-		public void LoadData(string data, string mimeType, string encoding) { LoadUrl("data:" + mimeType + "," + data); }
 
 		public void EvaluateJavascript(string script, IValueCallback resultCallback)
 		{
@@ -446,9 +430,7 @@ namespace Android.Webkit
 
 		public void Reload() { if (Url != null) LoadUrl(Url); }
 
-		public void StopLoading() { }
 
-		public void ClearCache(bool includeDiskFiles) { }
 	}
 }
 

@@ -169,6 +169,5 @@ namespace Android.Text.Format
 {
 	public static class DateFormat
 	{
-		public static bool Is24HourFormat(Android.Content.Context context) { return true; }
 	}
 }

@@ -167,7 +167,6 @@ namespace Android.Views
 
 		public bool Clickable { get; set; }
 
-		public bool LongClickable { get; set; }
 
 		public bool Focusable { get; set; }
 
@@ -195,9 +194,7 @@ namespace Android.Views
 
 		public float GetY() { return _top + TranslationY; }
 
-		public void SetX(float x) { TranslationX = x - _left; }
 
-		public void SetY(float y) { TranslationY = y - _top; }
 
 		public int Left { get { return _left; } }
 		public int Top { get { return _top; } }
@@ -213,15 +210,12 @@ namespace Android.Views
 		public int PaddingRight { get; private set; }
 		public int PaddingBottom { get; private set; }
 
-		public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; RequestLayout(); }
 
 		public int MinimumHeight { get; set; }
 
 		public int MinimumWidth { get; set; }
 
-		public void SetMinimumHeight(int minHeight) { MinimumHeight = minHeight; }
 
-		public void SetMinimumWidth(int minWidth) { MinimumWidth = minWidth; }
 
 		public int ScrollX { get; protected set; }
 
@@ -234,7 +228,6 @@ namespace Android.Views
 			if (oldX != x || oldY != y) OnScrollChanged(x, y, oldX, oldY);
 		}
 
-		public void ScrollBy(int x, int y) { ScrollTo(ScrollX + x, ScrollY + y); }
 
 		protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
 
@@ -268,7 +261,6 @@ namespace Android.Views
 
 		public void SetBackgroundDrawable(Drawable d) { Background = d; BackgroundResource = d?.ResourceId ?? 0; }
 
-		public void SetBackground(Drawable d) { SetBackgroundDrawable(d); }
 
 		public int[] GetDrawableState()
 		{
@@ -293,13 +285,9 @@ namespace Android.Views
 
 		public void SetOnClickListener(IOnClickListener l) { _clickListener = l; Clickable = true; }
 
-		public void SetOnLongClickListener(IOnLongClickListener l) { LongClick += (s, e) => e.Handled = l.OnLongClick(this); }
 
-		public void SetOnTouchListener(IOnTouchListener l) { Touch += (s, e) => e.Handled = l.OnTouch(this, e.Event); }
 
-		public void SetOnFocusChangeListener(IOnFocusChangeListener l) { FocusChange += (s, e) => l.OnFocusChange(this, e.HasFocus); }
 
-		public void SetOnKeyListener(IOnKeyListener l) { KeyPress += (s, e) => e.Handled = l.OnKey(this, e.KeyCode, e.Event); }
 
 		/// <summary>A tap: raises Click and the click listener; false when there is neither.</summary>
 		public virtual bool PerformClick()
@@ -402,7 +390,6 @@ namespace Android.Views
 
 		public IBinder WindowToken { get { return IsAttachedToWindow ? Window?.Token : null; } }
 
-		public IBinder ApplicationWindowToken { get { return WindowToken; } }
 
 		internal virtual void DispatchAttached(bool attached)
 		{
@@ -423,13 +410,11 @@ namespace Android.Views
 			Window?.ScheduleLayout();
 		}
 
-		public void ForceLayout() { RequestLayout(); }
 
 		public void Invalidate() { }
 
 		public void Invalidate(Rect dirty) { }
 
-		public void PostInvalidate() { }
 
 		/// <summary>Places the view; OnSizeChanged when its size changed, then OnLayout and LayoutChange.</summary>
 		public void Layout(int l, int t, int r, int b)
@@ -493,9 +478,7 @@ namespace Android.Views
 			}
 		}
 
-		public Bitmap GetDrawingCache(bool autoScale) { return DrawingCache; }
 
-		public void DestroyDrawingCache() { _drawingCache = null; }
 
 		// ---- posting and finding ----
 
@@ -517,7 +500,6 @@ namespace Android.Views
 
 		internal virtual View FindViewTraversal(int id) { return Id == id ? this : null; }
 
-		public View FindViewWithTag(Java.Lang.Object tag) { return Descendants().FirstOrDefault(v => Equals(v.Tag, tag)); }
 
 		/// <summary>This view and all views below it, depth first.</summary>
 		public virtual IEnumerable<View> Descendants() { yield return this; }
@@ -538,7 +520,6 @@ namespace Android.Views
 			Animation = null;
 		}
 
-		public void SetAnimation(Animation animation) { Animation = animation; }
 
 		public override string ToString()
 		{
@@ -605,7 +586,6 @@ namespace Android.Views
 		public static class MeasureSpec
 		{
 			public static int GetSize(int measureSpec) { return measureSpec & 0x3fffffff; }
-			public static int MakeMeasureSpec(int size, MeasureSpecMode mode) { return (size & 0x3fffffff) | (int)mode; }
 		}
 	}
 
@@ -669,14 +649,12 @@ namespace Android.Views
 			RequestLayout();
 		}
 
-		public void RemoveViewAt(int index) { RemoveView(_children[index]); }
 
 		public virtual void RemoveAllViews()
 		{
 			foreach (var child in _children.ToList()) RemoveView(child);
 		}
 
-		public void RemoveAllViewsInLayout() { RemoveAllViews(); }
 
 		public void UpdateViewLayout(View view, LayoutParams @params) { view.LayoutParameters = @params; }
 
@@ -882,7 +860,6 @@ namespace Android.Views
 			public int TopMargin { get; set; }
 			public int RightMargin { get; set; }
 			public int BottomMargin { get; set; }
-			public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
 		}
 	}
 
@@ -916,7 +893,6 @@ namespace Android.Views
 		public WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
 		public WindowManagerFlags Flags { get; set; }
 		public SoftInput SoftInputMode { get; set; }
-		public float DimAmount { get; set; }
 	}
 
 	/// <summary>The window of an activity or dialog: its decor view holding the content (android:id/content), focus and soft-input mode.</summary>
@@ -968,17 +944,13 @@ namespace Android.Views
 
 		public void AddFlags(WindowManagerFlags flags) { Attributes.Flags |= flags; }
 
-		public void ClearFlags(WindowManagerFlags flags) { Attributes.Flags &= ~flags; }
 
 		public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { Attributes.Flags = (Attributes.Flags & ~mask) | (flags & mask); }
 
-		public bool RequestFeature(WindowFeatures feature) { return true; }
 
 		public void SetBackgroundDrawable(Drawable drawable) { DecorView.Background = drawable; }
 
-		public void SetBackgroundDrawableResource(int resId) { DecorView.SetBackgroundResource(resId); }
 
-		public void SetLayout(int width, int height) { Attributes.Width = width; Attributes.Height = height; }
 
 		public void SetGravity(GravityFlags gravity) { }
 
@@ -1049,16 +1021,11 @@ namespace Android.Views
 	public class MotionEvent : Java.Lang.Object
 	{
 		public MotionEvent(MotionEventActions action, float x, float y) { Action = action; X = x; Y = y; }
-		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) { return new MotionEvent(action, x, y); }
 		public MotionEventActions Action { get; }
-		public MotionEventActions ActionMasked { get { return Action; } }
 		public float X { get; }
 		public float Y { get; }
 		public float GetX() { return X; }
 		public float GetY() { return Y; }
-		public float RawX { get { return X; } }
-		public float RawY { get { return Y; } }
-		public int PointerCount { get { return 1; } }
 		public void Recycle() { }
 	}
 
@@ -1214,7 +1181,6 @@ namespace Android.Views.Animations
 
 		public long StartOffset { get; set; }
 
-		public bool FillAfter { get; set; }
 
 		public bool HasStarted { get; private set; }
 
@@ -1380,7 +1346,6 @@ namespace Android.Views.InputMethods
 		/// <summary>True while a text field has the focus and the keyboard types into it.</summary>
 		public bool IsAcceptingText { get { return IsSoftInputShown && ActiveTextView() != null; } }
 
-		public bool IsActive { get { return ActiveTextView() != null; } }
 
 		private static View ActiveTextView()
 		{
@@ -1399,8 +1364,6 @@ namespace Android.Views.InputMethods
 
 		public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) { IsSoftInputShown = !IsSoftInputShown; }
 
-		public void ToggleSoftInputFromWindow(IBinder windowToken, ShowFlags showFlags, HideSoftInputFlags hideFlags) { IsSoftInputShown = !IsSoftInputShown; }
 
-		public void RestartInput(View view) { }
 	}
 }

@@ -113,11 +113,9 @@ namespace Android.Widget
 			set { Hint = value?.ToString(); }
 		}
 
-		public void SetHint(int resid) { Hint = Resources.GetString(resid); }
 
 		public string Error { get; set; }
 
-		public void SetError(string error, Drawable icon) { Error = error; }
 
 		/// <summary>The text colour last set.</summary>
 		public Color CurrentTextColor { get; private set; } = Color.Black;
@@ -128,7 +126,6 @@ namespace Android.Widget
 
 		public float TextSize { get; set; } = 14f;
 
-		public void SetTextSize(ComplexUnitType unit, float size) { TextSize = size; }
 
 		public Typeface Typeface { get; private set; } = Typeface.Default;
 
@@ -152,7 +149,6 @@ namespace Android.Widget
 
 		public void SetLines(int lines) { Lines = lines; MaxLines = lines; }
 
-		public void SetMaxLines(int maxLines) { MaxLines = maxLines; }
 
 		/// <summary>The lines the field shows: its text's lines (wrapped at its width once laid out), at least the number set by SetLines.</summary>
 		public int LineCount
@@ -166,11 +162,9 @@ namespace Android.Widget
 			}
 		}
 
-		public void SetMinLines(int minLines) { }
 
 		public Android.Text.TextUtils.TruncateAt Ellipsize { get; set; }
 
-		public void SetHorizontallyScrolling(bool whether) { }
 
 		public InputTypes InputType { get; set; } = InputTypes.ClassText;
 
@@ -178,11 +172,9 @@ namespace Android.Widget
 
 		public IKeyListener KeyListener { get; set; }
 
-		public IMovementMethod MovementMethod { get; set; }
 
 		public void SetFilters(IInputFilter[] filters) { _filters = filters.ToList(); }
 
-		public IInputFilter[] GetFilters() { return _filters.ToArray(); }
 
 		public bool CursorVisible { get; private set; } = true;
 
@@ -200,7 +192,6 @@ namespace Android.Widget
 			SelectionStart = start; SelectionEnd = stop;
 		}
 
-		public void SelectAll() { SelectionStart = 0; SelectionEnd = _text.Length; }
 
 		public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom) { CompoundDrawables = new[] { left, top, right, bottom }; }
 
@@ -212,16 +203,13 @@ namespace Android.Widget
 		/// <summary>Resource ids of the compound drawables last set (left, top, right, bottom).</summary>
 		public int[] CompoundDrawables { get; private set; } = new int[4];
 
-		public int CompoundDrawablePadding { get; set; }
 
 		public event EventHandler<TextChangedEventArgs> TextChanged;
 		public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
 		public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
 		public event EventHandler<EditorActionEventArgs> EditorAction;
 
-		public void AddTextChangedListener(ITextWatcher watcher) { _watchers.Add(watcher); }
 
-		public void RemoveTextChangedListener(ITextWatcher watcher) { _watchers.Remove(watcher); }
 
 		public void SetOnEditorActionListener(IOnEditorActionListener l) { _editorActionListener = l; }
 
@@ -318,7 +306,6 @@ namespace Android.Widget
 			return base.PerformClick();
 		}
 
-		public void ExtendSelection(int index) { }
 	}
 
 	public class AutoCompleteTextView : EditText
@@ -469,7 +456,6 @@ namespace Android.Widget
 		/// <summary>The resource id last set as the image (0 when set otherwise).</summary>
 		public int ImageResource { get; private set; }
 
-		public Bitmap ImageBitmap { get { return (_drawable as BitmapDrawable)?.Bitmap; } }
 
 		public virtual void SetImageDrawable(Drawable drawable)
 		{
@@ -501,11 +487,8 @@ namespace Android.Widget
 
 		public void SetScaleType(ScaleType scaleType) { _scaleType = scaleType; }
 
-		public ScaleType GetScaleType() { return _scaleType; }
 
-		public bool AdjustViewBounds { get; set; }
 
-		public Matrix ImageMatrix { get; set; } = new Matrix();
 
 		public void SetColorFilter(Color color) { }
 
@@ -533,9 +516,7 @@ namespace Android.Widget
 			private ScaleType(string name) { _name = name; }
 			public static readonly ScaleType Center = new ScaleType("CENTER");
 			public static readonly ScaleType CenterCrop = new ScaleType("CENTER_CROP");
-			public static readonly ScaleType CenterInside = new ScaleType("CENTER_INSIDE");
 			public static readonly ScaleType FitCenter = new ScaleType("FIT_CENTER");
-			public static readonly ScaleType FitXy = new ScaleType("FIT_XY");
 			public static readonly ScaleType Matrix = new ScaleType("MATRIX");
 			public override string ToString() { return _name; }
 		}
@@ -561,7 +542,6 @@ namespace Android.Widget
 
 		public Orientation Orientation { get; set; } = Orientation.Horizontal;
 
-		public float WeightSum { get; set; }
 
 		public GravityFlags Gravity { get; set; }
 
@@ -644,7 +624,6 @@ namespace Android.Widget
 			if ((attrs as AttributeSet)?.Get("orientation") != "horizontal") Orientation = Orientation.Vertical;
 		}
 
-		public int CheckedRadioButtonId { get { return _checkedId; } }
 
 		public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
 		{
@@ -670,7 +649,6 @@ namespace Android.Widget
 			else SetChecked(id);
 		}
 
-		public void ClearCheck() { Check(-1); }
 
 		internal void ChildChecked(RadioButton button)
 		{
@@ -716,7 +694,6 @@ namespace Android.Widget
 			return true;
 		}
 
-		public bool FillViewport { get; set; }
 	}
 
 	public class HorizontalScrollView : FrameLayout
@@ -811,7 +788,6 @@ namespace Android.Widget
 
 		/// <summary>The views showing this adapter build their rows again.</summary>
 		public virtual void NotifyDataSetChanged() { foreach (var o in _observers.ToList()) o.OnChanged(); }
-		public virtual void NotifyDataSetInvalidated() { foreach (var o in _observers.ToList()) o.OnInvalidated(); }
 	}
 
 	public abstract class BaseAdapter<T> : BaseAdapter
@@ -844,8 +820,6 @@ namespace Android.Widget
 		public override long GetItemId(int position) { return position; }
 		public void Add(T item) { _items.Add(item); NotifyDataSetChanged(); }
 		public void Clear() { _items.Clear(); NotifyDataSetChanged(); }
-		public int GetPosition(T item) { return _items.IndexOf(item); }
-		public void SetDropDownViewResource(int resource) { }
 
 		public override View GetView(int position, View convertView, ViewGroup parent)
 		{
@@ -890,7 +864,6 @@ namespace Android.Widget
 			set { _onItemClickListener = value; }
 		}
 
-		public void SetOnItemClickListener(IOnItemClickListener listener) { _onItemClickListener = listener; }
 
 		public IOnItemSelectedListener OnItemSelectedListener { get; set; }
 
@@ -898,13 +871,11 @@ namespace Android.Widget
 
 		public int FirstVisiblePosition { get; protected set; }
 
-		public int LastVisiblePosition { get { return Count - 1; } }
 
 		public int SelectedItemPosition { get { return _selected; } }
 
 		public Java.Lang.Object SelectedItem { get { return _selected >= 0 && _selected < Count ? RawAdapter.GetItem(_selected) : null; } }
 
-		public View SelectedView { get { return _selected >= 0 ? GetRowView(_selected) : null; } }
 
 		public View EmptyView { get; set; }
 
@@ -924,9 +895,7 @@ namespace Android.Widget
 			}
 		}
 
-		public Java.Lang.Object GetItemAtPosition(int position) { return RawAdapter?.GetItem(position); }
 
-		public long GetItemIdAtPosition(int position) { return RawAdapter?.GetItemId(position) ?? -1; }
 
 		public int GetPositionForView(View view)
 		{
@@ -1106,7 +1075,6 @@ namespace Android.Widget
 
 		public bool FastScrollEnabled { get; set; }
 
-		public bool SmoothScrollbarEnabled { get; set; }
 
 		public ChoiceMode ChoiceMode { get; set; }
 
@@ -1114,7 +1082,6 @@ namespace Android.Widget
 
 		public void SetItemChecked(int position, bool value) { if (value) CheckedItemPosition = position; else if (CheckedItemPosition == position) CheckedItemPosition = -1; }
 
-		public bool IsItemChecked(int position) { return CheckedItemPosition == position; }
 
 		public void SetOnScrollListener(IOnScrollListener l) { _scrollListener = l; }
 
@@ -1151,7 +1118,6 @@ namespace Android.Widget
 
 		public override void SetSelection(int position) { ScrollToRow(position); base.SetSelection(position); }
 
-		public void SmoothScrollToPosition(int position) { ScrollToRow(position); }
 
 		public void SmoothScrollToPositionFromTop(int position, int offset) { ScrollToRow(position); }
 
@@ -1224,19 +1190,12 @@ namespace Android.Widget
 
 		public Drawable Divider { get; set; }
 
-		public bool ItemsCanFocus { get; set; }
 
-		public int HeaderViewsCount { get { return _headers.Count; } }
 
-		public int FooterViewsCount { get { return _footers.Count; } }
 
-		public void AddHeaderView(View v) { _headers.Add(v); Populate(); }
 
-		public void AddFooterView(View v) { _footers.Add(v); Populate(); }
 
-		public bool RemoveHeaderView(View v) { var r = _headers.Remove(v); Populate(); return r; }
 
-		public bool RemoveFooterView(View v) { var r = _footers.Remove(v); Populate(); return r; }
 
 		internal override void Populate()
 		{
@@ -1255,10 +1214,6 @@ namespace Android.Widget
 
 		public int NumColumns { get; set; } = 1;
 		public int ColumnWidth { get; set; }
-		public void SetNumColumns(int numColumns) { NumColumns = numColumns; }
-		public void SetColumnWidth(int columnWidth) { ColumnWidth = columnWidth; }
-		public void SetHorizontalSpacing(int spacing) { }
-		public void SetVerticalSpacing(int spacing) { }
 		public StretchMode StretchMode { get; set; }
 	}
 
@@ -1307,11 +1262,8 @@ namespace Android.Widget
 
 		public bool Iconified { get; set; } = true;
 
-		public void SetIconifiedByDefault(bool iconified) { Iconified = iconified; }
 
-		public void SetQueryHint(string hint) { QueryHint = hint; }
 
-		public void SetOnQueryTextListener(IOnQueryTextListener listener) { _listener = listener; }
 
 		public void SetQuery(string query, bool submit)
 		{
@@ -1402,7 +1354,6 @@ namespace Android.Widget
 		/// <summary>Raised when a toast is shown.</summary>
 		public static event EventHandler<Toast> ToastShown;
 
-		public static void ClearShown() { lock (_shown) _shown.Clear(); }
 
 		public static Toast MakeText(Context context, string text, ToastLength duration) { return new Toast(context) { Text = text, Duration = duration }; }
 
@@ -1432,8 +1383,6 @@ namespace Android.Widget
 		public PopupWindow(View contentView, int width, int height) { ContentView = contentView; }
 		public View ContentView { get; set; }
 		public bool IsShowing { get; private set; }
-		public void ShowAsDropDown(View anchor) { IsShowing = true; }
-		public void ShowAtLocation(View parent, GravityFlags gravity, int x, int y) { IsShowing = true; }
 		public void Dismiss() { IsShowing = false; }
 	}
 }

@@ -44,7 +44,6 @@ namespace Java.Lang
 			return GetType().FullName + "@" + GetHashCode().ToString("x");
 		}
 
-		public virtual string ToJavaString() { return ToString(); }
 
 		public static implicit operator Object(string value) { return value == null ? null : new String(value); }
 		public static implicit operator Object(int value) { return new Integer(value); }
@@ -106,7 +105,6 @@ namespace Java.Lang
 
 		public string Name { get { return Type.FullName; } }
 
-		public string SimpleName { get { return Type.Name; } }
 
 		public static Class FromType(Type type)
 		{
@@ -185,8 +183,6 @@ namespace Java.Lang
 		public Throwable(string message) : base(message) { }
 		public Throwable(string message, System.Exception cause) : base(message, cause) { }
 		public Throwable Cause { get { return InnerException as Throwable; } }
-		public string LocalizedMessage { get { return Message; } }
-		public void PrintStackTrace() { Console.Error.WriteLine(this); }
 	}
 
 	public class Exception : Throwable
@@ -264,11 +260,9 @@ namespace Java.Lang
 
 		public static long CurrentTimeMillis() { return (long)(DateTime.UtcNow - Epoch).TotalMilliseconds; }
 
-		public static long NanoTime() { return System.Diagnostics.Stopwatch.GetTimestamp() * (1000000000L / System.Diagnostics.Stopwatch.Frequency); }
 
 		public static string GetProperty(string key) { return System.Environment.GetEnvironmentVariable(key); }
 
-		public static string LineSeparator() { return "\n"; }
 
 		public static void Gc() { GC.Collect(); }
 	}
@@ -281,11 +275,9 @@ namespace Java.Lang
 
 		public long MaxMemory() { return GC.GetGCMemoryInfo().TotalAvailableMemoryBytes; }
 
-		public long TotalMemory() { return GC.GetTotalMemory(false); }
 
 		public long FreeMemory() { return System.Math.Max(0, MaxMemory() - GC.GetTotalMemory(false)); }
 
-		public int AvailableProcessors() { return System.Environment.ProcessorCount; }
 
 		public void Gc() { GC.Collect(); }
 	}
@@ -351,7 +343,6 @@ namespace Java.IO
 
 		public string Parent { get { return System.IO.Path.GetDirectoryName(AbsolutePath); } }
 
-		public File ParentFile { get { return Parent == null ? null : new File(Parent); } }
 
 		public bool Exists() { return System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path); }
 
@@ -391,7 +382,6 @@ namespace Java.IO
 
 		public long TotalSpace { get { return Drive().TotalSize; } }
 
-		public long UsableSpace { get { return Drive().AvailableFreeSpace; } }
 
 		private System.IO.DriveInfo Drive()
 		{
@@ -419,7 +409,6 @@ namespace Java.Util
 
 		public static UUID FromString(string name) { return new UUID(Guid.Parse(name)); }
 
-		public static UUID RandomUUID() { return new UUID(Guid.NewGuid()); }
 
 		public override string ToString() { return Guid.ToString(); }
 
