@@ -848,11 +848,6 @@ namespace Android.Graphics.Drawables
 		}
 	}
 
-	public class GradientDrawable : Drawable
-	{
-		public Color Color { get; private set; }
-	}
-
 	public interface IAnimatable
 	{
 		void Start();

@@ -684,17 +684,6 @@ namespace Android.Util
 		}
 	}
 
-	public static class TypedValue
-	{
-		public const int ComplexUnitDip = 1;
-		public const int ComplexUnitPx = 0;
-		public const int ComplexUnitSp = 2;
-
-		public static float ApplyDimension(int unit, float value, DisplayMetrics metrics)
-		{
-			return unit == ComplexUnitDip ? value * metrics.Density : unit == ComplexUnitSp ? value * metrics.ScaledDensity : value;
-		}
-	}
 }
 
 namespace Java.Util

@@ -73,14 +73,6 @@ namespace Android.Text
 		}
 	}
 
-	public class InputFilterAllCaps : Java.Lang.Object, IInputFilter
-	{
-		public Java.Lang.ICharSequence FilterFormatted(Java.Lang.ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend)
-		{
-			return new Java.Lang.String(source.ToString().Substring(start, end - start).ToUpperInvariant());
-		}
-	}
-
 	public class TextChangedEventArgs : EventArgs
 	{
 		public TextChangedEventArgs(IEnumerable<char> text, int start, int beforeCount, int afterCount)
@@ -141,18 +133,6 @@ namespace Android.Text.Method
 		public static DigitsKeyListener GetInstance(bool sign, bool @decimal) { return new DigitsKeyListener("0123456789" + (sign ? "-+" : "") + (@decimal ? "." : "")); }
 
 		protected override char[] GetAcceptedChars() { return _accepted; }
-	}
-
-	public class PasswordTransformationMethod : Java.Lang.Object
-	{
-		public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
-	}
-
-	public class ScrollingMovementMethod : Java.Lang.Object, IMovementMethod { }
-
-	public class LinkMovementMethod : Java.Lang.Object, IMovementMethod
-	{
-		public static LinkMovementMethod Instance { get; } = new LinkMovementMethod();
 	}
 }
 

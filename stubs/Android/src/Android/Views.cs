@@ -582,14 +582,7 @@ namespace Android.Views
 			public int OldRight { get; }
 			public int OldBottom { get; }
 		}
-
-		public static class MeasureSpec
-		{
-			public static int GetSize(int measureSpec) { return measureSpec & 0x3fffffff; }
-		}
 	}
-
-	public enum MeasureSpecMode { Unspecified = 0, Exactly = 0x40000000, AtMost = int.MinValue }
 
 	/// <summary>A view holding other views; lays its children out one above the other unless a subclass says otherwise.</summary>
 	public class ViewGroup : View, IViewParent, IViewManager
@@ -886,8 +879,6 @@ namespace Android.Views
 	[Flags]
 	public enum WindowManagerFlags { KeepScreenOn = 128, Fullscreen = 1024, Secure = 8192, DimBehind = 2 }
 
-	public enum WindowFeatures { NoTitle = 1, ActionBar = 8, ActionBarOverlay = 9, IndeterminateProgress = 5 }
-
 	public class WindowManagerLayoutParams : ViewGroup.LayoutParams
 	{
 		public WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
@@ -1075,8 +1066,6 @@ namespace Android.Views
 		void SetGroupVisible(int group, bool visible);
 	}
 
-	public interface ISubMenu : IMenu { }
-
 	internal sealed class MenuItem : Java.Lang.Object, IMenuItem
 	{
 		private readonly Context _context;
@@ -1263,24 +1252,6 @@ namespace Android.Views.Animations
 
 	public interface IInterpolator { }
 
-	public class LinearInterpolator : Java.Lang.Object, IInterpolator { }
-
-	public class AlphaAnimation : Animation
-	{
-		public AlphaAnimation(float fromAlpha, float toAlpha) { FromAlpha = fromAlpha; ToAlpha = toAlpha; }
-		public float FromAlpha { get; }
-		public float ToAlpha { get; }
-	}
-
-	public class RotateAnimation : Animation
-	{
-		public RotateAnimation(float fromDegrees, float toDegrees) { FromDegrees = fromDegrees; ToDegrees = toDegrees; }
-		public RotateAnimation(float fromDegrees, float toDegrees, Dimension pivotXType, float pivotXValue, Dimension pivotYType, float pivotYValue)
-			: this(fromDegrees, toDegrees) { }
-		public float FromDegrees { get; }
-		public float ToDegrees { get; }
-	}
-
 	public enum Dimension { Absolute = 0, RelativeToSelf = 1, RelativeToParent = 2 }
 
 	/// <summary>Loads an animation resource (res/anim/NAME.xml: duration and repeatCount of its root or first child).</summary>
@@ -1330,12 +1301,6 @@ namespace Android.Views.InputMethods
 	}
 
 	public interface IInputConnection { }
-
-	public class BaseInputConnection : Java.Lang.Object, IInputConnection
-	{
-		public BaseInputConnection(View targetView, bool fullEditor) { TargetView = targetView; }
-		public View TargetView { get; }
-	}
 
 	/// <summary>The soft keyboard: whether it is shown, and for which view.</summary>
 	public class InputMethodManager : Java.Lang.Object

@@ -308,12 +308,6 @@ namespace Android.Widget
 
 	}
 
-	public class AutoCompleteTextView : EditText
-	{
-		public AutoCompleteTextView(Context context) : base(context) { }
-		public AutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
 	public class Button : TextView
 	{
 		public Button(Context context) : base(context) { Clickable = true; }
@@ -386,12 +380,6 @@ namespace Android.Widget
 	{
 		public Switch(Context context) : base(context) { }
 		public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	public class ToggleButton : CompoundButton
-	{
-		public ToggleButton(Context context) : base(context) { }
-		public ToggleButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 
 	/// <summary>A radio button: a tap checks it (never unchecks); its RadioGroup unchecks the others.</summary>
@@ -582,34 +570,6 @@ namespace Android.Widget
 		}
 	}
 
-	public class RelativeLayout : ViewGroup
-	{
-		public RelativeLayout(Context context) : base(context) { }
-		public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-
-		public new class LayoutParams : ViewGroup.MarginLayoutParams
-		{
-			public LayoutParams(int width, int height) : base(width, height) { }
-			public void AddRule(LayoutRules verb) { }
-			public void AddRule(LayoutRules verb, int anchor) { }
-		}
-	}
-
-	public enum LayoutRules { LeftOf = 0, RightOf = 1, Above = 2, Below = 3, AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14, CenterVertical = 15 }
-
-	public class TableLayout : LinearLayout
-	{
-		public TableLayout(Context context) : base(context) { Orientation = Orientation.Vertical; }
-		public TableLayout(Context context, IAttributeSet attrs) : base(context, attrs) { Orientation = Orientation.Vertical; }
-	}
-
-	public class TableRow : LinearLayout
-	{
-		public TableRow(Context context) : base(context) { }
-		public TableRow(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
 	/// <summary>Checks one of its radio buttons at a time.</summary>
 	public class RadioGroup : LinearLayout
 	{
@@ -696,33 +656,10 @@ namespace Android.Widget
 
 	}
 
-	public class HorizontalScrollView : FrameLayout
-	{
-		public HorizontalScrollView(Context context) : base(context) { }
-		public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public void SmoothScrollTo(int x, int y) { ScrollTo(x, y); }
-	}
-
 	public class Space : View
 	{
 		public Space(Context context) : base(context) { }
 		public Space(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	public class ProgressBar : View
-	{
-		public ProgressBar(Context context) : base(context) { }
-		public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-		public int Progress { get; set; }
-		public int Max { get; set; } = 100;
-		public bool Indeterminate { get; set; }
-	}
-
-	public class SeekBar : ProgressBar
-	{
-		public SeekBar(Context context) : base(context) { }
-		public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 
 	// ---------------- adapters ----------------
@@ -1378,11 +1315,4 @@ namespace Android.Widget
 		public override string ToString() { return Text; }
 	}
 
-	public class PopupWindow : Java.Lang.Object
-	{
-		public PopupWindow(View contentView, int width, int height) { ContentView = contentView; }
-		public View ContentView { get; set; }
-		public bool IsShowing { get; private set; }
-		public void Dismiss() { IsShowing = false; }
-	}
 }
