@@ -16,14 +16,6 @@ namespace Camera
     {
         private static int _photosTaken;
 
-        /// <summary>
-        /// How many photos the camera has taken.
-        /// </summary>
-        public static int PhotosTaken
-        {
-            get { return _photosTaken; }
-        }
-
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);

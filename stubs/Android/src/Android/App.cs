@@ -66,13 +66,11 @@ namespace Android.App
 
 		public virtual void OnCreate() { }
 
-
 		public virtual void OnLowMemory() { }
 
 		internal static readonly List<IActivityLifecycleCallbacks> LifecycleCallbacks = new List<IActivityLifecycleCallbacks>();
 
 		public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) { LifecycleCallbacks.Add(callback); }
-
 
 		internal static void Notify(Action<IActivityLifecycleCallbacks> call)
 		{
@@ -373,7 +371,6 @@ namespace Android.App
 
 		public ActionBar ActionBar { get; } = new ActionBar();
 
-
 		/// <summary>True once MoveTaskToBack has sent the app to the background.</summary>
 		public bool IsInBackground { get; private set; }
 
@@ -413,11 +410,6 @@ namespace Android.App
 			if (IsFinishing) return;
 			IsFinishing = true;
 			ActivityHost.Finish(this);
-		}
-
-		public virtual void FinishAffinity()
-		{
-			foreach (var a in ActivityHost.Activities) a.Finish();
 		}
 
 		public bool MoveTaskToBack(bool nonRoot)
@@ -614,14 +606,9 @@ namespace Android.App
 
 		public bool IsResumed { get { return State == LifeState.Resumed; } }
 
-
 		public bool HasOptionsMenu { get; private set; }
 
-
-
 		public FragmentManager FragmentManager { get; internal set; }
-
-
 
 		public Resources Resources { get { return Activity.Resources; } }
 
@@ -745,7 +732,6 @@ namespace Android.App
 
 		public void SetSelection(int position) { ListView?.SetSelection(position); }
 
-
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			var root = new Android.Widget.FrameLayout(Activity);
@@ -780,7 +766,6 @@ namespace Android.App
 
 		/// <summary>The fragments added, in the order added.</summary>
 		public IList<Fragment> Fragments { get { return Added.ToList(); } }
-
 
 		public FragmentTransaction BeginTransaction() { return new FragmentTransaction(this); }
 
@@ -820,7 +805,6 @@ namespace Android.App
 			Run(t, true);
 			return true;
 		}
-
 
 		private void Run(FragmentTransaction t, bool reverse)
 		{
@@ -930,9 +914,6 @@ namespace Android.App
 
 		public FragmentTransaction Hide(Fragment fragment) { Ops.Add(new Op { Kind = OpKind.Hide, Fragment = fragment }); return this; }
 
-
-
-
 		public int Commit()
 		{
 			if (_committed) throw new Java.Lang.IllegalStateException("commit already called");
@@ -940,7 +921,6 @@ namespace Android.App
 			_manager.Enqueue(this);
 			return 0;
 		}
-
 	}
 
 	/// <summary>A background service of the app; StartService creates it and calls OnStartCommand on the UI loop.</summary>
@@ -959,8 +939,6 @@ namespace Android.App
 		public virtual void OnDestroy() { }
 
 		public void StartForeground(int id, Notification notification) { ForegroundNotification = notification; NotificationManager.Posted[id] = notification; }
-
-
 	}
 
 	public class Notification : Java.Lang.Object

@@ -52,16 +52,6 @@ namespace Android.Content
 		/// <summary>The app's private files folder (ANDROID_DATA_DIR or a folder under the temp folder).</summary>
 		public virtual Java.IO.File FilesDir { get { return DataFolder("files"); } }
 
-
-		public virtual Java.IO.File GetExternalFilesDir(string type)
-		{
-			var dir = new Java.IO.File(new Java.IO.File(Android.OS.Environment.ExternalStorageDirectory, "Android/data/" + PackageName + "/files"), type ?? "");
-			dir.Mkdirs();
-			return dir;
-		}
-
-
-
 		private Java.IO.File DataFolder(string name)
 		{
 			var root = System.Environment.GetEnvironmentVariable("ANDROID_DATA_DIR")
@@ -128,7 +118,6 @@ namespace Android.Content
 
 		public virtual void UnregisterReceiver(BroadcastReceiver receiver) { Broadcasts.Unregister(receiver); }
 
-
 		public TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs)
 		{
 			var table = Resources.Table;
@@ -158,7 +147,6 @@ namespace Android.Content
 		public string GetString(int resId) { return Resources.GetString(resId); }
 
 		public string GetString(int resId, params Java.Lang.Object[] formatArgs) { return Resources.GetString(resId, formatArgs); }
-
 
 		public virtual void SetTheme(int resid) { }
 	}
@@ -291,20 +279,13 @@ namespace Android.Content
 
 		private Bundle ExtrasForWrite { get { return _extras ?? (_extras = new Bundle()); } }
 
-
 		public Intent SetType(string type) { Type = type; return this; }
-
-
-
 
 		public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
 
 		public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
 
 		public Intent AddCategory(string category) { Categories.Add(category); return this; }
-
-
-
 
 		public Intent PutExtra(string name, string value) { ExtrasForWrite.PutRaw(name, value); return this; }
 		public Intent PutExtra(string name, int value) { ExtrasForWrite.PutRaw(name, value); return this; }
@@ -325,14 +306,6 @@ namespace Android.Content
 		public bool GetBooleanExtra(string name, bool defaultValue) { return Read(name, defaultValue); }
 		public Java.Lang.Object GetParcelableExtra(string name) { return Read<object>(name, null) as Java.Lang.Object; }
 		public IList<IParcelable> GetParcelableArrayListExtra(string name) { return Read<IList<IParcelable>>(name, null); }
-
-		public static Intent CreateChooser(Intent target, string title)
-		{
-			var chooser = new Intent(ActionChooser);
-			chooser.PutExtra(ExtraIntent, target);
-			chooser.PutExtra(ExtraTitle, title);
-			return chooser;
-		}
 
 		public override string ToString()
 		{
@@ -361,7 +334,6 @@ namespace Android.Content
 	public abstract class BroadcastReceiver : Java.Lang.Object
 	{
 		public abstract void OnReceive(Context context, Intent intent);
-
 	}
 
 	/// <summary>The process's broadcast receivers; a sent broadcast reaches each matching receiver on the UI thread.</summary>
@@ -426,16 +398,6 @@ namespace Android.Content
 				});
 			}
 		}
-
-		/// <summary>Sends a broadcast that later registrations for its action also get back (like battery state).</summary>
-		public static void SendSticky(Context sender, Intent intent)
-		{
-			lock (_registrations)
-			{
-				_sticky[intent.Action] = intent;
-			}
-			Send(sender, intent);
-		}
 	}
 
 	public class ContentValues : Java.Lang.Object
@@ -482,13 +444,6 @@ namespace Android.Content
 		}
 
 		public string GetType(Android.Net.Uri uri) { return Provider(uri)?.GetType(uri); }
-
-		public System.IO.Stream OpenInputStream(Android.Net.Uri uri)
-		{
-			if (uri.Scheme == "file") return System.IO.File.OpenRead(uri.Path);
-			var provider = Provider(uri) ?? throw new Java.IO.FileNotFoundException("No content provider: " + uri);
-			return provider.OpenFile(uri, "r").OpenStream();
-		}
 
 		public System.IO.Stream OpenOutputStream(Android.Net.Uri uri)
 		{

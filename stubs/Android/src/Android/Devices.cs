@@ -210,7 +210,6 @@ namespace Android.Bluetooth
 
 		public BluetoothSocket CreateRfcommSocketToServiceRecord(Java.Util.UUID uuid) { return new BluetoothSocket(this, uuid); }
 
-
 		public override string ToString() { return Address; }
 
 		public override bool Equals(object obj) { return obj is BluetoothDevice d && d.Address == Address; }
@@ -459,7 +458,6 @@ namespace Android.Locations
 
 		public bool IsProviderEnabled(string provider) { lock (_enabled) return _enabled.TryGetValue(provider, out var e) && e; }
 
-
 		public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
 		{
 			if (!_enabled.ContainsKey(provider)) throw new Java.Lang.IllegalArgumentException("provider doesn't exist: " + provider);
@@ -470,7 +468,6 @@ namespace Android.Locations
 		{
 			lock (_listeners) _listeners.RemoveAll(l => l.Listener == listener);
 		}
-
 
 		/// <summary>A fix from the provider: kept as its last known location and sent to its listeners.</summary>
 		public void SetTestProviderLocation(string provider, Location location)
@@ -486,18 +483,6 @@ namespace Android.Locations
 					lock (_listeners) still = _listeners.Any(x => x.Listener == l && x.Provider == provider);
 					if (still) l.OnLocationChanged(location);
 				});
-			}
-		}
-
-		/// <summary>Turns a provider on or off, telling its listeners.</summary>
-		public void SetTestProviderEnabled(string provider, bool enabled)
-		{
-			lock (_enabled) _enabled[provider] = enabled;
-			List<ILocationListener> targets;
-			lock (_listeners) targets = _listeners.Where(l => l.Provider == provider).Select(l => l.Listener).ToList();
-			foreach (var l in targets)
-			{
-				new Handler(Looper.MainLooper).Post(() => { if (enabled) l.OnProviderEnabled(provider); else l.OnProviderDisabled(provider); });
 			}
 		}
 	}
@@ -585,7 +570,6 @@ namespace Android.Media
 		{
 			return int.TryParse(GetAttribute(tag), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
 		}
-
 	}
 }
 
@@ -614,9 +598,6 @@ namespace Android.Net
 		public string Host { get { return _uri?.Host; } }
 
 		public string Path { get { return _uri == null ? _text : System.Uri.UnescapeDataString(_uri.AbsolutePath); } }
-
-		public IList<string> PathSegments { get { return Path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).ToList(); } }
-
 
 		public string Query { get { return _uri?.Query.TrimStart('?'); } }
 

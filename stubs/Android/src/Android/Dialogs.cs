@@ -44,7 +44,6 @@ namespace Android.App
 
 		public string Title { get; private set; }
 
-
 		public LayoutInflater LayoutInflater { get { return new LayoutInflater(Context); } }
 
 		public event EventHandler<DialogKeyEventArgs> KeyPress;
@@ -142,12 +141,6 @@ namespace Android.App
 		public virtual void OnBackPressed()
 		{
 			if (Cancelable) Cancel();
-		}
-
-		/// <summary>A tap outside the dialog: cancels it when it is cancelable and set to cancel on outside touches.</summary>
-		public void TouchOutside()
-		{
-			if (Cancelable && CanceledOnTouchOutside) Cancel();
 		}
 	}
 
@@ -389,7 +382,6 @@ namespace Android.App
 		public int Progress { get; set; }
 
 		public int Max { get; set; } = 100;
-
 
 		public static ProgressDialog Show(Context context, string title, string message)
 		{

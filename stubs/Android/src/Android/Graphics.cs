@@ -113,8 +113,6 @@ namespace Android.Graphics
 
 		public int ByteCount { get { return Width * Height * _config.BytesPerPixel; } }
 
-
-
 		public bool IsRecycled { get { return _image == null; } }
 
 		public bool IsMutable { get { return true; } }
@@ -480,9 +478,6 @@ namespace Android.Graphics
 
 		public ColorFilter SetColorFilter(ColorFilter filter) { ColorFilter = filter; return filter; }
 
-
-
-
 		public sealed class Style : Java.Lang.Object
 		{
 			private readonly string _name;
@@ -552,7 +547,6 @@ namespace Android.Graphics
 
 		public void DrawColor(Color color, PorterDuff.Mode mode) { DrawColor(color); }
 
-
 		public void DrawRect(float left, float top, float right, float bottom, Paint paint)
 		{
 			var r = SD.RectangleF.FromLTRB(left, top, right, bottom);
@@ -593,16 +587,6 @@ namespace Android.Graphics
 			if (_g == null) return;
 			Setup(_g, paint);
 			using (var pen = new SD.Pen(paint.Color.ToSystem(), System.Math.Max(1f, paint.StrokeWidth))) _g.DrawLine(pen, startX, startY, stopX, stopY);
-		}
-
-		public void DrawText(string text, float x, float y, Paint paint)
-		{
-			if (_g == null || string.IsNullOrEmpty(text)) return;
-			using (var font = new SD.Font(SD.FontFamily.GenericSansSerif, System.Math.Max(1f, paint.TextSize), SD.GraphicsUnit.Pixel))
-			using (var brush = new SD.SolidBrush(paint.Color.ToSystem()))
-			{
-				_g.DrawString(text, font, brush, x, y - paint.TextSize);
-			}
 		}
 
 		private void Image(Bitmap bitmap, SD.RectangleF dst, SD.RectangleF src, Paint paint)
@@ -711,7 +695,6 @@ namespace Android.Graphics.Drawables
 
 		public int Alpha { get; set; } = 255;
 
-
 		public ColorFilter ColorFilter { get; private set; }
 
 		public void SetColorFilter(ColorFilter filter) { ColorFilter = filter; }
@@ -727,7 +710,6 @@ namespace Android.Graphics.Drawables
 		public int[] State { get; private set; } = new int[0];
 
 		public Drawable Current { get { return this; } }
-
 
 		public override string ToString() { return ResourceName != null ? GetType().Name + " @drawable/" + ResourceName : GetType().Name; }
 	}
@@ -778,7 +760,6 @@ namespace Android.Graphics.Drawables
 
 		public void AddState(int[] stateSet, Drawable drawable) { _states.Add((stateSet ?? new int[0], drawable)); }
 
-
 		public Drawable GetStateDrawable(int[] viewState)
 		{
 			foreach (var s in _states)
@@ -807,11 +788,9 @@ namespace Android.Graphics.Drawables
 
 		public bool IsRunning { get; private set; }
 
-
 		public int CurrentFrame { get; private set; }
 
 		public void AddFrame(Drawable frame, int duration) { _frames.Add((frame, duration)); }
-
 
 		public void Start()
 		{

@@ -28,7 +28,6 @@ namespace Android.Views
 
 		public static LayoutInflater FromContext(Context context) { return new LayoutInflater(context); }
 
-
 		public View Inflate(int resource, ViewGroup root) { return Inflate(resource, root, root != null); }
 
 		public View Inflate(int resource, ViewGroup root, bool attachToRoot)

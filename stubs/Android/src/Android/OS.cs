@@ -57,18 +57,12 @@ namespace Android.OS
 			PrepareMainLooper();
 		}
 
-		public static Looper MyLooper()
-		{
-			return MainLooper.IsCurrentThread ? MainLooper : null;
-		}
-
 		public Thread Thread { get; private set; }
 
 		public bool IsCurrentThread { get { return Thread == Thread.CurrentThread; } }
 
 		/// <summary>Milliseconds since start, counting the time skipped by Advance.</summary>
 		public long UptimeMillis { get { return _clock.ElapsedMilliseconds + Interlocked.Read(ref _skippedMillis); } }
-
 
 		internal void Enqueue(Handler handler, Action action, long delayMillis, object token)
 		{
@@ -171,26 +165,6 @@ namespace Android.OS
 			}
 		}
 
-		/// <summary>Runs messages posted from this thread or others until none is due and none is posted for the given quiet time.</summary>
-		public void RunUntilIdle(TimeSpan quiet)
-		{
-			while (true)
-			{
-				RunPending();
-				lock (_lock)
-				{
-					var now = UptimeMillis;
-					if (!_queue.Any(m => m.Due <= now + (long)quiet.TotalMilliseconds))
-					{
-						if (!Monitor.Wait(_lock, quiet))
-						{
-							return;
-						}
-					}
-				}
-			}
-		}
-
 		public void Quit() { lock (_lock) { _queue.Clear(); } }
 	}
 
@@ -219,10 +193,6 @@ namespace Android.OS
 		public void RemoveCallbacks(Action action) { Looper.Remove(this, action); }
 
 		public void RemoveCallbacks(Java.Lang.IRunnable runnable) { Looper.Remove(this, runnable); }
-
-
-
-		public virtual void HandleMessage(Message msg) { }
 	}
 
 	public class Message : Java.Lang.Object
@@ -241,7 +211,6 @@ namespace Android.OS
 		public AsyncTask.Status GetStatus() { return CurrentStatus; }
 
 		public AsyncTask.Status CurrentStatus { get; private set; } = AsyncTask.Status.Pending;
-
 
 		public bool Cancel(bool mayInterruptIfRunning)
 		{
@@ -325,8 +294,6 @@ namespace Android.OS
 		public void Remove(string key) { _map.Remove(key); }
 
 		public void Clear() { _map.Clear(); }
-
-		public void PutAll(Bundle other) { foreach (var kv in other._map) _map[kv.Key] = kv.Value; }
 
 		public Java.Lang.Object Get(string key)
 		{
@@ -415,11 +382,6 @@ namespace Android.OS
 				return new Java.IO.File(dir);
 			}
 		}
-
-		public static Java.IO.File GetExternalStoragePublicDirectory(string type)
-		{
-			return new Java.IO.File(ExternalStorageDirectory, type);
-		}
 	}
 
 	[Flags]
@@ -467,14 +429,6 @@ namespace Android.Runtime
 	public static class AndroidEnvironment
 	{
 		public static event EventHandler<RaiseThrowableEventArgs> UnhandledExceptionRaiser;
-
-		/// <summary>Offers the exception to the handlers; true when one of them marked it handled.</summary>
-		public static bool RaiseUnhandled(System.Exception exception)
-		{
-			var args = new RaiseThrowableEventArgs(exception);
-			UnhandledExceptionRaiser?.Invoke(null, args);
-			return args.Handled;
-		}
 	}
 
 	public class RaiseThrowableEventArgs : EventArgs

@@ -279,14 +279,7 @@ namespace Android.Content.Res
 			return Table.GetId(name, defType);
 		}
 
-		public string GetResourceName(int resid)
-		{
-			var (type, name) = Table.GetName(resid);
-			return (type.Contains(":") ? type : Android.App.Application.Context.PackageName + ":" + type) + "/" + name;
-		}
-
 		public string GetResourceEntryName(int resid) { return Table.GetName(resid).Name; }
-
 
 		private XElement Value(int id, string type)
 		{
@@ -309,7 +302,6 @@ namespace Android.Content.Res
 		{
 			return Java.Util.Formatter.Format(GetString(id), formatArgs);
 		}
-
 
 		public string[] GetStringArray(int id)
 		{
@@ -400,7 +392,6 @@ namespace Android.Content.Res
 		}
 
 		public int GetDimensionPixelSize(int id) { return (int)global::System.Math.Round(GetDimension(id)); }
-
 
 		public int GetInteger(int id) { return int.Parse(Table.Resolve(Value(id, "integer").Value, "integer"), CultureInfo.InvariantCulture); }
 
@@ -529,7 +520,6 @@ namespace Android.Content.Res
 		internal TypedArray(Resources resources, string[] values) { _resources = resources; _values = values; }
 
 		public int Length() { return _values.Length; }
-
 
 		public bool HasValue(int index) { return index < _values.Length && _values[index] != null; }
 
@@ -683,7 +673,6 @@ namespace Android.Util
 			return line.Length;
 		}
 	}
-
 }
 
 namespace Java.Util

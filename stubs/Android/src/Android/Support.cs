@@ -32,7 +32,6 @@ namespace Android.Support.V7.App
 			base.OnTitleChanged(title);
 			SupportActionBar.Title = title;
 		}
-
 	}
 
 	public class ActionBar : Android.App.ActionBar
@@ -132,7 +131,6 @@ namespace Android.Support.V4.View
 			set { SetCurrentItem(value, false); }
 		}
 
-
 		public void SetCurrentItem(int item, bool smoothScroll)
 		{
 			if (_adapter == null || _adapter.Count == 0) return;
@@ -169,8 +167,6 @@ namespace Android.Support.V4.View
 			base.AddView(child, index, @params);
 		}
 
-
-
 		public void SetOnPageChangeListener(IOnPageChangeListener listener) { _listeners.Clear(); if (listener != null) _listeners.Add(listener); }
 
 		public interface IOnPageChangeListener
@@ -205,9 +201,7 @@ namespace Android.Support.V4.Widget
 
 		public void SetDrawerListener(IDrawerListener listener) { _listener = listener; }
 
-
 		public void SetDrawerShadow(int resId, int gravity) { }
-
 
 		public bool IsDrawerOpen(int gravity) { return _open; }
 
@@ -233,7 +227,6 @@ namespace Android.Support.V4.Widget
 		}
 
 		public void CloseDrawer(Android.Views.View drawer) { CloseDrawer(0); }
-
 
 		public interface IDrawerListener
 		{
@@ -357,9 +350,6 @@ namespace Android.Webkit
 
 		public void SetWebChromeClient(WebChromeClient client) { _chrome = client ?? new WebChromeClient(); }
 
-		public Dictionary<string, Java.Lang.Object> JavascriptInterfaces { get; } = new Dictionary<string, Java.Lang.Object>();
-
-
 		public void LoadUrl(string url)
 		{
 			if (url.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
@@ -384,7 +374,6 @@ namespace Android.Webkit
 			});
 		}
 
-
 		public void EvaluateJavascript(string script, IValueCallback resultCallback)
 		{
 			Scripts.Add(script);
@@ -397,20 +386,6 @@ namespace Android.Webkit
 			if (_client.ShouldOverrideUrlLoading(this, url)) return true;
 			LoadUrl(url);
 			return false;
-		}
-
-		/// <summary>The page asks for the location: the chrome client's prompt, whose answer is returned.</summary>
-		public bool RequestGeolocation(string origin)
-		{
-			var callback = new PromptCallback();
-			_chrome.OnGeolocationPermissionsShowPrompt(origin, callback);
-			return callback.Allowed;
-		}
-
-		/// <summary>Loading the page failed: the client hears of it.</summary>
-		public void FailLoad(ClientError error, string description)
-		{
-			_client.OnReceivedError(this, error, description, Url);
 		}
 
 		private sealed class PromptCallback : Java.Lang.Object, GeolocationPermissions.ICallback
@@ -429,8 +404,6 @@ namespace Android.Webkit
 		}
 
 		public void Reload() { if (Url != null) LoadUrl(Url); }
-
-
 	}
 }
 

@@ -167,7 +167,6 @@ namespace Android.Views
 
 		public bool Clickable { get; set; }
 
-
 		public bool Focusable { get; set; }
 
 		public bool FocusableInTouchMode { get; set; }
@@ -194,8 +193,6 @@ namespace Android.Views
 
 		public float GetY() { return _top + TranslationY; }
 
-
-
 		public int Left { get { return _left; } }
 		public int Top { get { return _top; } }
 		public int Right { get { return _right; } }
@@ -210,12 +207,9 @@ namespace Android.Views
 		public int PaddingRight { get; private set; }
 		public int PaddingBottom { get; private set; }
 
-
 		public int MinimumHeight { get; set; }
 
 		public int MinimumWidth { get; set; }
-
-
 
 		public int ScrollX { get; protected set; }
 
@@ -227,7 +221,6 @@ namespace Android.Views
 			ScrollX = x; ScrollY = y;
 			if (oldX != x || oldY != y) OnScrollChanged(x, y, oldX, oldY);
 		}
-
 
 		protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
 
@@ -261,17 +254,6 @@ namespace Android.Views
 
 		public void SetBackgroundDrawable(Drawable d) { Background = d; BackgroundResource = d?.ResourceId ?? 0; }
 
-
-		public int[] GetDrawableState()
-		{
-			var states = new List<int>();
-			if (Enabled) states.Add(Android.Resource.Attribute.StateEnabled);
-			if (Pressed) states.Add(Android.Resource.Attribute.StatePressed);
-			if (Selected) states.Add(Android.Resource.Attribute.StateSelected);
-			if (_focused) states.Add(Android.Resource.Attribute.StateFocused);
-			return states.ToArray();
-		}
-
 		public void RefreshDrawableState() { }
 
 		// ---- events ----
@@ -285,10 +267,6 @@ namespace Android.Views
 
 		public void SetOnClickListener(IOnClickListener l) { _clickListener = l; Clickable = true; }
 
-
-
-
-
 		/// <summary>A tap: raises Click and the click listener; false when there is neither.</summary>
 		public virtual bool PerformClick()
 		{
@@ -299,14 +277,6 @@ namespace Android.Views
 		}
 
 		public bool HasOnClickListeners { get { return Click != null || _clickListener != null; } }
-
-		public virtual bool PerformLongClick()
-		{
-			var e = new LongClickEventArgs(true);
-			if (LongClick == null) return false;
-			LongClick(this, e);
-			return e.Handled;
-		}
 
 		public virtual bool DispatchTouchEvent(MotionEvent e)
 		{
@@ -328,18 +298,6 @@ namespace Android.Views
 				return true;
 			}
 			return Clickable;
-		}
-
-		/// <summary>A key press on this view: KeyPress handlers first, then OnKeyDown.</summary>
-		public virtual bool DispatchKeyEvent(KeyEvent e)
-		{
-			if (KeyPress != null)
-			{
-				var args = new KeyEventArgs(true, e.KeyCode, e);
-				KeyPress(this, args);
-				if (args.Handled) return true;
-			}
-			return e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e);
 		}
 
 		public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) { return false; }
@@ -390,7 +348,6 @@ namespace Android.Views
 
 		public IBinder WindowToken { get { return IsAttachedToWindow ? Window?.Token : null; } }
 
-
 		internal virtual void DispatchAttached(bool attached)
 		{
 			if (IsAttachedToWindow == attached) return;
@@ -410,11 +367,9 @@ namespace Android.Views
 			Window?.ScheduleLayout();
 		}
 
-
 		public void Invalidate() { }
 
 		public void Invalidate(Rect dirty) { }
-
 
 		/// <summary>Places the view; OnSizeChanged when its size changed, then OnLayout and LayoutChange.</summary>
 		public void Layout(int l, int t, int r, int b)
@@ -478,8 +433,6 @@ namespace Android.Views
 			}
 		}
 
-
-
 		// ---- posting and finding ----
 
 		public bool Post(Action action) { return new Handler(Looper.MainLooper).Post(action); }
@@ -500,7 +453,6 @@ namespace Android.Views
 
 		internal virtual View FindViewTraversal(int id) { return Id == id ? this : null; }
 
-
 		/// <summary>This view and all views below it, depth first.</summary>
 		public virtual IEnumerable<View> Descendants() { yield return this; }
 
@@ -519,7 +471,6 @@ namespace Android.Views
 			Animation?.Cancel();
 			Animation = null;
 		}
-
 
 		public override string ToString()
 		{
@@ -642,12 +593,10 @@ namespace Android.Views
 			RequestLayout();
 		}
 
-
 		public virtual void RemoveAllViews()
 		{
 			foreach (var child in _children.ToList()) RemoveView(child);
 		}
-
 
 		public void UpdateViewLayout(View view, LayoutParams @params) { view.LayoutParameters = @params; }
 
@@ -849,10 +798,6 @@ namespace Android.Views
 		{
 			public MarginLayoutParams(int width, int height) : base(width, height) { }
 			public MarginLayoutParams(LayoutParams source) : base(source) { }
-			public int LeftMargin { get; set; }
-			public int TopMargin { get; set; }
-			public int RightMargin { get; set; }
-			public int BottomMargin { get; set; }
 		}
 	}
 
@@ -935,13 +880,9 @@ namespace Android.Views
 
 		public void AddFlags(WindowManagerFlags flags) { Attributes.Flags |= flags; }
 
-
 		public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { Attributes.Flags = (Attributes.Flags & ~mask) | (flags & mask); }
 
-
 		public void SetBackgroundDrawable(Drawable drawable) { DecorView.Background = drawable; }
-
-
 
 		public void SetGravity(GravityFlags gravity) { }
 
@@ -1170,7 +1111,6 @@ namespace Android.Views.Animations
 
 		public long StartOffset { get; set; }
 
-
 		public bool HasStarted { get; private set; }
 
 		public bool HasEnded { get; private set; }
@@ -1185,13 +1125,6 @@ namespace Android.Views.Animations
 		public event EventHandler<AnimationStartEventArgs> AnimationStart;
 
 		public event EventHandler<AnimationRepeatEventArgs> AnimationRepeat;
-
-		public void SetAnimationListener(IAnimationListener listener)
-		{
-			AnimationStart += (s, e) => listener.OnAnimationStart(this);
-			AnimationEnd += (s, e) => listener.OnAnimationEnd(this);
-			AnimationRepeat += (s, e) => listener.OnAnimationRepeat(this);
-		}
 
 		public void Start() { StartOn(null); }
 
@@ -1311,7 +1244,6 @@ namespace Android.Views.InputMethods
 		/// <summary>True while a text field has the focus and the keyboard types into it.</summary>
 		public bool IsAcceptingText { get { return IsSoftInputShown && ActiveTextView() != null; } }
 
-
 		private static View ActiveTextView()
 		{
 			return Android.App.ActivityHost.Current?.CurrentFocus as Android.Widget.EditText
@@ -1328,7 +1260,5 @@ namespace Android.Views.InputMethods
 		}
 
 		public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) { IsSoftInputShown = !IsSoftInputShown; }
-
-
 	}
 }

@@ -113,9 +113,7 @@ namespace Android.Widget
 			set { Hint = value?.ToString(); }
 		}
 
-
 		public string Error { get; set; }
-
 
 		/// <summary>The text colour last set.</summary>
 		public Color CurrentTextColor { get; private set; } = Color.Black;
@@ -125,7 +123,6 @@ namespace Android.Widget
 		public void SetTextColor(Android.Content.Res.ColorStateList colors) { CurrentTextColor = new Color(colors.DefaultColor); }
 
 		public float TextSize { get; set; } = 14f;
-
 
 		public Typeface Typeface { get; private set; } = Typeface.Default;
 
@@ -149,7 +146,6 @@ namespace Android.Widget
 
 		public void SetLines(int lines) { Lines = lines; MaxLines = lines; }
 
-
 		/// <summary>The lines the field shows: its text's lines (wrapped at its width once laid out), at least the number set by SetLines.</summary>
 		public int LineCount
 		{
@@ -162,9 +158,7 @@ namespace Android.Widget
 			}
 		}
 
-
 		public Android.Text.TextUtils.TruncateAt Ellipsize { get; set; }
-
 
 		public InputTypes InputType { get; set; } = InputTypes.ClassText;
 
@@ -172,9 +166,7 @@ namespace Android.Widget
 
 		public IKeyListener KeyListener { get; set; }
 
-
 		public void SetFilters(IInputFilter[] filters) { _filters = filters.ToList(); }
-
 
 		public bool CursorVisible { get; private set; } = true;
 
@@ -192,7 +184,6 @@ namespace Android.Widget
 			SelectionStart = start; SelectionEnd = stop;
 		}
 
-
 		public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom) { CompoundDrawables = new[] { left, top, right, bottom }; }
 
 		public void SetCompoundDrawablesWithIntrinsicBounds(Drawable left, Drawable top, Drawable right, Drawable bottom)
@@ -203,13 +194,10 @@ namespace Android.Widget
 		/// <summary>Resource ids of the compound drawables last set (left, top, right, bottom).</summary>
 		public int[] CompoundDrawables { get; private set; } = new int[4];
 
-
 		public event EventHandler<TextChangedEventArgs> TextChanged;
 		public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
 		public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
 		public event EventHandler<EditorActionEventArgs> EditorAction;
-
-
 
 		public void SetOnEditorActionListener(IOnEditorActionListener l) { _editorActionListener = l; }
 
@@ -305,7 +293,6 @@ namespace Android.Widget
 			}
 			return base.PerformClick();
 		}
-
 	}
 
 	public class Button : TextView
@@ -444,7 +431,6 @@ namespace Android.Widget
 		/// <summary>The resource id last set as the image (0 when set otherwise).</summary>
 		public int ImageResource { get; private set; }
 
-
 		public virtual void SetImageDrawable(Drawable drawable)
 		{
 			_drawable = drawable;
@@ -466,17 +452,9 @@ namespace Android.Widget
 			ImageResource = resId;
 		}
 
-		public void SetImageURI(Android.Net.Uri uri)
-		{
-			SetImageBitmap(uri == null ? null : BitmapFactory.DecodeFile(uri.Path));
-		}
-
 		private ScaleType _scaleType = ScaleType.FitCenter;
 
 		public void SetScaleType(ScaleType scaleType) { _scaleType = scaleType; }
-
-
-
 
 		public void SetColorFilter(Color color) { }
 
@@ -529,7 +507,6 @@ namespace Android.Widget
 		}
 
 		public Orientation Orientation { get; set; } = Orientation.Horizontal;
-
 
 		public GravityFlags Gravity { get; set; }
 
@@ -584,7 +561,6 @@ namespace Android.Widget
 			if ((attrs as AttributeSet)?.Get("orientation") != "horizontal") Orientation = Orientation.Vertical;
 		}
 
-
 		public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
 		{
 			if (child is RadioButton button)
@@ -608,7 +584,6 @@ namespace Android.Widget
 			if (FindViewById(id) is RadioButton button) button.Checked = true;
 			else SetChecked(id);
 		}
-
 
 		internal void ChildChecked(RadioButton button)
 		{
@@ -645,15 +620,6 @@ namespace Android.Widget
 		public ScrollView(Context context) : base(context) { }
 		public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		public ScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-
-		public void SmoothScrollTo(int x, int y) { ScrollTo(x, y); }
-
-		public bool FullScroll(FocusSearchDirection direction)
-		{
-			ScrollTo(0, direction == FocusSearchDirection.Down ? System.Math.Max(0, (GetChildAt(0)?.Height ?? 0) - Height) : 0);
-			return true;
-		}
-
 	}
 
 	public class Space : View
@@ -801,18 +767,15 @@ namespace Android.Widget
 			set { _onItemClickListener = value; }
 		}
 
-
 		public IOnItemSelectedListener OnItemSelectedListener { get; set; }
 
 		public int Count { get { return RawAdapter?.Count ?? 0; } }
 
 		public int FirstVisiblePosition { get; protected set; }
 
-
 		public int SelectedItemPosition { get { return _selected; } }
 
 		public Java.Lang.Object SelectedItem { get { return _selected >= 0 && _selected < Count ? RawAdapter.GetItem(_selected) : null; } }
-
 
 		public View EmptyView { get; set; }
 
@@ -832,17 +795,6 @@ namespace Android.Widget
 			}
 		}
 
-
-
-		public int GetPositionForView(View view)
-		{
-			for (var v = view; v != null; v = v.Parent as View)
-			{
-				if (v.Parent == this) return IndexOfChild(v);
-			}
-			return -1;
-		}
-
 		/// <summary>The row view showing the item at the position.</summary>
 		public View GetRowView(int position) { return GetChildAt(position); }
 
@@ -860,14 +812,6 @@ namespace Android.Widget
 		{
 			if (RawAdapter is IListAdapter list && !list.IsEnabled(position)) return false;
 			return PerformItemClick(GetRowView(position), position, RawAdapter.GetItemId(position));
-		}
-
-		public bool PerformItemLongClick(int position)
-		{
-			var e = new ItemLongClickEventArgs(true, this, GetRowView(position), position, RawAdapter.GetItemId(position));
-			if (ItemLongClick == null) return false;
-			ItemLongClick(this, e);
-			return e.Handled;
 		}
 
 		private sealed class Observer : DataSetObserver
@@ -1012,13 +956,11 @@ namespace Android.Widget
 
 		public bool FastScrollEnabled { get; set; }
 
-
 		public ChoiceMode ChoiceMode { get; set; }
 
 		public int CheckedItemPosition { get; private set; } = -1;
 
 		public void SetItemChecked(int position, bool value) { if (value) CheckedItemPosition = position; else if (CheckedItemPosition == position) CheckedItemPosition = -1; }
-
 
 		public void SetOnScrollListener(IOnScrollListener l) { _scrollListener = l; }
 
@@ -1054,7 +996,6 @@ namespace Android.Widget
 		}
 
 		public override void SetSelection(int position) { ScrollToRow(position); base.SetSelection(position); }
-
 
 		public void SmoothScrollToPositionFromTop(int position, int offset) { ScrollToRow(position); }
 
@@ -1127,13 +1068,6 @@ namespace Android.Widget
 
 		public Drawable Divider { get; set; }
 
-
-
-
-
-
-
-
 		internal override void Populate()
 		{
 			base.Populate();
@@ -1150,7 +1084,6 @@ namespace Android.Widget
 		public GridView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 
 		public int NumColumns { get; set; } = 1;
-		public int ColumnWidth { get; set; }
 		public StretchMode StretchMode { get; set; }
 	}
 
@@ -1194,13 +1127,6 @@ namespace Android.Widget
 		public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
 		public string Query { get; private set; } = "";
-
-		public string QueryHint { get; set; }
-
-		public bool Iconified { get; set; } = true;
-
-
-
 
 		public void SetQuery(string query, bool submit)
 		{
@@ -1291,7 +1217,6 @@ namespace Android.Widget
 		/// <summary>Raised when a toast is shown.</summary>
 		public static event EventHandler<Toast> ToastShown;
 
-
 		public static Toast MakeText(Context context, string text, ToastLength duration) { return new Toast(context) { Text = text, Duration = duration }; }
 
 		public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) { return MakeText(context, text?.ToString(), duration); }
@@ -1314,5 +1239,4 @@ namespace Android.Widget
 
 		public override string ToString() { return Text; }
 	}
-
 }

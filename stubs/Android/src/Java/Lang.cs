@@ -44,7 +44,6 @@ namespace Java.Lang
 			return GetType().FullName + "@" + GetHashCode().ToString("x");
 		}
 
-
 		public static implicit operator Object(string value) { return value == null ? null : new String(value); }
 		public static implicit operator Object(int value) { return new Integer(value); }
 		public static implicit operator Object(long value) { return new Long(value); }
@@ -104,7 +103,6 @@ namespace Java.Lang
 		public Type Type { get; }
 
 		public string Name { get { return Type.FullName; } }
-
 
 		public static Class FromType(Type type)
 		{
@@ -260,9 +258,7 @@ namespace Java.Lang
 
 		public static long CurrentTimeMillis() { return (long)(DateTime.UtcNow - Epoch).TotalMilliseconds; }
 
-
 		public static string GetProperty(string key) { return System.Environment.GetEnvironmentVariable(key); }
-
 
 		public static void Gc() { GC.Collect(); }
 	}
@@ -275,9 +271,7 @@ namespace Java.Lang
 
 		public long MaxMemory() { return GC.GetGCMemoryInfo().TotalAvailableMemoryBytes; }
 
-
 		public long FreeMemory() { return System.Math.Max(0, MaxMemory() - GC.GetTotalMemory(false)); }
-
 
 		public void Gc() { GC.Collect(); }
 	}
@@ -343,7 +337,6 @@ namespace Java.IO
 
 		public string Parent { get { return System.IO.Path.GetDirectoryName(AbsolutePath); } }
 
-
 		public bool Exists() { return System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path); }
 
 		public bool IsDirectory { get { return System.IO.Directory.Exists(Path); } }
@@ -382,17 +375,11 @@ namespace Java.IO
 
 		public long TotalSpace { get { return Drive().TotalSize; } }
 
-
 		private System.IO.DriveInfo Drive()
 		{
 			var full = AbsolutePath;
 			return System.IO.DriveInfo.GetDrives().Where(d => full.StartsWith(d.RootDirectory.FullName, StringComparison.Ordinal))
 				.OrderByDescending(d => d.RootDirectory.FullName.Length).First();
-		}
-
-		public File[] ListFiles()
-		{
-			return IsDirectory ? System.IO.Directory.GetFileSystemEntries(Path).Select(p => new File(p)).ToArray() : null;
 		}
 
 		public override string ToString() { return Path; }
@@ -408,7 +395,6 @@ namespace Java.Util
 		public Guid Guid { get; }
 
 		public static UUID FromString(string name) { return new UUID(Guid.Parse(name)); }
-
 
 		public override string ToString() { return Guid.ToString(); }
 

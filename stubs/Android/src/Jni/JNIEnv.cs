@@ -56,11 +56,6 @@ namespace Android.Runtime {
 			return cachedJniClassHandle;
 		}
 
-		public static IntPtr GetObjectClass (IntPtr jobject)
-		{
-			return NewRef (ClassOf (Deref (jobject)));
-		}
-
 		public static IntPtr GetStaticFieldID (IntPtr jclass, string name, string sig)
 		{
 			var javaClass = (JavaClass) Deref (jclass);
@@ -154,21 +149,10 @@ namespace Android.Runtime {
 			return jobject == IntPtr.Zero ? IntPtr.Zero : NewRef (Deref (jobject));
 		}
 
-		public static void DeleteGlobalRef (IntPtr jobject)
-		{
-			lock (sync)
-				refs.Remove (jobject);
-		}
-
 		public static void DeleteLocalRef (IntPtr jobject)
 		{
 			lock (sync)
 				refs.Remove (jobject);
-		}
-
-		public static bool IsSameObject (IntPtr ref1, IntPtr ref2)
-		{
-			return ReferenceEquals (ref1 == IntPtr.Zero ? null : Deref (ref1), ref2 == IntPtr.Zero ? null : Deref (ref2));
 		}
 
 		/// <summary>Hands a Java-side object to managed code as a new local reference (IntPtr.Zero for null).</summary>

@@ -248,24 +248,6 @@ namespace GalaSoft.MvvmLight.Helpers
 			return this;
 		}
 
-		public Binding<TSource, TTarget> ConvertTargetToSource(Func<TTarget, TSource> convertBack)
-		{
-			_convertBack = convertBack;
-			return this;
-		}
-
-		public Binding<TSource, TTarget> WhenSourceChanges(Action callback)
-		{
-			PropertyChangedEventHandler handler = null;
-			foreach (var s in _subscriptions.ToList())
-			{
-				handler = (o, e) => callback();
-				s.Owner.PropertyChanged += handler;
-				_subscriptions.Add((s.Owner, handler));
-			}
-			return this;
-		}
-
 		public override void Detach()
 		{
 			Unsubscribe();
@@ -288,15 +270,6 @@ namespace GalaSoft.MvvmLight.Helpers
 			Expression<Func<TTarget>> targetPropertyExpression, BindingMode mode = BindingMode.Default)
 		{
 			return new Binding<TSource, TTarget>(source, sourcePropertyExpression, source, targetPropertyExpression, mode);
-		}
-
-		/// <summary>Runs the command on the view's Click when it can execute.</summary>
-		public static void SetCommand(this View element, System.Windows.Input.ICommand command)
-		{
-			element.Click += (s, e) =>
-			{
-				if (command.CanExecute(null)) command.Execute(null);
-			};
 		}
 	}
 
