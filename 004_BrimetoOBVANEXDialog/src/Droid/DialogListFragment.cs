@@ -63,11 +63,6 @@ namespace Brimeto.OBVANEX.Dialog.Droid
 			}
 		}
 
-		public PageElement SelectedPage
-		{
-			get { return _selectedPage; }
-		}
-
 		/// <summary>
 		/// Adds the elements after those already added and shows them. Each element is chained to
 		/// the next through NextElement, which the Next key of an entry follows.
