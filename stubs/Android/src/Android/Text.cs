@@ -91,13 +91,6 @@ namespace Android.Text
 		public IEditable Editable { get; }
 	}
 
-	public interface ITextWatcher
-	{
-		void AfterTextChanged(IEditable s);
-		void BeforeTextChanged(Java.Lang.ICharSequence s, int start, int count, int after);
-		void OnTextChanged(Java.Lang.ICharSequence s, int start, int before, int count);
-	}
-
 	public static class TextUtils
 	{
 		public static bool IsEmpty(string str) { return string.IsNullOrEmpty(str); }

@@ -30,7 +30,6 @@ namespace Android.Widget
 		private string _text = "";
 		private List<IInputFilter> _filters = new List<IInputFilter>();
 		private IOnEditorActionListener _editorActionListener;
-		private readonly List<ITextWatcher> _watchers = new List<ITextWatcher>();
 
 		public TextView(Context context) : base(context) { }
 
@@ -83,13 +82,10 @@ namespace Android.Widget
 			}
 			var old = _text;
 			BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(new Java.Lang.String(old), 0, old.Length, value.Length));
-			foreach (var w in _watchers.ToList()) w.BeforeTextChanged(new Java.Lang.String(old), 0, old.Length, value.Length);
 			_text = value;
 			SelectionStart = SelectionEnd = value.Length;
 			TextChanged?.Invoke(this, new TextChangedEventArgs(new Java.Lang.String(value), 0, old.Length, value.Length));
-			foreach (var w in _watchers.ToList()) w.OnTextChanged(new Java.Lang.String(value), 0, old.Length, value.Length);
 			AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(new SpannedString(value)));
-			foreach (var w in _watchers.ToList()) w.AfterTextChanged(new SpannedString(value));
 			RequestLayout();
 		}
 
@@ -836,7 +832,7 @@ namespace Android.Widget
 		/// Builds a row view for each item through the adapter's GetView, offering the old row of that
 		/// position when its view type is the same; a row given back stays in place (and keeps its focus).
 		/// </summary>
-		internal virtual void Populate()
+		internal void Populate()
 		{
 			var adapter = RawAdapter;
 			var old = Enumerable.Range(0, ChildCount).Select(GetChildAt).ToList();
@@ -1055,9 +1051,6 @@ namespace Android.Widget
 
 	public class ListView : AbsListView
 	{
-		private readonly List<View> _headers = new List<View>();
-		private readonly List<View> _footers = new List<View>();
-
 		public ListView(Context context) : base(context) { }
 
 		public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -1067,14 +1060,6 @@ namespace Android.Widget
 		public int DividerHeight { get; set; } = 1;
 
 		public Drawable Divider { get; set; }
-
-		internal override void Populate()
-		{
-			base.Populate();
-			int i = 0;
-			foreach (var h in _headers) { (h.Parent as ViewGroup)?.RemoveView(h); base.AddView(h, i++, h.LayoutParameters); }
-			foreach (var f in _footers) { (f.Parent as ViewGroup)?.RemoveView(f); base.AddView(f, -1, f.LayoutParameters); }
-		}
 	}
 
 	public class GridView : AbsListView
@@ -1120,8 +1105,6 @@ namespace Android.Widget
 	/// <summary>A search field: SetQuery(text, submit) raises QueryTextChange and, when submitting, QueryTextSubmit.</summary>
 	public class SearchView : LinearLayout
 	{
-		private IOnQueryTextListener _listener;
-
 		public SearchView(Context context) : base(context) { }
 
 		public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -1136,12 +1119,10 @@ namespace Android.Widget
 				Query = query;
 				var args = new QueryTextChangeEventArgs(true, query);
 				QueryTextChange?.Invoke(this, args);
-				_listener?.OnQueryTextChange(query);
 			}
 			if (submit)
 			{
 				QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(true, query));
-				_listener?.OnQueryTextSubmit(query);
 			}
 		}
 
@@ -1150,12 +1131,6 @@ namespace Android.Widget
 		public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
 
 		public event EventHandler<CloseEventArgs> Close;
-
-		public interface IOnQueryTextListener
-		{
-			bool OnQueryTextChange(string newText);
-			bool OnQueryTextSubmit(string query);
-		}
 
 		public class QueryTextChangeEventArgs : EventArgs
 		{

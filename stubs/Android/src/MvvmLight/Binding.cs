@@ -45,7 +45,6 @@ namespace GalaSoft.MvvmLight.Helpers
 		private readonly List<(INotifyPropertyChanged Owner, PropertyChangedEventHandler Handler)> _subscriptions =
 			new List<(INotifyPropertyChanged, PropertyChangedEventHandler)>();
 		private Func<TSource, TTarget> _convert;
-		private Func<TTarget, TSource> _convertBack;
 		private Action _detachTarget;
 		private bool _updating;
 
@@ -206,7 +205,7 @@ namespace GalaSoft.MvvmLight.Helpers
 			var (targetOwner, targetMember) = TargetSlot();
 			if (targetOwner == null) return;
 			var targetValue = (TTarget)Read(targetOwner, targetMember);
-			object value = _convertBack != null ? (object)_convertBack(targetValue) : targetValue;
+			object value = targetValue;
 			object owner = _sourceRoot;
 			for (int i = 0; i < _sourcePath.Count - 1; i++)
 			{
