@@ -27,9 +27,6 @@ namespace Android.Content
 		public const string AccountService = "account";
 		public const string NotificationService = "notification";
 		public const string ConnectivityService = "connectivity";
-		public const string WindowService = "window";
-		public const string PowerService = "power";
-		public const string ActivityService = "activity";
 
 		private static readonly object _servicesLock = new object();
 		private static readonly Dictionary<string, Java.Lang.Object> _services = new Dictionary<string, Java.Lang.Object>();
@@ -228,21 +225,13 @@ namespace Android.Content
 	/// <summary>A message to start an activity or service, or to broadcast: action, target type, data and extras.</summary>
 	public class Intent : Java.Lang.Object, IParcelable
 	{
-		public const string ActionMain = "android.intent.action.MAIN";
 		public const string ActionView = "android.intent.action.VIEW";
 		public const string ActionSend = "android.intent.action.SEND";
 		public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
-		public const string ActionSendto = "android.intent.action.SENDTO";
-		public const string ActionChooser = "android.intent.action.CHOOSER";
-		public const string ActionBatteryChanged = "android.intent.action.BATTERY_CHANGED";
 		public const string ExtraStream = "android.intent.extra.STREAM";
 		public const string ExtraEmail = "android.intent.extra.EMAIL";
 		public const string ExtraSubject = "android.intent.extra.SUBJECT";
 		public const string ExtraText = "android.intent.extra.TEXT";
-		public const string ExtraTitle = "android.intent.extra.TITLE";
-		public const string ExtraIntent = "android.intent.extra.INTENT";
-		public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-		public const string CategoryDefault = "android.intent.category.DEFAULT";
 
 		private Bundle _extras;
 

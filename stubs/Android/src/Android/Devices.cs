@@ -32,8 +32,6 @@ namespace Android.Bluetooth
 	{
 		public const string ActionDiscoveryStarted = "android.bluetooth.adapter.action.DISCOVERY_STARTED";
 		public const string ActionDiscoveryFinished = "android.bluetooth.adapter.action.DISCOVERY_FINISHED";
-		public const string ActionStateChanged = "android.bluetooth.adapter.action.STATE_CHANGED";
-		public const string ActionRequestEnable = "android.bluetooth.adapter.action.REQUEST_ENABLE";
 
 		private static BluetoothAdapter _default;
 		private readonly List<BluetoothDevice> _devices = new List<BluetoothDevice>();
@@ -154,13 +152,9 @@ namespace Android.Bluetooth
 	{
 		public const string ActionFound = "android.bluetooth.device.action.FOUND";
 		public const string ActionBondStateChanged = "android.bluetooth.device.action.BOND_STATE_CHANGED";
-		public const string ActionAclConnected = "android.bluetooth.device.action.ACL_CONNECTED";
-		public const string ActionAclDisconnected = "android.bluetooth.device.action.ACL_DISCONNECTED";
 		public const string ExtraDevice = "android.bluetooth.device.extra.DEVICE";
 		public const string ExtraBondState = "android.bluetooth.device.extra.BOND_STATE";
 		public const string ExtraPreviousBondState = "android.bluetooth.device.extra.PREVIOUS_BOND_STATE";
-		public const string ExtraName = "android.bluetooth.device.extra.NAME";
-		public const string ExtraClass = "android.bluetooth.device.extra.CLASS";
 
 		internal BluetoothDevice(string name, string address, string endpoint, Bond bond)
 		{

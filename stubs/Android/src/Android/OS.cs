@@ -370,8 +370,6 @@ namespace Android.OS
 	/// <summary>Storage locations, under a folder of this machine (ANDROID_EXTERNAL_STORAGE or the temp folder).</summary>
 	public static class Environment
 	{
-		public const string MediaMounted = "mounted";
-
 		public static Java.IO.File ExternalStorageDirectory
 		{
 			get
