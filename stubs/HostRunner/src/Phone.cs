@@ -218,7 +218,7 @@ namespace HostRunner
                 return;
             }
             // A choice the dialog's own view shows (a pick list's row, an option).
-            var choice = Views(dialog.Window.DecorView).OfType<TextView>().FirstOrDefault(v => v.IsShown && string.Equals(v.Text, label, StringComparison.OrdinalIgnoreCase));
+            var choice = dialog.Window.DecorView.Descendants().OfType<TextView>().FirstOrDefault(v => v.IsShown && string.Equals(v.Text, label, StringComparison.OrdinalIgnoreCase));
             if (choice == null || !choice.PerformClick())
             {
                 throw new ActionException("The dialog has no button " + label);
@@ -238,19 +238,6 @@ namespace HostRunner
                 throw new ActionException("No such id: " + name);
             }
             return id;
-        }
-
-        private static IEnumerable<View> Views(View view)
-        {
-            yield return view;
-            var group = view as ViewGroup;
-            for (int i = 0; group != null && i < group.ChildCount; i++)
-            {
-                foreach (var child in Views(group.GetChildAt(i)))
-                {
-                    yield return child;
-                }
-            }
         }
 
         /// <summary>
