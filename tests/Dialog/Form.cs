@@ -74,13 +74,7 @@ namespace Tests.Dialog
 		/// <summary>Every view of the kind under the view, in order.</summary>
 		public static List<T> All<T>(this View view) where T : View
 		{
-			var found = new List<T>();
-			if (view is T match) found.Add(match);
-			if (view is ViewGroup group)
-			{
-				for (int i = 0; i < group.ChildCount; i++) found.AddRange(group.GetChildAt(i).All<T>());
-			}
-			return found;
+			return view.Descendants().OfType<T>().ToList();
 		}
 
 		/// <summary>Writes a JPEG of the size; an orientation other than 0 goes into an EXIF block as a camera writes it.</summary>
