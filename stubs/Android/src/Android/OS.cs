@@ -106,7 +106,13 @@ namespace Android.OS
 			Message message;
 			while (count < 100000 && (message = NextDue()) != null)
 			{
-				message.Action();
+				try
+				{
+					message.Action();
+				}
+				catch (System.Exception e) when (Android.Runtime.AndroidEnvironment.Raise(e))
+				{
+				}
 				count++;
 			}
 			return count;
@@ -423,10 +429,17 @@ namespace Android.OS
 
 namespace Android.Runtime
 {
-	/// <summary>Raised for exceptions that reach the UI loop unhandled (the host runner raises it).</summary>
+	/// <summary>Raised for exceptions that reach the UI loop unhandled; one its handlers leave unhandled goes on and ends the app.</summary>
 	public static class AndroidEnvironment
 	{
 		public static event EventHandler<RaiseThrowableEventArgs> UnhandledExceptionRaiser;
+
+		internal static bool Raise(System.Exception exception)
+		{
+			var args = new RaiseThrowableEventArgs(exception);
+			UnhandledExceptionRaiser?.Invoke(null, args);
+			return args.Handled;
+		}
 	}
 
 	public class RaiseThrowableEventArgs : EventArgs
