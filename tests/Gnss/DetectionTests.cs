@@ -92,7 +92,9 @@ namespace Tests.Gnss
             var connection = new NetworkConnection(new Uri("tcp://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port));
             connection.Open();
             detector.Start(connection);
-            listener.AcceptTcpClient().Close();
+            var client = listener.AcceptTcpClient();
+            client.GetStream().ReadByte();              // the detector's first probe
+            client.Close();
             try
             {
                 Assert.True(WaitFor(() => result.HasValue, 15000));
