@@ -52,19 +52,17 @@ namespace Tests.Forms
         [Fact]
         public void AFormFileThatCannotBeReadIsListedAsCorrupt()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "corrupt-" + Guid.NewGuid().ToString("N"));
-            try
+            using (var data = new FormsData())
             {
-                var store = new FieldStore(folder);
-                store.SaveFeature(new CollectedFeature { Id = "good", ProjectId = "p", JobId = "j", Status = FeatureStatus.Draft });
-                File.WriteAllText(Path.Combine(folder, "p", "forms", "bad.json"), "{ not json");
-                var features = store.GetFeatures("p", "j");
-                Assert.Equal(FeatureStatus.Corrupt, features.Single(f => f.Id == "bad").Status);
-                Assert.Equal(FeatureStatus.Draft, features.Single(f => f.Id == "good").Status);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
+                var phone = data.Start();
+                FormsData.SyncAndPick(phone, 1);
+                phone.Do("tap home_forms");
+                FormsData.AddSign(phone, "Stop sign", false, false);
+                File.WriteAllText(Path.Combine(data.PhoneProjects, "roads", "forms", "bad.json"), "{ not json");
+                phone.Do("back");
+                string screen = phone.Do("tap home_forms");
+                Assert.Contains("[0] Sign | Stop sign", screen);
+                Assert.Contains("[1] Unreadable form", screen);
             }
         }
 

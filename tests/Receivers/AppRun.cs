@@ -16,7 +16,7 @@ namespace Tests.Receivers
         private readonly SyncServer _service;
 
         public AppRun(string folder = null, bool bluetooth = true, DateTime? rtxStart = null, DateTime? rtxEnd = null,
-            ReceiverProtocol protocol = ReceiverProtocol.DCOL)
+            ReceiverProtocol protocol = ReceiverProtocol.DCOL, string location = null)
         {
             Folder = folder ?? Path.Combine(Path.GetTempPath(), "receivers-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(Folder, "service"));
@@ -27,7 +27,8 @@ namespace Tests.Receivers
             Receiver.Start();
             Phone = PhoneProcess.Start("ANDROID_DATA_DIR=" + Path.Combine(Folder, "phone"), "FIELDAPP_SERVICE_URL=" + _service.Url,
                 "ANDROID_BLUETOOTH_ENABLED=" + (bluetooth ? "true" : "false"),
-                "ANDROID_BLUETOOTH_DEVICES=Rover,00:11:22:33:44:55,127.0.0.1:" + Receiver.Port + ";Ghost,00:11:22:33:44:66,127.0.0.1:1");
+                "ANDROID_BLUETOOTH_DEVICES=Rover,00:11:22:33:44:55,127.0.0.1:" + Receiver.Port + ";Ghost,00:11:22:33:44:66,127.0.0.1:1",
+                "ANDROID_LOCATION=" + location);
             if (Phone.Screen.Contains("LoginView"))
             {
                 Do("type login_user surveyor", "type login_password secret", "tap login_button");
@@ -105,6 +106,7 @@ namespace Tests.Receivers
             // The stand-ins read these when a phone starts: the next one starts without this one's devices.
             Environment.SetEnvironmentVariable("ANDROID_BLUETOOTH_DEVICES", null);
             Environment.SetEnvironmentVariable("ANDROID_BLUETOOTH_ENABLED", null);
+            Environment.SetEnvironmentVariable("ANDROID_LOCATION", null);
         }
     }
 }

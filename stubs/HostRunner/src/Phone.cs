@@ -86,7 +86,13 @@ namespace HostRunner
                     editText.Text = words.Length > 2 ? words[2] : string.Empty;
                     break;
                 case "item":
-                    FindView<AdapterView>(words[1]).PerformItemClick(int.Parse(words[2]));
+                    var list = FindView<AdapterView>(words[1]);
+                    int row = int.Parse(words[2]);
+                    if (row < 0 || row >= list.Count)
+                    {
+                        throw new ActionException(string.Format("{0} has no row {1}", words[1], row));
+                    }
+                    list.PerformItemClick(row);
                     break;
                 case "menu":
                     ActivityHost.Current.PerformOptionsItem(Id(words[1]));
@@ -250,7 +256,7 @@ namespace HostRunner
             {
                 var list = FindView<AdapterView>(name.Substring(0, bracket));
                 int row = int.Parse(name.Substring(bracket + 1, name.IndexOf(']') - bracket - 1));
-                var rowView = list.GetChildAt(row - list.FirstVisiblePosition);
+                var rowView = list.GetChildAt(row);
                 var inRow = rowView == null ? null : rowView.FindViewById(Id(name.Substring(name.IndexOf("].") + 2)));
                 if (inRow == null || !inRow.IsShown || !(inRow is T))
                 {

@@ -12,8 +12,14 @@ namespace HostRunner
     {
         /// <summary>
         /// usage: HostRunner [SETTINGS_FILE]; the file holds KEY=VALUE lines, which override the environment.
+        /// The phone's process ends with the runner, whatever threads the app still runs (a receiver connection's reader).
         /// </summary>
-        public static int Main(string[] args)
+        public static void Main(string[] args)
+        {
+            Environment.Exit(Run(args));
+        }
+
+        private static int Run(string[] args)
         {
             var settings = new List<string>();
             if (args.Length > 0)

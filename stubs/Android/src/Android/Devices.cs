@@ -2,7 +2,7 @@
 // Android.Media, Android.Net(.Wifi), Android.Telephony, Android.Accounts, Android.Database): the phone's
 // devices. Bluetooth: the bonded devices come from the setting ANDROID_BLUETOOTH_DEVICES
 // ("name,address,host:port;..."), and an RFCOMM socket connects to that TCP port (the GNSS receiver
-// stand-in on 127.0.0.1). Location and sensors give no fix or reading unless fed (Feed...).
+// stand-in on 127.0.0.1). Location (but for ANDROID_LOCATION) and sensors give no fix or reading unless fed (Feed...).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -438,7 +438,8 @@ namespace Android.Locations
 
 	/// <summary>
 	/// Location providers ("gps", "network"): enabled, but with no fix until the host feeds one
-	/// (SetTestProviderLocation), which reaches the listeners on the UI loop.
+	/// (SetTestProviderLocation), which reaches the listeners on the UI loop. The setting ANDROID_LOCATION
+	/// ("LAT,LON,HEIGHT,ACCURACY", degrees and metres) is the phone's GPS fix, given every second while the GPS is listened to.
 	/// </summary>
 	public class LocationManager : Java.Lang.Object
 	{
@@ -456,6 +457,25 @@ namespace Android.Locations
 		{
 			if (!_enabled.ContainsKey(provider)) throw new Java.Lang.IllegalArgumentException("provider doesn't exist: " + provider);
 			lock (_listeners) _listeners.Add((provider, listener));
+			var fix = System.Environment.GetEnvironmentVariable("ANDROID_LOCATION");
+			if (provider == GpsProvider && !string.IsNullOrEmpty(fix) && !_feeding)
+			{
+				_feeding = true;
+				Feed(fix.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray());
+			}
+		}
+
+		private bool _feeding;
+
+		private void Feed(double[] fix)
+		{
+			new Handler(Looper.MainLooper).PostDelayed(() =>
+			{
+				lock (_listeners) _feeding = _listeners.Any(l => l.Provider == GpsProvider);
+				if (!_feeding) return;
+				SetTestProviderLocation(GpsProvider, new Location(GpsProvider) { Latitude = fix[0], Longitude = fix[1], Altitude = fix[2], Accuracy = (float)fix[3] });
+				Feed(fix);
+			}, 1000);
 		}
 
 		public void RemoveUpdates(ILocationListener listener)

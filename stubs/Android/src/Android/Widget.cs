@@ -441,8 +441,9 @@ namespace Android.Widget
 			Drawable drawable = null;
 			if (resId != 0)
 			{
+				// An id that names no resource shows no image, as on Android.
 				try { drawable = Resources.GetDrawable(resId); }
-				catch (Resources.NotFoundException) when (ResourceTable.Current.Names.ContainsKey(resId)) { drawable = new Drawable { ResourceId = resId }; }
+				catch (Resources.NotFoundException) { drawable = ResourceTable.Current.Names.ContainsKey(resId) ? new Drawable { ResourceId = resId } : null; }
 			}
 			SetImageDrawable(drawable);
 			ImageResource = resId;
