@@ -37,9 +37,9 @@ namespace Brimeto.OBVANEX.FieldApp
 
 			// Disconnect the existing position source
 			var ps = ac.PositionSource;
-		    // Nothing is disconnected or reconnected when the internal source is already active;
-		    // the settings are still saved.
-		    if (!(ps is AndroidPositionSource))
+		    // Nothing is disconnected or reconnected when the internal source is already active and
+		    // connected; the settings are still saved.
+		    if (!(ps is AndroidPositionSource) || !ps.IsConnected)
 		    {
 		        ps.Disconnect();
 		        if (_androidPositionSource == null)

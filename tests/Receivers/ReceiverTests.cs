@@ -34,9 +34,9 @@ namespace Tests.Receivers
         }
 
         [Theory]
-        [InlineData(ReceiverProtocol.DCOL, true)]
-        [InlineData(ReceiverProtocol.NMEA, false)]
-        public void GnssStatusShowsWhatTheReceiverSends(ReceiverProtocol protocol, bool reportsBattery)
+        [InlineData(ReceiverProtocol.DCOL, true, "Accuracy: H [0-9.]+ m, V [0-9.]+ m")]
+        [InlineData(ReceiverProtocol.NMEA, false, "Accuracy: -")]
+        public void GnssStatusShowsWhatTheReceiverSends(ReceiverProtocol protocol, bool reportsBattery, string accuracy)
         {
             using var app = new AppRun(protocol: protocol);
             app.ConnectRover();
@@ -46,7 +46,7 @@ namespace Tests.Receivers
             Assert.Contains("Latitude: 47.50000000°N", screen);
             Assert.Contains("Longitude: 8.25000000°E", screen);
             Assert.Contains("Height: 412.500 m", screen);
-            Assert.Matches("Accuracy: H [0-9.]+ m, V [0-9.]+ m", screen);
+            Assert.Matches(accuracy, screen);
             if (reportsBattery)
             {
                 Assert.Contains("Battery: 64 %", app.WaitFor(s => s.Contains("Battery: 64 %")));
@@ -90,6 +90,27 @@ namespace Tests.Receivers
             screen = app.Do("dialog Yes");
             Assert.Contains("SettingsView", screen);
             Assert.Contains("Location service | Device location service", screen);
+        }
+
+        [Fact]
+        public void DeviceLocationServiceGivesThePhonesFixWhenChosenAndAtTheNextStart()
+        {
+            string folder;
+            using (var app = new AppRun(location: "47.4,8.5,500,4.5"))
+            {
+                folder = app.Folder;
+                string screen = app.OpenReceiverList();
+                app.Do("item android:list " + Row(screen, "Device location service"), "up", "up", "up", "tap gnss_status");
+                screen = app.WaitFor(s => s.Contains("Latitude: 47.4"));
+                Assert.Contains("GnssReceiver TextView \"Device location service\"", screen);
+                Assert.Contains("Accuracy: H 4.50 m, V -", screen);
+            }
+
+            using (var again = new AppRun(folder, location: "47.4,8.5,500,4.5"))
+            {
+                again.Do("up", "tap gnss_status");
+                Assert.Contains("Longitude: 8.50000000°E", again.WaitFor(s => s.Contains("Latitude: 47.4")));
+            }
         }
 
         [Fact]

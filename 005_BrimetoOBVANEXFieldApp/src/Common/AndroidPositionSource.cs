@@ -51,6 +51,9 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             var position = new GnssPosition(AngleConverter.ToRadians(location.Latitude, AngleUnits.Degrees),
                                             AngleConverter.ToRadians(location.Longitude, AngleUnits.Degrees), location.Altitude);
             position.ProviderType = ProviderType.GNSS;
+            // Android reports a horizontal accuracy only.
+            position.HorizontalAccuracy = location.Accuracy;
+            position.VerticalAccuracy = double.NaN;
             OnReceivingPositionsChanged(true);
             OnNewPosition(position);
         }

@@ -50,9 +50,13 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             var metadata = new DeviceMetadata(new AndroidSettingsStore(Application.Context));
             SimpleIoc.Default.Register<IDeviceCatalog>(() => new BluetoothManagement(metadata));
 
-            // The receiver chosen last (the selector keeps it in the settings) is connected again.
+            // The receiver (or the device location service) chosen last, as the selector keeps it in the settings, is connected again.
             var settings = SettingsManager.Instance;
-            if (settings.PositionSourceType == PositionSourceType.Branelor && settings.PositionSourceDeviceInfo != null)
+            if (settings.PositionSourceType == PositionSourceType.Internal && settings.PositionSourceName == SettingsManager.InternalReceiverName)
+            {
+                Services.Get<IPositionSourceSelector>().SelectInternalPositionSource();
+            }
+            else if (settings.PositionSourceType == PositionSourceType.Branelor && settings.PositionSourceDeviceInfo != null)
             {
                 try
                 {
@@ -398,6 +402,11 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             {
                 position.HorizontalAccuracy = solution.CEA.Horizontal;
                 position.VerticalAccuracy = solution.CEA.Vertical;
+            }
+            else
+            {
+                // No accuracy reported (an NMEA receiver without GST): unknown.
+                position.HorizontalAccuracy = position.VerticalAccuracy = double.NaN;
             }
             if (solution.DOPInfo != null)
             {

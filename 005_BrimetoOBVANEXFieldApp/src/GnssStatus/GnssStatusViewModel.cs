@@ -61,8 +61,9 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         {
             get
             {
-                return Position == null ? "Accuracy: -"
-                    : Format("Accuracy: H {0:F2} m, V {1:F2} m", Position.HorizontalAccuracy, Position.VerticalAccuracy);
+                return Position == null || double.IsNaN(Position.HorizontalAccuracy) ? "Accuracy: -"
+                    : Format("Accuracy: H {0:F2} m, V {1}", Position.HorizontalAccuracy,
+                        double.IsNaN(Position.VerticalAccuracy) ? "-" : Format("{0:F2} m", Position.VerticalAccuracy));
             }
         }
 

@@ -234,7 +234,7 @@ namespace Brimeto.OBVANEX.FieldApp.Maps
             }
             else
             {
-                Call("setPosition", new { lat = Degrees(position.Latitude), lng = Degrees(position.Longitude), accuracy = position.HorizontalAccuracy });
+                Call("setPosition", new { lat = Degrees(position.Latitude), lng = Degrees(position.Longitude), accuracy = double.IsNaN(position.HorizontalAccuracy) ? (double?)null : position.HorizontalAccuracy });
             }
         }
 
