@@ -74,7 +74,7 @@ namespace Brimeto.OBVANEX.FieldApp
 
 				CheckboxElement sendToWeb = new CheckboxElement("Auto gen tasks/forms sent to web.", false);
 				// BooleanValue is nullable; null counts as unchecked.
-				sendToWeb.Click += delegate { _sendToWeb = (sendToWeb.BooleanValue != null && (bool)sendToWeb.BooleanValue); };
+				sendToWeb.CheckChanged += delegate { _sendToWeb = (sendToWeb.BooleanValue != null && (bool)sendToWeb.BooleanValue); };
 
 				ViewModel.Elements.Add(sendToWeb);
 				ViewModel.Elements.Add(jobCreate);
@@ -282,7 +282,7 @@ namespace Brimeto.OBVANEX.FieldApp
         private void CreateFormsList(object sender, DialogClickEventArgs args)
 		{
 			((AlertDialog)sender).Dismiss();
-			ProgressThread t = new ProgressThread(Activity, "Creating forms...", CreateForms, null);
+			ProgressThread t = new ProgressThread(Activity, "Creating forms...", CreateForms, ShowTestError);
 			// The selected index is passed on, and CreateForms or CreateJobs maps it back to a
 			// count.
 			t.Start(args.Which);
@@ -291,7 +291,7 @@ namespace Brimeto.OBVANEX.FieldApp
         private void CreateJobsList(object sender, DialogClickEventArgs args)
 		{
 			((AlertDialog)sender).Dismiss();
-			ProgressThread t = new ProgressThread(Activity, "Creating Tasks...", CreateJobs, null);
+			ProgressThread t = new ProgressThread(Activity, "Creating Tasks...", CreateJobs, ShowTestError);
 			t.Start(args.Which);
 		}
 
@@ -299,15 +299,38 @@ namespace Brimeto.OBVANEX.FieldApp
 		{
 			int[] values = { 1, 50, 100, 500 };
             // parameters[0] is the dialog index, e.g. index 1 gives 50 forms.
-            FormCreationTest formCreationTest = new FormCreationTest(values[(int)parameters[0]], _sendToWeb);
-            return null;
+            return RunTest(() => new FormCreationTest(values[(int)parameters[0]], _sendToWeb));
 		}
 
         private object CreateJobs(IProgress progress, params object[] parameters)
 		{
 			int[] values = { 1, 5, 10 };
-			JobCreation creator = new JobCreation(values[(int)parameters[0]], _sendToWeb);
-			return null;
+			return RunTest(() => new JobCreation(values[(int)parameters[0]], _sendToWeb));
+		}
+
+		/// <summary>
+		/// Runs a debug test; its error's message (logged, as Developer Testing does), or null.
+		/// </summary>
+		private static object RunTest(Action test)
+		{
+			try
+			{
+				test();
+				return null;
+			}
+			catch (Exception ex)
+			{
+				Log.Instance.Error("Developer test failed", ex);
+				return ex.Message;
+			}
+		}
+
+		private void ShowTestError(IProgress progress, object error)
+		{
+			if (error != null)
+			{
+				AlertService.Show("Developer test failed", (string)error);
+			}
 		}
 
 		/// <summary>

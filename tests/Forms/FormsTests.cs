@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Xunit;
@@ -125,6 +126,48 @@ namespace Tests.Forms
                 Assert.Equal("Stop sign", received.GetProperty("Name").GetString());
                 Assert.False(received.TryGetProperty("Photo", out _));
             }
+        }
+
+        [Fact]
+        public void DebugCreateTasksReportsNoProjectAndSendsTasksToTheServiceThatASyncKeeps()
+        {
+            using (var data = new FormsData())
+            {
+                Directory.CreateDirectory(Path.Combine(data.Folder, "phone", "files"));
+                File.WriteAllText(Path.Combine(data.Folder, "phone", "files", "Settings.xml"), "<UserState DebugOptionsEnabled=\"true\" />");
+                var phone = data.Start();
+                phone.Do("up");
+                phone.Do("tap settings_option");
+                Assert.Contains("Open a project first.", CreateOneTask(phone));
+                phone.Do("dialog OK");
+                phone.Do("back");
+
+                FormsData.SyncAndPick(phone, 1);
+                phone.Do("up");
+                phone.Do("tap settings_option");
+                phone.Do("tap list[5].dialog_CheckedTextView");
+                Assert.DoesNotContain("-- dialog", CreateOneTask(phone));
+                Assert.Single(Directory.GetFiles(Path.Combine(data.Store, "roads", "jobs"), "*.json"), f => File.ReadAllText(f).Contains("Test task 1"));
+                phone.Do("back");
+                phone.Do("up");
+                phone.Do("tap sync_data_option");
+                phone.Do("dialog OK");
+                Assert.Contains("] Test task 1", phone.Do("tap home_jobs"));
+            }
+        }
+
+        /// <summary>
+        /// Settings' debug row Create Tasks, one task; the screen once its progress is gone.
+        /// </summary>
+        private static string CreateOneTask(HostRunner.PhoneProcess phone)
+        {
+            phone.Do("tap list[6].dialog_Button");
+            string screen = phone.Do("dialog 1");
+            for (int i = 0; i < 50 && screen.Contains("Creating Tasks..."); i++)
+            {
+                screen = phone.Do("wait 200");
+            }
+            return screen;
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Text;
+using System.Text.Json;
 using Brimeto.MGISSDK.Data.Field;
 using Brimeto.MGISSDK.Utilities;
 using Data.Field;
@@ -64,7 +66,8 @@ namespace Brimeto.OBVANEX.FieldApp.Common.StressTest
     }
 
     /// <summary>
-    /// Debug test: adds tasks to the open project; with sendToWeb the project is then synced.
+    /// Debug test: adds tasks to the open project; with sendToWeb each is stored at the service
+    /// (where the sync reads the project's jobs) and the project is then synced.
     /// </summary>
     public class JobCreation
     {
@@ -77,16 +80,20 @@ namespace Brimeto.OBVANEX.FieldApp.Common.StressTest
                 throw new InvalidOperationException("Open a project first.");
             }
             var store = FieldStore.Local;
+            var client = sendToWeb ? controller.CreateServiceClient() : null;
             for (int i = 1; i <= count; i++)
             {
-                store.SaveJob(new Job
+                var job = new Job
                 {
                     Id = Guid.NewGuid().ToString(),
                     ProjectId = project.Id,
                     Name = string.Format("Test task {0} ({1:g})", i, DateTime.Now),
                     Status = "New",
                     Description = "Created by the developer tests"
-                });
+                };
+                store.SaveJob(job);
+                if (client != null)
+                    client.Upload("projects/" + project.Id + "/jobs/" + job.Id + ".json", Encoding.UTF8.GetBytes(JsonSerializer.Serialize(job, FieldStore.JsonOptions)));
             }
             Log.Instance.InfoFormat("JobCreation: {0} tasks created", count);
 
