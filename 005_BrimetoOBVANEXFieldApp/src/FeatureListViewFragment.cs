@@ -57,6 +57,8 @@ namespace Brimeto.OBVANEX.FieldApp
       _listView.SetOnScrollListener(this);
 
       _searchView = View.FindViewById<SearchView>(Resource.Id.SearchView);
+      // The view model keeps the search while the screen is away; the box shows what filters.
+      _searchView.SetQuery(ViewModel.SearchString, false);
       _searchView.QueryTextChange += QueryTextChanged;
       _searchView.QueryTextSubmit += QueryTextSubmitted;
       // The empty-list text is set once here; whether it shows is bound to NoFeatures in

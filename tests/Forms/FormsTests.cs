@@ -94,7 +94,10 @@ namespace Tests.Forms
                 Assert.True(values.TryGetProperty("Inspected", out _) && values.TryGetProperty("Photo", out _) && values.TryGetProperty("Signature", out _));
 
                 Assert.Contains("Showing 1 of 2", phone.Do("type SearchView stop"));
-                phone.Do("type SearchView");
+                // The search is kept while the list is away, and in its box: clearing the box shows every form.
+                phone.Do("back");
+                Assert.Contains("Showing 1 of 2", phone.Do("tap home_forms"));
+                Assert.DoesNotContain("Showing", phone.Do("type SearchView"));
                 phone.Do("menu SortFeaturesListMenuItem");
                 Assert.Contains("[0] Sign | Stop sign", phone.Do("dialog Oldest first"));
                 phone.Do("menu FilterFeaturesListMenuItem");

@@ -152,6 +152,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 
         public string SearchString
         {
+            get { return _searchString; }
             set
             {
                 _searchString = value ?? string.Empty;
