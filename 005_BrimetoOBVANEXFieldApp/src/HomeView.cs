@@ -192,6 +192,15 @@ namespace Brimeto.OBVANEX.FieldApp
             _drawerToggle.OnConfigurationChanged(newConfig);
         }
 
+        /// <summary>
+        /// Remove project forms is offered only with a project open (one is chosen in another screen).
+        /// </summary>
+        protected override void OnResume()
+        {
+            base.OnResume();
+            DisableRemoveForms(ApplicationController.Instance.DataManager.CurrentProject == null);
+        }
+
         protected override void OnPause()
         {
             base.OnPause();

@@ -114,13 +114,8 @@ namespace Tests.App
             Assert.StartsWith("== GnssStatusView", phone.Do("tap gnss_status"));
             phone.Do("back");
 
-            phone.Do("up");
-            string confirm = phone.Do("tap remove_project_forms");
-            Assert.Contains("-- dialog \"Remove project forms\"", confirm);
-            Assert.Contains("[Yes] [No]", confirm);
-            Assert.DoesNotContain("-- dialog", phone.Do("dialog No"));
-
-            phone.Do("up");
+            // No project is open: Remove project forms is not offered (with one, tests/Forms).
+            Assert.Contains("remove_project_forms TextView \"Remove project forms\" (disabled)", phone.Do("up"));
             string sync = phone.Do("tap sync_data_option");
             Assert.Contains("-- dialog \"Sync\"", sync);
             Assert.Contains("projects downloaded", sync);

@@ -183,7 +183,7 @@ namespace Tests.Forms
                 phone.Do("tap home_forms");
                 FormsData.AddSign(phone, "Stop sign", false, false);
                 phone.Do("back");
-                phone.Do("up");
+                Assert.DoesNotContain("Remove project forms\" (disabled)", phone.Do("up"));
                 phone.Do("tap remove_project_forms");
                 phone.Do("dialog No");
                 Assert.Single(data.Forms(data.PhoneProjects, "roads"));
