@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Xunit;
@@ -93,7 +94,10 @@ namespace Tests.Forms
                 Assert.True(values.TryGetProperty("Inspected", out _) && values.TryGetProperty("Photo", out _) && values.TryGetProperty("Signature", out _));
 
                 Assert.Contains("Showing 1 of 2", phone.Do("type SearchView stop"));
-                phone.Do("type SearchView");
+                // The search is kept while the list is away, and in its box: clearing the box shows every form.
+                phone.Do("back");
+                Assert.Contains("Showing 1 of 2", phone.Do("tap home_forms"));
+                Assert.DoesNotContain("Showing", phone.Do("type SearchView"));
                 phone.Do("menu SortFeaturesListMenuItem");
                 Assert.Contains("[0] Sign | Stop sign", phone.Do("dialog Oldest first"));
                 phone.Do("menu FilterFeaturesListMenuItem");
@@ -128,6 +132,48 @@ namespace Tests.Forms
         }
 
         [Fact]
+        public void DebugCreateTasksReportsNoProjectAndSendsTasksToTheServiceThatASyncKeeps()
+        {
+            using (var data = new FormsData())
+            {
+                Directory.CreateDirectory(Path.Combine(data.Folder, "phone", "files"));
+                File.WriteAllText(Path.Combine(data.Folder, "phone", "files", "Settings.xml"), "<UserState DebugOptionsEnabled=\"true\" />");
+                var phone = data.Start();
+                phone.Do("up");
+                phone.Do("tap settings_option");
+                Assert.Contains("Open a project first.", CreateOneTask(phone));
+                phone.Do("dialog OK");
+                phone.Do("back");
+
+                FormsData.SyncAndPick(phone, 1);
+                phone.Do("up");
+                phone.Do("tap settings_option");
+                phone.Do("tap list[5].dialog_CheckedTextView");
+                Assert.DoesNotContain("-- dialog", CreateOneTask(phone));
+                Assert.Single(Directory.GetFiles(Path.Combine(data.Store, "roads", "jobs"), "*.json"), f => File.ReadAllText(f).Contains("Test task 1"));
+                phone.Do("back");
+                phone.Do("up");
+                phone.Do("tap sync_data_option");
+                phone.Do("dialog OK");
+                Assert.Contains("] Test task 1", phone.Do("tap home_jobs"));
+            }
+        }
+
+        /// <summary>
+        /// Settings' debug row Create Tasks, one task; the screen once its progress is gone.
+        /// </summary>
+        private static string CreateOneTask(HostRunner.PhoneProcess phone)
+        {
+            phone.Do("tap list[6].dialog_Button");
+            string screen = phone.Do("dialog 1");
+            for (int i = 0; i < 50 && screen.Contains("Creating Tasks..."); i++)
+            {
+                screen = phone.Do("wait 200");
+            }
+            return screen;
+        }
+
+        [Fact]
         public void RemoveFormsOnlyAfterTheConfirm()
         {
             using (var data = new FormsData())
@@ -137,7 +183,7 @@ namespace Tests.Forms
                 phone.Do("tap home_forms");
                 FormsData.AddSign(phone, "Stop sign", false, false);
                 phone.Do("back");
-                phone.Do("up");
+                Assert.DoesNotContain("Remove project forms\" (disabled)", phone.Do("up"));
                 phone.Do("tap remove_project_forms");
                 phone.Do("dialog No");
                 Assert.Single(data.Forms(data.PhoneProjects, "roads"));
