@@ -554,10 +554,12 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster
             Log.Instance(this).Error("Connection failed.");
 
             // Takes the same lock as OnDisconnected. ResetState is not called here, so _connection
-            // is still held after a failed connect.
+            // is still held after a failed connect; a detector still probing is closed, so its
+            // attempts end with it.
             lock (_disconnectLock)
             {
                 CloseReceiver();
+                CloseDetector();
             }
 
             PublishConnectFailed(reason);

@@ -107,5 +107,45 @@ namespace Tests.Gnss
                 listener.Stop();
             }
         }
+
+        // A peer that accepts and stays silent: its idle timeout closes the detector, whose attempts
+        // then run out as NotDetected (idle in the third attempt); the engine's connect fails as timed
+        // out at once (idle 0.5 s) and nothing follows from its detector.
+        [Fact]
+        public void SilentPeerEndsDetectionAndEngineConnect()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var uri = new Uri("tcp://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            var detector = new DeviceDetector();
+            detector.InstallRecogniser(new DCOLRecogniser());
+            DeviceDetectionResult? result = null;
+            detector.DetectionCompleted += (r, i) => result = r;
+            var detecting = new NetworkConnection(uri);
+            detecting.Open();
+            detecting.Settings.IdleTimeout = 12000;
+            var engine = new GNSSEngine();
+            var failed = new System.Collections.Concurrent.ConcurrentQueue<ConnectFailedReason>();
+            engine.ConnectFailed += r => failed.Enqueue(r);
+            var connecting = new NetworkConnection(uri);
+            connecting.Open();
+            connecting.Settings.IdleTimeout = 500;
+            detector.Start(detecting);
+            engine.Connect(connecting);
+            try
+            {
+                Assert.True(WaitFor(() => result.HasValue, 20000));
+                Assert.Equal(DeviceDetectionResult.NotDetected, result);
+                Assert.Equal(new[] { ConnectFailedReason.TimeoutOccurred }, failed.ToArray());
+            }
+            finally
+            {
+                detector.Dispose();
+                engine.Dispose();
+                detecting.Close();
+                connecting.Close();
+                listener.Stop();
+            }
+        }
     }
 }

@@ -144,7 +144,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection
 
         protected virtual void OnNotDetected(IDeviceInfo deviceInfo)
         {
-            Connection.Suspend();
+            // The attempts also run out after the connection's idle timeout has closed the detector.
+            Connection?.Suspend();
             if (DetectionCompleted != null)
             {
                 DetectionCompleted.Publish(DeviceDetectionResult.NotDetected, deviceInfo);
