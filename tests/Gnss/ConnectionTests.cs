@@ -1,9 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Android.Bluetooth;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
+using Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Factories;
 using GnssDevices;
 using Xunit;
@@ -58,6 +62,32 @@ namespace Tests.Gnss
             connection.Close();
             Assert.Equal("$GPGGA", got.ToString());
             Assert.False(unexpected.Value);
+        }
+
+        // A paired receiver that answers nothing: its connection still closes, the reader's reads timing out.
+        [Fact]
+        public void BluetoothConnectionToASilentReceiverCloses()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            BluetoothAdapter.Configure("Silent,00:11:22:33:44:77,127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port, true);
+            var device = new Device(BluetoothAdapter.DefaultAdapter.GetRemoteDevice("00:11:22:33:44:77"), null);
+            var connection = new StreamConnection(device.Create(), true);
+            using var peer = listener.AcceptTcpClient();
+            try
+            {
+                Assert.True(connection.Open());
+                Thread.Sleep(300);
+                var closing = new Thread(connection.Close) { IsBackground = true };
+                closing.Start();
+                Assert.True(closing.Join(3000));
+            }
+            finally
+            {
+                peer.Close();
+                connection.Dispose();
+                listener.Stop();
+            }
         }
 
         [Fact]

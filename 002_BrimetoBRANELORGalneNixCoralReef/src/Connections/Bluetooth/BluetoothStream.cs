@@ -1,16 +1,21 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Android.Bluetooth;
 
 namespace Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth
 {
     /// <summary>
-    /// A stream over a connected RFCOMM socket: reads come from its input stream and block until
-    /// data arrives, writes go to its output stream. Disposing closes the socket.
+    /// A stream over a connected RFCOMM socket: reads come from its input stream and throw
+    /// TimeoutException when nothing came within 250 ms, writes go to its output stream.
+    /// Disposing closes the socket.
     /// </summary>
     public class BluetoothStream : Stream
     {
+        private const int ReadTimeoutMs = 250;
         private BluetoothSocket _socket;
+        private byte[] _readBuffer;
+        private Task<int> _read;
 
         public BluetoothStream(BluetoothSocket socket)
         {
@@ -45,7 +50,21 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            return Socket.InputStream.Read(buffer, offset, count);
+            // The socket's read blocks until data arrives, so it is waited for at most ReadTimeoutMs;
+            // a read still waiting is taken up by the next call.
+            if (_read == null)
+            {
+                _readBuffer = new byte[count];
+                _read = Socket.InputStream.ReadAsync(_readBuffer, 0, count);
+            }
+            if (!_read.Wait(ReadTimeoutMs))
+            {
+                throw new TimeoutException();
+            }
+            var read = _read.Result;
+            _read = null;
+            Array.Copy(_readBuffer, 0, buffer, offset, read);
+            return read;
         }
 
         public override void Write(byte[] buffer, int offset, int count)
