@@ -170,6 +170,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
             BootManager.BootStart += OutputBuilder.OnBootStart;
             BootManager.BootPhase1 += OutputBuilder.OnBootPhase1;
             BootManager.BootPhase2 += OutputBuilder.OnBootPhase2;
+            BootManager.BootComplete += OutputBuilder.OnBootComplete;
         }
 
         private void UnsubscribeFromBootManager()
@@ -178,6 +179,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
             // handlers also stay attached in that case.
             if(OutputBuilder == null || BootManager == null) return;
 
+            BootManager.BootComplete -= OutputBuilder.OnBootComplete;
             BootManager.BootPhase2 -= OutputBuilder.OnBootPhase2;
             BootManager.BootPhase1 -= OutputBuilder.OnBootPhase1;
             BootManager.BootStart -= OutputBuilder.OnBootStart;
@@ -191,10 +193,16 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
             SiRFGNSSDataFactory.WeekTimeReceived += OnWeekTimeReceived;
             SiRFGNSSDataFactory.TrackingStateReceived += OnTrackingStateReceived;
             SiRFGNSSDataFactory.PositionSolutionReceived += OnPositionSolutionReceived;
+            NMEAGNSSDataFactory.WeekTimeReceived += OnWeekTimeReceived;
+            NMEAGNSSDataFactory.TrackingStateReceived += OnTrackingStateReceived;
+            NMEAGNSSDataFactory.PositionSolutionReceived += OnPositionSolutionReceived;
         }
 
         private void UnsubscribeFromGNSSDataFactory()
         {
+            NMEAGNSSDataFactory.PositionSolutionReceived -= OnPositionSolutionReceived;
+            NMEAGNSSDataFactory.TrackingStateReceived -= OnTrackingStateReceived;
+            NMEAGNSSDataFactory.WeekTimeReceived -= OnWeekTimeReceived;
             SiRFGNSSDataFactory.PositionSolutionReceived -= OnPositionSolutionReceived;
             SiRFGNSSDataFactory.TrackingStateReceived -= OnTrackingStateReceived;
             SiRFGNSSDataFactory.WeekTimeReceived -= OnWeekTimeReceived;
