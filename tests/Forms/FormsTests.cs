@@ -27,6 +27,16 @@ namespace Tests.Forms
                 phone.Do("wait 2000");
                 phone.Do("tap home_forms");
                 Assert.Contains("[1] Pipe", phone.Do("menu AddFeatureMenuItem"));
+
+                // A template the next sync brings in is offered in the same run.
+                File.WriteAllText(Path.Combine(data.Store, "roads", "templates", "kerb.json"), "{\"Name\":\"Kerb\",\"GeometryType\":\"Null\"}");
+                phone.Do("back");
+                phone.Do("back");
+                phone.Do("up");
+                phone.Do("tap sync_data_option");
+                phone.Do("dialog OK");
+                phone.Do("tap home_forms");
+                Assert.Contains("[3] Kerb", phone.Do("menu AddFeatureMenuItem"));
             }
         }
 

@@ -16,7 +16,6 @@ namespace Brimeto.OBVANEX.FieldApp.Common
     public class FeatureTypesListViewModel : ViewModelBaseEx
     {
         private List<FeatureTypesData> _featureTypesList = new List<FeatureTypesData>();
-        private string _loadedProjectId;
 
         public FeatureTypesListViewModel()
         {
@@ -28,9 +27,9 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             get
             {
                 var project = ApplicationController.Instance.DataManager.CurrentProject;
-                if (project != null && project.Id != _loadedProjectId)
+                // Read each time: a sync may have brought in templates since.
+                if (project != null)
                 {
-                    _loadedProjectId = project.Id;
                     _featureTypesList = Load(project.Id);
                 }
                 return _featureTypesList;
