@@ -171,6 +171,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
             BootManager.BootPhase1 += OutputBuilder.OnBootPhase1;
             BootManager.BootPhase2 += OutputBuilder.OnBootPhase2;
             BootManager.BootComplete += OutputBuilder.OnBootComplete;
+
+            ConfigureData += OutputBuilder.Configure;
+            RequestData += OutputBuilder.Request;
         }
 
         private void UnsubscribeFromBootManager()
@@ -178,6 +181,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
             // This returns early when there is no output builder, so the success and failure
             // handlers also stay attached in that case.
             if(OutputBuilder == null || BootManager == null) return;
+
+            RequestData -= OutputBuilder.Request;
+            ConfigureData -= OutputBuilder.Configure;
 
             BootManager.BootComplete -= OutputBuilder.OnBootComplete;
             BootManager.BootPhase2 -= OutputBuilder.OnBootPhase2;
