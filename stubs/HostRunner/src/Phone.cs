@@ -68,6 +68,10 @@ namespace HostRunner
             {
                 case "tap":
                     var tapped = FindView<View>(words[1]);
+                    if (!tapped.Enabled)
+                    {
+                        throw new ActionException(words[1] + " is disabled");
+                    }
                     if (!tapped.PerformClick() && !(tapped is CompoundButton))
                     {
                         throw new ActionException(words[1] + " does nothing when tapped");
