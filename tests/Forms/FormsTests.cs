@@ -106,7 +106,9 @@ namespace Tests.Forms
                 Assert.Contains("Showing 1 of 2", phone.Do("type SearchView stop"));
                 // The search is kept while the list is away, and in its box: clearing the box shows every form.
                 phone.Do("back");
-                Assert.Contains("Showing 1 of 2", phone.Do("tap home_forms"));
+                string kept = phone.Do("tap home_forms");
+                Assert.Contains("Showing 1 of 2", kept);
+                Assert.Contains("SearchView SearchView \"stop\"", kept);
                 Assert.DoesNotContain("Showing", phone.Do("type SearchView"));
                 phone.Do("menu SortFeaturesListMenuItem");
                 Assert.Contains("[0] Sign | Stop sign", phone.Do("dialog Oldest first"));

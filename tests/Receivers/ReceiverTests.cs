@@ -1,5 +1,11 @@
 using System;
+using System.IO;
+using Brimeto.MGISSDK.Data.Field;
+using Brimeto.MGISSDK.Geometries;
+using Data.Field;
+using Data.Field.Feature;
 using GnssDevices;
+using TerraFlex.Core.Features;
 using Xunit;
 using static Tests.Receivers.AppRun;
 
@@ -90,6 +96,27 @@ namespace Tests.Receivers
             screen = app.Do("dialog Yes");
             Assert.Contains("SettingsView", screen);
             Assert.Contains("Location service | Device location service", screen);
+        }
+
+        // A SiRF receiver is booted and switched to NMEA: its position and satellites are shown, and a point averaged
+        // with it needs a SiRF receiver's 10 positions.
+        [Fact]
+        public void SiRFReceiverGivesPositionsAndItsPointsNeedMorePositions()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "receivers-" + Guid.NewGuid().ToString("N"));
+            string projects = Path.Combine(folder, "phone", "files", "Projects");
+            var store = new FieldStore(projects);
+            store.SaveProject(new Project { Id = "p1", Name = "Survey" });
+            store.SaveFeatureType("p1", new FeatureType { Id = "tree", Name = "Tree", GeometryType = GeometryType.Point });
+            File.WriteAllText(Path.Combine(projects, "current.txt"), "p1");
+            using var app = new AppRun(folder, protocol: ReceiverProtocol.SiRF);
+            app.ConnectRover();
+            app.Do("up", "up", "tap gnss_status");
+            string screen = app.WaitFor(s => s.Contains("Satellites: 9") && s.Contains("Latitude: 47"));
+            Assert.Contains("Latitude: 47.50000000°N", screen);
+
+            app.Do("back", "tap home_forms", "menu AddFeatureMenuItem", "item list 1", "item list 0", "tap CollectPointButton");
+            Assert.Contains("of 10 positions", app.WaitFor(s => s.Contains("of 10 positions")));
         }
 
         [Fact]

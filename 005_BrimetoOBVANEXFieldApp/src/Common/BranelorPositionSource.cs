@@ -16,6 +16,7 @@ using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC.SendData;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
 using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL;
 using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA;
+using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF;
 using Brimeto.MGISSDK.Positions;
 using Brimeto.MGISSDK.Utilities;
 using GalaSoft.MvvmLight.Ioc;
@@ -25,8 +26,8 @@ namespace Brimeto.OBVANEX.FieldApp.Common
     /// <summary>
     /// Positions from a BRANELOR receiver over the GNSS library, reached through the device catalogue
     /// (Bluetooth). Connect opens the device's stream on a worker thread and runs a GNSSEngine on it
-    /// (a DCOL receiver) or an NMEAReceiver (an NMEA one); their position, tracking, hardware and
-    /// correction reports become this source's events, raised on the main thread.
+    /// (a DCOL receiver), an NMEAReceiver (an NMEA one) or a SiRFReceiver (a SiRF one); their position,
+    /// tracking, hardware and correction reports become this source's events, raised on the main thread.
     /// </summary>
     public class BranelorPositionSource : PositionSourceBase
     {
@@ -38,6 +39,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         private int _satellitesUsed;
         private int _satellitesTracked;
         private DOPInfo _dops;
+        private bool _receiverSiRF;
         private IDictionary<RTXType, IRTCStatusRTXSubscription> _rtxSubscriptions = new Dictionary<RTXType, IRTCStatusRTXSubscription>();
 
         /// <summary>
@@ -99,6 +101,11 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         public override bool SupportsSatelliteCount
         {
             get { return true; }
+        }
+
+        public override bool IsReceiverSiRF
+        {
+            get { return _receiverSiRF; }
         }
 
         public override bool SupportsDops
@@ -185,7 +192,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
 
         /// <summary>
         /// Opens the device's stream and finds out which protocol the receiver speaks: DCOL receivers
-        /// are run by the GNSSEngine, NMEA ones by the NMEAReceiver.
+        /// are run by the GNSSEngine, NMEA ones by the NMEAReceiver, SiRF ones by the SiRFReceiver.
         /// </summary>
         private void OpenDevice(ISupportedDevice device, int attempt)
         {
@@ -215,6 +222,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             var detector = new DeviceDetector();
             detector.InstallRecogniser(new DCOLRecogniser());
             detector.InstallRecogniser(new NMEARecogniser());
+            detector.InstallRecogniser(new SiRFRecogniser());
             // Handled on a thread of its own: the detector is closed there, not in its own callback.
             detector.DetectionCompleted += (result, info) =>
                 new Thread(() => OnDetected(detector, device, attempt, result, info)) { IsBackground = true, Name = "BranelorPositionSource" }.Start();
@@ -242,7 +250,10 @@ namespace Brimeto.OBVANEX.FieldApp.Common
                     StartEngine(device, attempt, connection);
                     break;
                 case "NMEA":
-                    StartNmea(device, attempt, connection);
+                    StartReceiver(new NMEAReceiver(), device, attempt, connection);
+                    break;
+                case "SiRF":
+                    StartReceiver(new SiRFReceiver(), device, attempt, connection);
                     break;
                 default:
                     OnReceiverStopped(attempt, ConnectionState.Failed, result.ToString());
@@ -285,11 +296,20 @@ namespace Brimeto.OBVANEX.FieldApp.Common
         }
 
         /// <summary>
-        /// An NMEA receiver needs no boot: it is connected once its sentences are recognised.
+        /// An NMEA receiver needs no boot: it is connected once its sentences are recognised. A SiRF
+        /// receiver is connected once booted, and switched to NMEA (GGA, GSA, GSV, RMC and ZDA each second).
         /// </summary>
-        private void StartNmea(ISupportedDevice device, int attempt, IConnection connection)
+        private void StartReceiver(GNSSReceiverBase receiver, ISupportedDevice device, int attempt, IConnection connection)
         {
-            var receiver = new NMEAReceiver();
+            receiver.Initialised += (info, capabilities) => OnMainThread(attempt, () =>
+            {
+                if (receiver is SiRFReceiver)
+                {
+                    connection.SendData(new SiRFSwitchToNMEA(4800, 1, 0, 1, 1, 1, 0, 0, 1).ConstructFrame().Store());
+                }
+                OnReceiverConnected(device, info);
+            });
+            receiver.InitialiseFailed += () => OnReceiverStopped(attempt, ConnectionState.Failed, "boot failed");
             receiver.PositionSolutionReceived += solution => OnMainThread(attempt, () => OnPositionSolution(solution));
             receiver.TrackingStateReceived += state => OnMainThread(attempt, () => OnTrackingState(state));
             receiver.Closed += () => OnReceiverStopped(attempt, ConnectionState.Disconnected, "closed");
@@ -297,7 +317,6 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             if (SetClose(attempt, receiver.Close))
             {
                 receiver.Open(connection);
-                OnMainThread(attempt, () => OnReceiverConnected(device, null));
             }
         }
 
@@ -323,6 +342,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             {
                 device.Model = info.DeviceID;
             }
+            _receiverSiRF = info != null && info.Protocol == "SiRF";
             Log.Instance.InfoFormat("BranelorPositionSource: connected to {0}", device.Name);
             OnConnectionStateChanged(ConnectionState.Connected);
         }
@@ -504,6 +524,7 @@ namespace Brimeto.OBVANEX.FieldApp.Common
             _satellitesUsed = 0;
             _satellitesTracked = 0;
             _dops = null;
+            _receiverSiRF = false;
             _rtxSubscriptions = new Dictionary<RTXType, IRTCStatusRTXSubscription>();
         }
 

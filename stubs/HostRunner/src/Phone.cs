@@ -352,6 +352,10 @@ namespace HostRunner
             {
                 content = ((Android.Webkit.WebView)view).Url;
             }
+            if (view is SearchView)
+            {
+                content = ((SearchView)view).Query;
+            }
             if (textView != null && content != null && (textView.InputType & InputTypes.TextVariationPassword) == InputTypes.TextVariationPassword)
             {
                 content = new string('*', content.Length);
