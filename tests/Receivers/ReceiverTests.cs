@@ -3,7 +3,6 @@ using System.IO;
 using Brimeto.MGISSDK.Data.Field;
 using Brimeto.MGISSDK.Geometries;
 using Data.Field;
-using Data.Field.Feature;
 using GnssDevices;
 using TerraFlex.Core.Features;
 using Xunit;
