@@ -59,8 +59,8 @@ namespace Tests.Sdk
         public void SystemWithAMalformedCsibRefusesToTransform()
         {
             using CoordinateSystem system = new CoordinateSystem("S:Bad", new byte[] { 2, 0, 0, 0 });
-            Exception e = Assert.Throws<Exception>(() => system.TransformFromWgs84(new Coordinate(0.1, 0.2, 3)));
-            Assert.Contains("WGS84ToLocal failed", e.Message);
+            Assert.False(system.IsValid);
+            Assert.Throws<NullReferenceException>(() => system.TransformFromWgs84(new Coordinate(0.1, 0.2, 3)));
         }
 
         [Fact]

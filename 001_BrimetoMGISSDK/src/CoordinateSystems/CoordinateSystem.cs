@@ -138,12 +138,14 @@ namespace Brimeto.MGISSDK.CoordinateSystems
             _transformer = new CoordinateTransformer();
             try
             {
-                // If loading throws, the exception is caught and construction continues with the
-                // defaults set below.
+                // If loading throws, the exception is caught, the transformer is released and the
+                // object is marked invalid below.
                 _transformer.LoadCSIB(csibData);
             }
             catch (Exception)
             {
+                _transformer.Dispose();
+                _transformer = null;
             }
 
             if (_transformer == null)
