@@ -68,7 +68,7 @@ namespace Brimeto.MGISSDK.Geometries
                     double approxCenterDistance = ApproximateDistanceBetween(coord, centerCoord);
 
                     //Fully calculate the distance to the closest Coordinate pair
-                    if (approxStartDistance < approxEndDistance && approxStartDistance < approxCenterDistance)
+                    if (approxStartDistance <= approxEndDistance && approxStartDistance <= approxCenterDistance)
                         distance = DistanceBetween(coord, startCoord);
                     else if (approxEndDistance < approxStartDistance && approxEndDistance < approxCenterDistance)
                         distance = DistanceBetween(coord, endCoord);
@@ -254,9 +254,9 @@ namespace Brimeto.MGISSDK.Geometries
             // the forward-side sine term.
             double BP21 = Math.Atan2(y1, -x2); //back azimuth.
 
-            // The result is the plain mean of the two angles. No wrap-around handling is applied,
-            // so azimuths on either side of ±π can average to a direction pointing the wrong way.
-            double midpoint = (BP12 + BP21) / 2.0;
+            // The result is the circular mean of the two angles, so azimuths on either side of ±π
+            // average to a direction between them.
+            double midpoint = Math.Atan2(Math.Sin(BP12) + Math.Sin(BP21), Math.Cos(BP12) + Math.Cos(BP21));
             return midpoint;
         }
 
