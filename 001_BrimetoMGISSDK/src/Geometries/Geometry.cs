@@ -251,10 +251,10 @@ namespace Brimeto.MGISSDK.Geometries
 		    if (len == 1) return (IsPointInsideRectangle(x[0], y[0], x0, y0, x1, y1));
 
 			if (IsPolylineIntersectingRectangle(x, y, x0, y0, x1, y1)) return true;
-			if (IsLineIntersectingRectangle(x[len - 2], y[len-2], x[len - 1], y[len - 1], x0, y0, x1, y1)) return true;
+			if (IsLineIntersectingRectangle(x[len - 1], y[len - 1], x[0], y[0], x0, y0, x1, y1)) return true;
 					
 			// Still there is a posibility of rectangle inside polygon.
-            if (IsPointInsidePolygon(x, y, x0, y0) || IsPointInsideRectangle(x0, y0, x1, y1, x[0], y[0])) return true;
+            if (IsPointInsidePolygon(x, y, x0, y0) || IsPointInsideRectangle(x[0], y[0], x0, y0, x1, y1)) return true;
 			
 			return false;
 		}
