@@ -401,7 +401,7 @@ namespace Brimeto.MGISSDK.Utilities
             }
             if (!sectionFound) return antNameList;
 
-            while ((line = file.ReadLine()) != null)
+            while (file.Peek() != '[' && (line = file.ReadLine()) != null)
             {
                 if (line.StartsWith("["))
                 {
