@@ -606,19 +606,19 @@ namespace Brimeto.MGISSDK.Utilities
         private static Regex GetDistanceValueAndUnitsRegex(CultureInfo culture)
         {
             // If the user changes the culture while the app is running the regex must be recalculated to make sure
-            // the currency separator being used is accurate.
+            // the decimal separator being used is accurate.
             if (_distanceRegex == null || !_regexCulture.Equals(culture))
             {
                 _regexCulture = culture;
                 NumberFormatInfo nfi = culture.NumberFormat;
-                // The currency decimal separator is used as the fraction separator in the pattern,
-                // while the value is later parsed with double.Parse under the same culture.
-                string currency = nfi.CurrencyDecimalSeparator;
+                // The number decimal separator is used as the fraction separator in the pattern,
+                // matching how the value is later parsed with double.Parse under the same culture.
+                string decimalSeparator = nfi.NumberDecimalSeparator;
 
                 // Note that the number doesn't require the units for the result.
                 const string digits = @"\d";
                 const string signRule = @"[\+\-]?";                                                         // Examples: 10    -10    +10
-                string fraction = @"(?<value>" + signRule + digits + "+(" + Regex.Escape(currency) + digits + "*)?)";      // Examples: 10.50    +123.
+                string fraction = @"(?<value>" + signRule + digits + "+(" + Regex.Escape(decimalSeparator) + digits + "*)?)";      // Examples: 10.50    +123.
 
                 // The units group is any run of non-whitespace at the end, so "10m" and "10 m"
                 // both match. The unit text is checked against the symbol table afterwards.
