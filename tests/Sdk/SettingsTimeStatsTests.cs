@@ -73,7 +73,7 @@ namespace Tests.Sdk
             Settings corrupt = new Settings(new XmlSettingsStore(file));
             Assert.Equal(0, corrupt.Count);
             Assert.Equal(DistanceUnits.Meters, corrupt.Units); // the enum's zero value, not the default
-            Assert.Equal(0.0, corrupt.Ratio);
+            Assert.Equal(1e-5, corrupt.Ratio);
             Directory.Delete(Path.GetDirectoryName(file), true);
         }
 

@@ -253,11 +253,10 @@ namespace Brimeto.MGISSDK.Utilities
                         try
                         {
                             // NumberStyles.Number allows thousands separators and leading or
-                            // trailing signs, but not exponents. For example, "1e-5" fails and
-                            // falls back to 0.0, not to the default.
+                            // trailing signs, and AllowExponent adds exponents, so "1E-05" parses.
                             value =
                                 double.Parse(storedValue,
-                                NumberStyles.Number,
+                                NumberStyles.Number | NumberStyles.AllowExponent,
                                 CultureInfo.InvariantCulture);
                         }
                         catch (Exception)
