@@ -46,8 +46,8 @@ namespace Brimeto.MGISSDK.Utilities
             {
                 var directory = Path.GetDirectoryName(SettingsFilePath);
                 // A bare file name gives an empty directory name, and Directory.Exists returns
-                // false for it. CreateDirectory then throws ArgumentException.
-                if (!Directory.Exists(directory))
+                // false for it. No directory is created in that case.
+                if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
                     Directory.CreateDirectory(directory);
 
                 // Create a template.
