@@ -36,6 +36,7 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth
         /// come about once both scan events have a subscriber.
         /// </summary>
         private readonly Lazy<DiscoveryReceiver> _receiver;
+        private bool _isReceiverRegistered;
         private readonly IDeviceMetadata _metadata;
         private ProtectedEventHandler _discoveryStarted;
 
@@ -160,18 +161,19 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth
                 lock (_deviceDiscoveredLock)
                 {
                     _deviceDiscovered += value;
-                    // The receiver is registered only once both events have a subscriber. Each
-                    // further subscription while both are set registers it again with the same
-                    // filters.
+                    // The receiver is registered only once both events have a subscriber, and is
+                    // not registered again while it is already registered.
                     bool isReceiverNeeded = (_deviceDiscovered != null) && (_discoveryComplete != null);
-                    if (isReceiverNeeded)
+                    if (isReceiverNeeded && !_isReceiverRegistered)
                     {
                         var filter = new Android.Content.IntentFilter(BluetoothDevice.ActionFound);
                         // keep a reference to the receiver so that the gc does not clean it up
                         AndroidAppContext.Context.RegisterReceiver(_receiver.Value, filter);
 
                         filter = new Android.Content.IntentFilter(BluetoothAdapter.ActionDiscoveryFinished);
+                        filter.AddAction(BluetoothAdapter.ActionDiscoveryStarted);
                         AndroidAppContext.Context.RegisterReceiver(_receiver.Value, filter);
+                        _isReceiverRegistered = true;
                     }
                 }
             }
@@ -198,6 +200,7 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth
                                 "Unregistered receiver for the Device Discovered intent threw exception. Most likely already unregistered. \r\n {0}",
                                 e.StackTrace);
                         }
+                        _isReceiverRegistered = false;
                     }
                 }
             }
@@ -299,14 +302,16 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth
                     // Same rule as DeviceDiscovered: registration needs both events subscribed, so
                     // the order of subscribing does not matter.
                     var isReceiverNeeded = _deviceDiscovered != null && _discoveryComplete != null;
-                    if (isReceiverNeeded)
+                    if (isReceiverNeeded && !_isReceiverRegistered)
                     {
                         var filter = new Android.Content.IntentFilter(BluetoothDevice.ActionFound);
                         // keep a reference to the receiver so that the gc does not clean it up
                         AndroidAppContext.Context.RegisterReceiver(_receiver.Value, filter);
 
                         filter = new Android.Content.IntentFilter(BluetoothAdapter.ActionDiscoveryFinished);
+                        filter.AddAction(BluetoothAdapter.ActionDiscoveryStarted);
                         AndroidAppContext.Context.RegisterReceiver(_receiver.Value, filter);
+                        _isReceiverRegistered = true;
                     }
                 }
             }
@@ -328,6 +333,7 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth
                                 "Unregistered receiver for the Discovery finished intent threw exception. Most likely already unregistered. \r\n {0}",
                                 e.StackTrace);
                         }
+                        _isReceiverRegistered = false;
                     }
                 }
             }
@@ -394,9 +400,8 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.Connections.Bluetooth
                         _fireDeviceFound(new DeviceEventArgs(device));
                         break;
 
-                    // Only arrives if something registered this receiver for the discovery-started
-                    // action. The subscribe paths above never do, so the set may still hold
-                    // results from the previous scan.
+                    // Arrives through the discovery-started action registered by the subscribe
+                    // paths above, so each scan starts from an empty set.
                     case BluetoothAdapter.ActionDiscoveryStarted:
                         _devices.Clear();
                         break;
