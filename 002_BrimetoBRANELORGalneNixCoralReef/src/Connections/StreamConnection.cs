@@ -499,10 +499,15 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.Connections
                     break;
                 }
 
-                if ((ResumeWaitEvent == null) || ResumeWaitEvent.WaitOne(500, false))
+                while ((ResumeWaitEvent != null) && !ResumeWaitEvent.WaitOne(500, false))
                 {
-                    PublishData(b);
+                    if (IsInterrupted)
+                    {
+                        return;
+                    }
                 }
+
+                PublishData(b);
             }
         }
 
