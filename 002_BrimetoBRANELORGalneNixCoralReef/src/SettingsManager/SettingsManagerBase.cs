@@ -220,7 +220,7 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
                     try
                     {
                         d = Double.Parse(
-                            valueString, NumberStyles.Number,
+                            valueString, NumberStyles.Number | NumberStyles.AllowExponent,
                             CultureInfo.InvariantCulture);
                     }
                     catch (Exception)
