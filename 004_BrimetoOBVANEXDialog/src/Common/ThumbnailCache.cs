@@ -90,6 +90,7 @@ namespace Brimeto.OBVANEX.Dialog.Common
                 if (!File.Exists(imageFileName))
                     return null;
                 
+                File.Delete(thumbnailFilename);
                 return _handler.CreateThumbnail(type, source, thumbnailFilename);
             }
         }
