@@ -90,6 +90,9 @@ namespace Brimeto.OBVANEX.Dialog.Common
             thumbnail = Brimeto.OBVANEX.Dialog.Droid.BitmapHelper.DecodeFile(imageFileName, size.Width, size.Height,
                  type == ThumbnailType.Signature ? Brimeto.OBVANEX.Dialog.Droid.BitmapHelper.ScalingLogic.Fit : Brimeto.OBVANEX.Dialog.Droid.BitmapHelper.ScalingLogic.Crop);
 			
+			if (thumbnail == null)
+				return null;
+
 			// The decoded image is already near target size and is scaled again, recycled and
 			// saved by the other overload.
 			return CreateThumbnail(type, thumbnail, thumbnailFileName);

@@ -123,6 +123,8 @@ namespace Brimeto.OBVANEX.Dialog.Droid
 			// result of 0 or 1 decodes at full size.
 			options.InSampleSize = CalculateSampleSize(options.OutWidth, options.OutHeight, dstWidth, dstHeight, scalingLogic);
 			Bitmap unscaledBitmap = BitmapFactory.DecodeFile(pathName, options);
+			if (unscaledBitmap == null)
+				return null;
 
 			//now take the bitmap and rotate it if necessary
 			Bitmap scaledAndRotatedBitmap = RotateBitmap(pathName, unscaledBitmap);
