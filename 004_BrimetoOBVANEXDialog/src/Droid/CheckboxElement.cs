@@ -95,7 +95,10 @@ namespace Brimeto.OBVANEX.Dialog.Droid
 				base.ReadOnly = value;
 				//if we're not doing this then the control might not exist
                 if (_checkedTextView != null)
+				{
+					_checkedTextView.Enabled = !value;
 					SetTextReadOnlyColor(_checkedTextView, _normalTextColor);
+				}
 
 			}
 		}
