@@ -104,7 +104,7 @@ namespace Brimeto.OBVANEX.Dialog.Droid
             }
             catch (InflateException e)
             {
-                Log.Error("MDD", "Inflate failed: " + e.Cause.Message);
+                Log.Error("MDD", "Inflate failed: " + (e.Cause != null ? e.Cause.Message : e.Message));
             }
             catch (Exception e)
             {
