@@ -104,6 +104,10 @@ namespace Brimeto.OBVANEX.Dialog.Droid
 				View.RequestLayout();
 			}
 
+			if (_resourceHelper == null) {
+				return;
+			}
+
 			Color highlightColor = HighlightColor();
 
 			bool highlight = InError || Active;
@@ -332,9 +336,14 @@ namespace Brimeto.OBVANEX.Dialog.Droid
 			set {
 				_active = value;
 
-				// Activated is raised on every assignment, true or false, even when the value is
+				// Activated or Deactivated is raised on every assignment, even when the value is
 				// unchanged.
-				OnActivated();
+				if (value) {
+					OnActivated();
+				}
+				else {
+					OnDeactivated();
+				}
 				UpdateViewLayout();
 			}
 		}
