@@ -112,9 +112,8 @@ namespace Brimeto.OBVANEX.Dialog.Droid
                 {
                     return null;
                 }
-                // SelectedIndex can be -1 after a removal, and this indexer does not check for
-                // that.
-                if (Items != null && Items.Count > 0)
+                // SelectedIndex can be -1 after a removal, in which case no item is selected.
+                if (Items != null && Items.Count > 0 && SelectedIndex >= 0)
                 {
                     return Items[SelectedIndex];
                 }
