@@ -351,7 +351,7 @@ namespace Brimeto.OBVANEX.Dialog.Droid
 				var checkedTextView = item.FindViewById<CheckedTextView>(_resourceHelper.GetViewId("checkedTextView"));
 				checkedTextView.Click += OnCheckboxClicked;
 				
-				checkedTextView.Checked = (values != null && values.Contains(choice));
+				checkedTextView.Checked = (values != null && values.Contains(_objectChoices[id]));
 				checkedTextView.SetText(choice, TextView.BufferType.Normal);
 				checkedTextView.Id = id++;
 				_radioGroup.AddView(item);
