@@ -82,6 +82,11 @@ namespace Brimeto.OBVANEX.Dialog.Droid
             if (_imageView != null)
             {
                 _imageView.SetImageBitmap(_bitmap);
+                SetVisibilities();
+                if (OnViewResize != null)
+                {
+                    OnViewResize(this, EventArgs.Empty);
+                }
             }
         }
 
