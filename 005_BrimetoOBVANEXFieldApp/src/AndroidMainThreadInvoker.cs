@@ -31,12 +31,18 @@ namespace Brimeto.OBVANEX.FieldApp
             if (!_appIsExiting)
             {
                 // Blocks the caller until the action runs. Calling this from the main thread
-                // deadlocks, and if the action throws the event is never set.
+                // deadlocks.
                 System.Threading.ManualResetEvent readyEvent = new System.Threading.ManualResetEvent(false);
                 _handler.Post(() =>
                 {
-                    action();
-                    readyEvent.Set();
+                    try
+                    {
+                        action();
+                    }
+                    finally
+                    {
+                        readyEvent.Set();
+                    }
                 });
                 readyEvent.WaitOne();
             }
