@@ -40,6 +40,13 @@ namespace Brimeto.OBVANEX.FieldApp
 				SupportActionBar.SetHomeAsUpIndicator(Resource.Drawable.ic_action_accept);
 			}
 
+			var existing = bundle != null ? FragmentManager.FindFragmentById(Resource.Id.map_frame_layout) as ILeafletMapViewFragment : null;
+			if (existing != null)
+			{
+				_mapViewFragment = existing;
+				return;
+			}
+
 			_mapViewFragment = GetFragment();
 			var fragment = _mapViewFragment as Android.App.Fragment;
 			// The fragment must also be an Android.App.Fragment, or the cast yields null and Add
