@@ -47,16 +47,25 @@ namespace Brimeto.OBVANEX.FieldApp
             _dialog.Show();
 
             // run bulk of the background task on a background thread
-            await Task.Run(() =>
+            try
             {
-                // Written on the pool thread and read only after the await completes.
-                _result = _backgroundTaskDelegate(this, parameters);
-            });
+                await Task.Run(() =>
+                {
+                    // Written on the pool thread and read only after the await completes.
+                    _result = _backgroundTaskDelegate(this, parameters);
+                });
+            }
+            catch (Exception ex)
+            {
+                Brimeto.MGISSDK.Utilities.Log.Instance.Error("Background task failed", ex);
+                _dialog.Dismiss();
+                return;
+            }
 
             _dialog.Dismiss();
 
-            // If the background delegate throws, execution never gets here: the dialog stays shown
-            // and onFinished is not called.
+            // If the background delegate throws, execution never gets here: the dialog is dismissed
+            // above and onFinished is not called.
             if (_onFinishedDelegate != null)
             {
                 _onFinishedDelegate(this, _result);
