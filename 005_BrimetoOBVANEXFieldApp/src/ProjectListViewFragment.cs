@@ -115,6 +115,7 @@ namespace Brimeto.OBVANEX.FieldApp
         {
             if (_closeTask != null)
                 _closeTask.Stop();
+            _clicked = false;
         }
         #endregion
 
@@ -151,9 +152,9 @@ namespace Brimeto.OBVANEX.FieldApp
             var drawable = _background.Drawable as BitmapDrawable;
             if (drawable != null)
             {
-                // Relies on _usingDefaultImage matching the displayed drawable so the shared
-                // default bitmap is not recycled.
-                if (!_usingDefaultImage)
+                // Compares the displayed drawable with the shared default so its bitmap is not
+                // recycled.
+                if (drawable != _defaultBlurImage)
                 {
                     if (drawable.Bitmap != null)
                         drawable.Bitmap.Recycle();
