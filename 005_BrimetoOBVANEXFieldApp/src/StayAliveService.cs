@@ -32,7 +32,7 @@ namespace Brimeto.OBVANEX.FieldApp
 
         private static Intent CreateServiceIntent()
         {
-            return new Intent("Brimeto.OBVANEX.FieldApp.StayAliveService");
+            return new Intent(Application.Context, typeof(StayAliveService));
         }
 
         #region Service
