@@ -54,13 +54,20 @@ namespace Brimeto.OBVANEX.FieldApp
 	{
 		private readonly int _resourceId;
 
+		public TutorialPage ()
+		{
+		}
+
 		/// <summary>
-		/// The resource id lives only in this field, not in the arguments, so a page rebuilt by the
-		/// system without this constructor has no image.
+		/// The resource id is kept in this field and in the arguments, so a page rebuilt by the
+		/// system without this constructor still has its image.
 		/// </summary>
 		public TutorialPage (int resourceId)
 		{
 			_resourceId = resourceId;
+			var args = new Bundle ();
+			args.PutInt ("resourceId", resourceId);
+			Arguments = args;
 		}
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -68,7 +75,7 @@ namespace Brimeto.OBVANEX.FieldApp
 			View view = inflater.Inflate (Resource.Layout.PageTutorial, container, false);
 
 			var imageView = view.FindViewById<ImageView> (Resource.Id.tutorialImg);
-			imageView.SetImageResource (_resourceId);
+			imageView.SetImageResource (Arguments != null ? Arguments.GetInt ("resourceId", _resourceId) : _resourceId);
 			return view;
 		}
 	}
