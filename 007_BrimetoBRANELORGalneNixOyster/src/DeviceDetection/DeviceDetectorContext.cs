@@ -31,6 +31,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection
 		#region Private Fields
 
 		private Timer _attemptTimer;
+		private readonly object _stateLock = new object();
 
 		#endregion
 
@@ -44,17 +45,20 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection
 		/// </summary>
 		public void Change(DeviceDetectorState newState, DeviceDetectorStateData param)
 		{
-			if (State != null)
+			lock (_stateLock)
 			{
-				State.OnFinished();
-			}
+				if (State != null)
+				{
+					State.OnFinished();
+				}
 
-			State = newState;
+				State = newState;
 
-			if (State != null)
-			{
-				State.Param = param;
-				State.Change(this);
+				if (State != null)
+				{
+					State.Param = param;
+					State.Change(this);
+				}
 			}
 		}
 
@@ -110,10 +114,13 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection
 
 		private void OnAttemptTimeout()
 		{
-			StopAttemptTimer();
-			// Param is passed on unchanged so the next state keeps the same recognisers, detector
-			// and device info.
-			Change(new AttemptTimeoutState(), State.Param);
+			lock (_stateLock)
+			{
+				StopAttemptTimer();
+				// Param is passed on unchanged so the next state keeps the same recognisers, detector
+				// and device info.
+				Change(new AttemptTimeoutState(), State.Param);
+			}
 		}
 
 		private static void AttemptExpired(object state)
@@ -183,19 +190,30 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection
 		{
 			// An expected end of connection causes no state change.
 			if (unexpected)
-				Change(new UnexpectedEndOfConnectionState(), State.Param);
+			{
+				lock (_stateLock)
+				{
+					Change(new UnexpectedEndOfConnectionState(), State.Param);
+				}
+			}
 		}
 
 		private void OnRecognised(IDeviceInfo deviceInfo)
 		{
 			// DeviceInfo is stored on the shared Param before DetectedState receives it.
-			State.Param.DeviceInfo = deviceInfo;
-			Change(new DetectedState(), State.Param);
+			lock (_stateLock)
+			{
+				State.Param.DeviceInfo = deviceInfo;
+				Change(new DetectedState(), State.Param);
+			}
 		}
 
 		private void OnNotSupported(IDeviceInfo deviceInfo)
 		{
-			Change(new NotSupportedState(), State.Param);
+			lock (_stateLock)
+			{
+				Change(new NotSupportedState(), State.Param);
+			}
 		}
 	}
 }
