@@ -79,6 +79,11 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
             connection.TransactionCompleted += OnTransactionCompleted;
             connection.TransactionFailed += OnTransactionFailed;
 
+            if (InputHandler == null)
+            {
+                InputHandler = new FrameInputHandler();
+            }
+
             InputHandler.UnknownDataReceived += OnUnknownDataReceived;
             InputHandler.Start();
 
