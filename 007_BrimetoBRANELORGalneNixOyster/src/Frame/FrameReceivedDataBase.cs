@@ -120,7 +120,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
       Array.Copy(Store(), Index, data, 0, length);
       // The byte swap depends on how the frame's declared order compares with the host order, so
       // callers receive bytes already arranged for BitConverter.
-      if (ByteOrdering.SystemOrder == this.ByteOrder)
+      if (ByteOrdering.SystemOrder != this.ByteOrder)
       {
         Array.Reverse(data);
       }
