@@ -70,7 +70,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
       {
         // Reverses a clone so that the caller's array is never modified.
         d = (byte[])data.Clone();
-        Array.Reverse(d);
+        Array.Reverse(d, 0, length);
       }
       this.Add(d, length);
     }
