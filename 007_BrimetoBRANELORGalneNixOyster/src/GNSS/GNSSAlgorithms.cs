@@ -48,17 +48,17 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
 			if (null != lastHeading
 				&& lastHeading.Locked != lastHeading.Unlocked)
 			{
-                // The offset is wrapped into 0..2π; adding and then removing π leaves the angle
-                // unchanged.
+                // The offset is wrapped into -π..π by shifting it by π, wrapping into 0..2π and
+                // shifting it back.
                 double offset = a - lastHeading.Unlocked;
-                a += Math.PI;
+                offset = (offset + Math.PI) % (2.0 * Math.PI);
 
                 if (0 > offset)
                 {
                     offset += (2.0 * Math.PI);
                 }
 
-                a -= Math.PI;
+                offset -= Math.PI;
 
                 // A turn of at least 60 degrees (π/3) from the unlocked heading replaces any
                 // result from the speed test above.
