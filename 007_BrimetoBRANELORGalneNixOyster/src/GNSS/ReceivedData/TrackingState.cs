@@ -89,9 +89,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData
 				throw new ArgumentNullException("svID");
 			}
 
-			// An unknown ID throws KeyNotFoundException rather than returning null; call
-			// ContainsKey first.
-			return this.satelliteDetails[svID];
+			// An unknown ID returns null.
+			return this.satelliteDetails.ContainsKey(svID) ? this.satelliteDetails[svID] : null;
 		}
 
 		/// <summary>
