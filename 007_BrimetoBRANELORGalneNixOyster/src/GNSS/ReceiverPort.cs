@@ -59,9 +59,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
 
         public override int GetHashCode()
         {
-            // Port index goes in the upper bits and protocol type in the low byte. For example,
-            // index 3 with type 5 gives 0x30005.
-            return (PortIndex << 16) | ProtocolSpecificType;
+            // Only the port index is hashed, matching Equals, which ignores the protocol type.
+            return PortIndex.GetHashCode();
         }
 
         /// <summary>
