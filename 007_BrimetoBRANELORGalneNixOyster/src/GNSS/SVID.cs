@@ -334,7 +334,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
         /// <returns></returns>
         public static SVID GetFromHashCode(int hashCode)
         {
-            return new SVID((byte)(hashCode & 0xff), (GNSSType)((hashCode & 0xff00) >> 8));
+            return new SVID((byte)((hashCode & 0xff00) >> 8), (GNSSType)(hashCode & 0xff));
         }
 
         /// <summary>
