@@ -132,8 +132,18 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
         throw new ArgumentNullException("The parameter 'other' is null");
       }
       // Shallow copy: the dictionary is new, but the SVBandDetails values are shared with the
-      // original. ID and all status fields are not copied, so IsValid is false on the copy.
+      // original. ID and all status fields are copied as well.
       Bands = new Dictionary<SVBandType, SVBandDetails>(other.Bands);
+      ID = other.ID;
+      Elevation = other.Elevation;
+      Azimuth = other.Azimuth;
+      URA = other.URA;
+      IODE = other.IODE;
+      EphemerisAvailable = other.EphemerisAvailable;
+      IsTracked = other.IsTracked;
+      IsDisabled = other.IsDisabled;
+      IsUnhealthy = other.IsUnhealthy;
+      IsUsed = other.IsUsed;
     }
     #endregion
     #region Public Methods
