@@ -448,6 +448,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster
 
         private void ResetState()
         {
+            CloseDetector();
             _connection = null;
             _deviceDetector = null;
             _receiver = null;

@@ -130,20 +130,34 @@ namespace Tests.Gnss
             var connecting = new NetworkConnection(uri);
             connecting.Open();
             connecting.Settings.IdleTimeout = 500;
+            // An engine disconnected while it is still detecting closes its detector, which then
+            // reports nothing.
+            var left = new GNSSEngine();
+            var leftFailed = new System.Collections.Concurrent.ConcurrentQueue<ConnectFailedReason>();
+            left.ConnectFailed += r => leftFailed.Enqueue(r);
+            var leaving = new NetworkConnection(uri);
+            leaving.Open();
+            leaving.Settings.IdleTimeout = 12000;
             detector.Start(detecting);
             engine.Connect(connecting);
+            left.Connect(leaving);
+            left.Disconnect();
             try
             {
                 Assert.True(WaitFor(() => result.HasValue, 20000));
                 Assert.Equal(DeviceDetectionResult.NotDetected, result);
                 Assert.Equal(new[] { ConnectFailedReason.TimeoutOccurred }, failed.ToArray());
+                System.Threading.Thread.Sleep(2000);
+                Assert.Empty(leftFailed);
             }
             finally
             {
                 detector.Dispose();
                 engine.Dispose();
+                left.Dispose();
                 detecting.Close();
                 connecting.Close();
+                leaving.Close();
                 listener.Stop();
             }
         }
