@@ -2,6 +2,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
 {
     using System;
     using System.Collections.Generic;
+    using System.Runtime.CompilerServices;
     using System.Threading;
     using Brimeto.BRANELOR.GalneNix.CoralReef;
     using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
@@ -59,6 +60,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
         /// </summary>
         /// <param name="newState">The new state.</param>
         /// <param name="param">State parameter data to be used by boot manager states</param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void Change(DCOLBootManagerState newState, DCOLBootManagerStateData param)
         {
             // The outgoing state is finished before the incoming one starts, so its cleanup never
@@ -126,6 +128,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             ProtectedEventHandlerHelper.Publish(BootFailed);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void StartTimer(int timeoutPeriodMS)
         {
             // One-shot: Timeout.Infinite as the period makes the callback fire once, e.g. 5000
@@ -133,6 +136,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             _timer = new Timer(BootAttemptExpired, this, timeoutPeriodMS, Timeout.Infinite);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void StopTimer()
         {
             // Returns quietly when no timer is running, so it may be called more than once.
@@ -146,10 +150,15 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
         #endregion
 
         #region Private Methods
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void OnBootAttemptTimeout()
         {
             // This runs on a thread-pool thread. The timer is released before the state change so
             // it cannot fire again.
+            if (null == _timer || null == State)
+            {
+                return;
+            }
             StopTimer();
             // The timeout state carries on with the same parameter data as the state that timed
             // out.
