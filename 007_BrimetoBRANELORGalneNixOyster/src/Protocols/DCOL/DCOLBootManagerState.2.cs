@@ -538,7 +538,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
 			case DCOLReceiverPortID.BluetoothSPP1:
 			case DCOLReceiverPortID.BluetoothSPP2:
 			case DCOLReceiverPortID.BluetoothSPP3:
-				port = new BluetoothReceiverPort((byte)(oneBasedReceiverPort - (byte)DCOLReceiverPortID.BluetoothSPP1), oneBasedReceiverPort);
+				port = new BluetoothReceiverPort((byte)(oneBasedReceiverPort - (byte)DCOLReceiverPortID.BluetoothSPP1 + 1), oneBasedReceiverPort);
 				break;
 
 			case DCOLReceiverPortID.NetworkSocket1:
