@@ -245,6 +245,13 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
                 hardwareStatus.BatteryLowPercent = 0.15;
                 hardwareStatus.BatteryDeadPercent = _adStat.Data.BatteryDeadPercent / 100.0;
             }
+            else if (_adStat.Data.HasRegularBattery)
+            {
+                hardwareStatus.IsCharging = (_adStat.Data.PowerPort == 0x02);
+                hardwareStatus.PowerPercent = _adStat.Data.PowerRemainingPercent / 100.0;
+                hardwareStatus.BatteryLowPercent = 0.15;
+                hardwareStatus.BatteryDeadPercent = _adStat.Data.BatteryDeadPercent / 100.0;
+            }
             else
             {
                 // A zero remaining percent with voltage present on the first port is reported as
@@ -557,9 +564,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
                     // For fixed solutions, the same bit 0x20 picks the helpers in the order shown
                     // here.
                     if (widePositionFlag2)
-                        ProcessGSOFPositionAugmentationRTK(positionSolution, Augmentation.SolutionType.CarrierFixed);
-                    else
                         ProcessGSOFPositionAugmentationWARTK(positionSolution, Augmentation.SolutionType.CarrierFixed);
+                    else
+                        ProcessGSOFPositionAugmentationRTK(positionSolution, Augmentation.SolutionType.CarrierFixed);
                     break;
                 }
                 case GSOFPositionTypeInfo.PositionFixType.OmniSTAR_HP:
@@ -601,9 +608,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
                 case GSOFPositionTypeInfo.PositionFixType.RTXFastSync:
                 case GSOFPositionTypeInfo.PositionFixType.RTXFastProp:
                 {
-                    // This exception is not caught in this class, so it leaves OnDataReceived and
-                    // no solution is published for this epoch.
-                    throw new NotSupportedException("RTX Fast is not supported");
+                    positionSolution.Augmentation = new Augmentation(Augmentation.SolutionType.MeSolution, Augmentation.EngineType.RTK, Augmentation.SourceType.CMR, Augmentation.OccupationType.Spot, Augmentation.FrequencyType.L1, RTXType.RAIN);
+                    break;
                 }
                 // These fix types leave Augmentation unset.
                 case GSOFPositionTypeInfo.PositionFixType.BeaconDGPS:
@@ -933,13 +939,14 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             if ((pageNumber > 1) && (_gsof48Entries == null)) return; // Received out of sequence.
 
             // Page 1 with no open buffer starts a new set, and pages 2..count are appended. The
-            // method returns before any decoding, so nothing is published until a page 1 arrives
-            // while a set is already buffered. That arrival publishes the buffered set.
+            // set is published when its last page arrives, or when a page 1 arrives while a set is
+            // still buffered. That page 1 then opens the next set.
+            var startsNextSet = (pageNumber == 1) && (_gsof48Entries != null);
             if (((pageNumber == 1) && (_gsof48Entries == null)) || ((pageNumber != 1) && (pageNumber <= maxPageCount)))
             {
                 if (_gsof48Entries == null) _gsof48Entries = new List<GSOFAllSVDetailedInfoMP>(maxPageCount);
                 _gsof48Entries.Add(gsofAllSVDetailedInfo);
-                return;
+                if (pageNumber < maxPageCount) return;
             }
 
             // Every buffered page feeds one shared TrackingState, so satellites from all pages end
@@ -966,10 +973,11 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
                 PublishSBASStatus(new RTCStatusSBAS(null));
             }
 
-            // The buffer is dropped after publishing. The page 1 that triggered the publish is not
-            // kept, and the next set only opens on a later page 1.
+            // The buffer is dropped after publishing. A page 1 that triggered the publish then
+            // opens the next set.
             _gsof48Entries.Clear();
             _gsof48Entries = null;
+            if (startsNextSet) Process(gsofAllSVDetailedInfo);
         }
 
         /// <summary>
