@@ -241,6 +241,12 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
 
             // The internet engine exists only from boot completion on. Before that, internet
             // configuration, state changes and position forwarding do nothing.
+            this.UnsubscribeFromInternetEngine();
+            if (null != this._internetEngine)
+            {
+                this._internetEngine.Dispose();
+            }
+
             _internetEngine = new RTCInternetEngine(this.WorkQueue);
             this.SubscribeToInternetEngine();
 
