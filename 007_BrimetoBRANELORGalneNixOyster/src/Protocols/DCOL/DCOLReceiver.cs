@@ -89,6 +89,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
 
         private void UnsubscribeFromConverter(DCOLInputConverter converterDCOL)
         {
+            if (converterDCOL == null) return;
+
             if (BootManager != null)
                 converterDCOL.DCOLDataReceived -= BootManager.OnDataReceived;            
 
