@@ -45,13 +45,12 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
         /// <returns></returns>
         public T ConstructFrame<T>() where T : DCOLSendFrame, new()
         {
-            // This always builds a plain DCOLSendFrame, so the cast to T throws unless T is
-            // DCOLSendFrame itself.
-            var frame = new DCOLSendFrame(ID);
+            // The frame of type T is built through its ID constructor.
+            T frame = (T)Activator.CreateInstance(typeof(T), ID);
             frame.Initialise();
             BuildFrame(frame);
             frame.Complete();
-            return (T)frame;
+            return frame;
         }
 
         /// <summary>

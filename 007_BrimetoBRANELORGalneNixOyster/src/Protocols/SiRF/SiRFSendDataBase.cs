@@ -56,7 +56,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
 
         public T ConstructFrame<T>() where T : SiRFSendFrame, new()
         {
-            var frame = new SiRFSendFrame(ID);
+            T frame = (T)Activator.CreateInstance(typeof(T), ID);
 
             frame.Initialise();
 
@@ -64,7 +64,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
 
             frame.Complete();
 
-            return (T)frame;
+            return frame;
         }
 
         protected SiRFSendDataBase(SiRFSendDataID id)
