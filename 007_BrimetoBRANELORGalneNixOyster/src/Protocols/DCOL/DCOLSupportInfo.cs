@@ -134,9 +134,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             receiver = null;
             //search within the version for the receiver string
             int hashIndex = version.IndexOf('#');
-            int hashIndex2 = version.LastIndexOf('#');
-            // At least two '#' characters are needed. If there are more than two, the span widens
-            // and the receiver lookup fails, so the chipset fallback below is used.
+            int hashIndex2 = version.IndexOf('#', hashIndex + 1);
+            // At least two '#' characters are needed. The receiver code is taken between the
+            // first two; if it is not found, the chipset fallback below is used.
             if (hashIndex >= 0 && hashIndex2 > hashIndex)
             {
                 var receiverCode = version.Substring(hashIndex, hashIndex2 - hashIndex + 1);
