@@ -225,8 +225,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.GSOF.ReceivedData
 
             // A new list is made, but the SVEntry objects are shared; this is safe to share only
             // because SVEntry is immutable.
-            _svEntries = new List<SVEntry>(other._svEntries);
-            Data = new ReadOnlyCollection<SVEntry>(_svEntries);
+            _svEntries = other._svEntries == null ? null : new List<SVEntry>(other._svEntries);
+            Data = other.Data == null ? null : new ReadOnlyCollection<SVEntry>(_svEntries);
 		}
 	}
 }

@@ -240,11 +240,11 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.GSOF.ReceivedData
             }
 
             // A new list is built, but the immutable SVEntry objects are shared with the source.
-            _svEntries = new List<SVEntry>(other._svEntries);
+            _svEntries = other._svEntries == null ? null : new List<SVEntry>(other._svEntries);
 
             DetailedSVData data = new DetailedSVData();
             data.PageInfo = other.Data.PageInfo;
-            data.SVEntries = new ReadOnlyCollection<SVEntry>(_svEntries);
+            data.SVEntries = other.Data.SVEntries == null ? null : new ReadOnlyCollection<SVEntry>(_svEntries);
 
             Data = data;
         }
