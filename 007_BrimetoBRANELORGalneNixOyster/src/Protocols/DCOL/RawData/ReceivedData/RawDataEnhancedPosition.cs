@@ -1199,12 +1199,13 @@
 			private RawDataEnhancedPosition(RawDataEnhancedPosition other)
 				: base(other)
 			{
-				// Only the base state is copied here. Data is not carried over, so a clone has a
-				// null Data.
+				// The base state is copied by the base constructor. Data is carried over by
+				// reference, so a clone shares the decoded blocks of the original.
 				if (other == null)
 				{
 					throw new ArgumentNullException("[GSOF] The parameter 'other' is null");
 				}
+				Data = other.Data;
 			}
 
 			/// <summary>
