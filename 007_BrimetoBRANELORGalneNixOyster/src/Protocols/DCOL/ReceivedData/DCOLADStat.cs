@@ -145,11 +145,38 @@
 			private DCOLADStat(DCOLADStat other)
 				: base(other)
 			{
-				// Data is not copied, so a clone has a null Data.
+				// Data is copied, so a clone keeps the battery information.
 				if (other == null)
 				{
 					throw new ArgumentNullException("other");
 				}
+				Data = CopyData(other.Data);
+			}
+
+			private static BatteryData CopyData(BatteryData source)
+			{
+				if (source == null)
+				{
+					return null;
+				}
+				return new BatteryData
+				{
+					PowerPort = source.PowerPort,
+					PowerRemainingPercent = source.PowerRemainingPercent,
+					FirstPortVoltage = source.FirstPortVoltage,
+					SecondPortVoltage = source.SecondPortVoltage,
+					ThirdPortVoltage = source.ThirdPortVoltage,
+					Temperature = source.Temperature,
+					FourthPortVoltage = source.FourthPortVoltage,
+					HasSmartBattery = source.HasSmartBattery,
+					SmartBatteryTemperature = source.SmartBatteryTemperature,
+					BatteryDeadPercent = source.BatteryDeadPercent,
+					SmartBatteryAvgCurrentChargeIndicator = source.SmartBatteryAvgCurrentChargeIndicator,
+					SmartBatterAvgCurrent = source.SmartBatterAvgCurrent,
+					SmartBatteryCapacity = source.SmartBatteryCapacity,
+					HasRegularBattery = source.HasRegularBattery,
+					RegularBatteryCapacity = source.RegularBatteryCapacity
+				};
 			}
 
 			/// <summary>
