@@ -64,8 +64,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
         }
 
         /// <summary>
-        /// Copy constructor used by Clone. It copies only what the base constructor copies, and
-        /// Data is not carried over to the clone.
+        /// Copy constructor used by Clone. It copies what the base constructor copies, and
+        /// Data is copied to the clone.
         /// </summary>
         private DCOLChallengeResponse(DCOLChallengeResponse other)
             : base(other)
@@ -74,6 +74,12 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
             {
                 throw new ArgumentNullException("other");
             }
+
+            Data = new LoginStateData
+            {
+                LoginState = other.Data.LoginState,
+                LoginData = other.Data.LoginData == null ? null : (byte[]) other.Data.LoginData.Clone()
+            };
         }
 
         #endregion
