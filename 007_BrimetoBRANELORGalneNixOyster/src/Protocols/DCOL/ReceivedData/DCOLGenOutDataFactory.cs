@@ -71,13 +71,17 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
             var pageIndex = frame.GetValue();
             var pageCount = frame.GetValue();
 
-            // The stored PageID, PageIndex and PageCount are never updated here; only Create
-            // resets them. A rejected page returns false and leaves InputData and _currIndex as
-            // they were.
+            // The stored PageID, PageIndex and PageCount are updated when a page is accepted;
+            // Create resets them once the last page is reached. A rejected page returns false and
+            // leaves InputData and _currIndex as they were.
             if (!Validate(pageID, pageIndex, pageCount, PageID, PageIndex, PageCount))
             {
                 return false;
             }
+
+            PageID = pageID;
+            PageIndex = pageIndex;
+            PageCount = pageCount;
 
             // The three header bytes are subtracted from the payload length. For example, a
             // payload of 50 leaves 47 data bytes.
@@ -145,9 +149,14 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
                                 {
                                     data = BasicFactory.OnDataReceived(PendingFrame);
 
-                                    PageID = -1;
-                                    PageIndex = -1;
-                                    PageCount = -1;
+                                    // The page state is kept while later pages of this set are
+                                    // due, and cleared once the last page is reached.
+                                    if (PageIndex >= PageCount)
+                                    {
+                                        PageID = -1;
+                                        PageIndex = -1;
+                                        PageCount = -1;
+                                    }
 
                                     done = false;
                                 }
