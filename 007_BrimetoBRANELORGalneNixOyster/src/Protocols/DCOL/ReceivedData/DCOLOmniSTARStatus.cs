@@ -166,8 +166,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
         }
 
         /// <summary>
-        /// Copy constructor used by Clone. Only the base state is copied, and Data is not carried
-        /// over.
+        /// Copy constructor used by Clone. The base state is copied, and Data is carried over by
+        /// reference.
         /// </summary>
         private DCOLOmniSTARStatus(DCOLOmniSTARStatus other)
             : base(other)
@@ -176,6 +176,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
             {
                 throw new ArgumentNullException("other");
             }
+
+            Data = other.Data;
         }
 
         #endregion
