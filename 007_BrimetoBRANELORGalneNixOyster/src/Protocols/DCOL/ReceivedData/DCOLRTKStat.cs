@@ -891,8 +891,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
         #region DCOLRTKStat
 
         /// <summary>
-        /// Copies only what the base class holds. Data is not copied here, so a clone's Data stays
-        /// null.
+        /// Copies what the base class holds and the decoded report Data.
         /// </summary>
         private DCOLRTKStat(DCOLRTKStat other)
             : base(other)
@@ -901,6 +900,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
             {
                 throw new ArgumentNullException("other");
             }
+            Data = other.Data;
         }
 
         #endregion DCOLRTKStat
