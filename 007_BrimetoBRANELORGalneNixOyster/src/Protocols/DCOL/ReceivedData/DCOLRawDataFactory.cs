@@ -110,6 +110,13 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
                     return null;
                 }
 
+                // A first page always starts a new packet, so drop any bytes left from an
+                // unfinished earlier sequence.
+                if (pageIndex == 1)
+                {
+                    PendingFrame = new RawDataReceivedFrame();
+                }
+
                 // The first page of a multi-page sequence carries one more header byte than the
                 // other pages. With a payload of 40, that page gives 37 data bytes and the rest
                 // give 38.
