@@ -46,7 +46,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
         }
 
         /// <summary>
-        /// Copy constructor used by Clone. Data is not copied to the clone.
+        /// Copy constructor used by Clone. Data is copied to the clone.
         /// </summary>
         private DCOLRecStat1(DCOLRecStat1 other)
             : base(other)
@@ -54,6 +54,15 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
             if (other == null)
             {
                 throw new ArgumentNullException("other");
+            }
+
+            if (other.Data != null)
+            {
+                Data = new RecStatData
+                {
+                    AntennaSwitchable = other.Data.AntennaSwitchable,
+                    UsingExternalAntenna = other.Data.UsingExternalAntenna
+                };
             }
         }
 
