@@ -114,8 +114,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
         /// </returns>
         public override object Clone()
         {
-            // This goes through the private copy constructor, which only passes other to the base
-            // class. Data is not assigned in that constructor.
+            // This goes through the private copy constructor, which passes other to the base
+            // class and copies Data.
             return new DCOLRetOpt(this);
         }
 
@@ -134,6 +134,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.ReceivedData
             {
                 throw new ArgumentNullException("other");
             }
+
+            this.Data = other.Data;
         }
 
         /// <summary>
