@@ -44,16 +44,19 @@ namespace Tests.Gnss
             }
         }
 
-        // A GGA with a wrong checksum, or without a fix, yields no position.
+        // A GGA with a wrong checksum, or without a fix, yields no position; a valid one does, whether
+        // its RMC comes after it or before it.
         [Theory]
-        [InlineData("$GPGGA,120000.00,4330.00000,S,17236.00000,E,1,04,1.0,20.0,M,0.0,M,,*70\r\n", 1)]
-        [InlineData("$GPGGA,120000.00,4330.00000,S,17236.00000,E,1,04,1.0,20.0,M,0.0,M,,*00\r\n", 0)]
-        [InlineData("$GPGGA,120000.00,4330.00000,S,17236.00000,E,0,04,1.0,20.0,M,0.0,M,,*71\r\n", 0)]
-        public void OnlyAValidFixGivesAPosition(string gga, int expected)
+        [InlineData("$GPGGA,120000.00,4330.00000,S,17236.00000,E,1,04,1.0,20.0,M,0.0,M,,*70\r\n", false, 1)]
+        [InlineData("$GPGGA,120000.00,4330.00000,S,17236.00000,E,1,04,1.0,20.0,M,0.0,M,,*70\r\n", true, 1)]
+        [InlineData("$GPGGA,120000.00,4330.00000,S,17236.00000,E,1,04,1.0,20.0,M,0.0,M,,*00\r\n", false, 0)]
+        [InlineData("$GPGGA,120000.00,4330.00000,S,17236.00000,E,0,04,1.0,20.0,M,0.0,M,,*71\r\n", false, 0)]
+        public void OnlyAValidFixGivesAPosition(string gga, bool rmcFirst, int expected)
         {
+            string rmc = "$GPRMC,120000.00,A,4330.00000,S,17236.00000,E,0.0,0.0,141226,,,A*47\r\n";
             string epoch = "$GPGSA,A,3,01,08,15,22,,,,,,,,,2.0,1.0,1.7,1*27\r\n"
                 + "$GPGSV,1,1,04,01,10,020,32,08,47,065,39,15,84,110,46,22,46,155,39*7F\r\n"
-                + gga + "$GPRMC,120000.00,A,4330.00000,S,17236.00000,E,0.0,0.0,141226,,,A*47\r\n";
+                + (rmcFirst ? rmc + gga : gga + rmc);
             var nmea = new NMEAReceiver();
             int positions = 0, tracking = 0;
             nmea.PositionSolutionReceived += p => positions++;

@@ -103,6 +103,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA {
 					// GGA epoch moved on without our RMC epoch show up. Discard the data
 					// we have and wait for the next ones.
 					_rmcData=null;
+				} else {
+					// pair match, publish position solution
+					PublishGPPositionSolution();
 				}
 			}
 		}
