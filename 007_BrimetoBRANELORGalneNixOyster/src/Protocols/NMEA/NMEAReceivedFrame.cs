@@ -270,10 +270,13 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA {
         start = pos + 1;
         pos = s.IndexOf(',', start);
 
-        // Asking past the last comma returns the tail of the text, which includes "*HH\r\n", and
-        // not null. Only an empty field yields "".
+        // Asking past the last comma returns the tail of the text up to '*', without "*HH\r\n",
+        // and not null. Only an empty field yields "".
         if (-1 == pos) {
-          pos = s.Length;
+          pos = s.IndexOf('*', start);
+          if (-1 == pos) {
+            pos = s.Length;
+          }
           break;
         }
       }

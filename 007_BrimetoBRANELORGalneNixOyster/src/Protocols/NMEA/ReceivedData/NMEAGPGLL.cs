@@ -54,8 +54,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA.ReceivedData {
         // The property that exposes this value is named UTCTimeOfWeek, but the value is read from
         // the time field as received, in hhmmss.ss form.
         CSVFrameAccessor.GetField(frame, field++, ref _utcTimeOfDay, NumberStyles.Float);
-        // Status is the last field read. If the sentence has no mode field after it, this field's
-        // text may also contain "*HH\r\n", as described for GetField.
+        // Status is the last field read.
         CSVFrameAccessor.GetField(frame, field++, ref _status);
 
         MarkValid(frame.Timestamp);
