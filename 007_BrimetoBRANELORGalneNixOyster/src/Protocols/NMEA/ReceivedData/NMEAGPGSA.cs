@@ -154,9 +154,12 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA.ReceivedData
             _fixMode = other._fixMode;
             // The IDs are copied into a new array, so the clone does not share the source's
             // backing array.
-            byte[] posSvs = new byte[other._positionSVs.Count];
-            other._positionSVs.CopyTo( posSvs, 0 );
-            _positionSVs = new ReadOnlyCollection<byte>( posSvs );
+            if ( other._positionSVs != null )
+            {
+                byte[] posSvs = new byte[other._positionSVs.Count];
+                other._positionSVs.CopyTo( posSvs, 0 );
+                _positionSVs = new ReadOnlyCollection<byte>( posSvs );
+            }
             _pdop = other._pdop;
             _hdop = other._hdop;
             _vdop = other._vdop;

@@ -136,9 +136,12 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA.ReceivedData
             _prnCount = other._prnCount;
             // The array is new, but the SVEntry objects in it are the same instances as in the
             // source. SVEntry is mutable, so a change through one object is seen by both.
-            SVEntry[] entries = new SVEntry[other._svEntries.Count];
-            other._svEntries.CopyTo( entries, 0 );
-            _svEntries = new ReadOnlyCollection<SVEntry>( entries);
+            if ( other._svEntries != null )
+            {
+                SVEntry[] entries = new SVEntry[other._svEntries.Count];
+                other._svEntries.CopyTo( entries, 0 );
+                _svEntries = new ReadOnlyCollection<SVEntry>( entries);
+            }
         }
 
         /// <summary>
