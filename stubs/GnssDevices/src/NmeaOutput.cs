@@ -35,22 +35,15 @@ namespace GnssDevices
             gsa.AppendFormat(Inv, ",{0:0.0},{1:0.0},{2:0.0},1", sky.PDOP, sky.HDOP, sky.VDOP);
             list.Add(Sentence(gsa.ToString()));
 
-            // Four satellites to a GSV sentence; the last one is padded with empty blocks.
+            // Four satellites to a GSV sentence; the last one carries the rest.
             int count = Math.Max(1, (used + 3) / 4);
             for (int m = 0; m < count; m++)
             {
                 var gsv = new StringBuilder(string.Format(Inv, "GPGSV,{0},{1},{2:00}", count, m + 1, used));
-                for (int i = m * 4; i < m * 4 + 4; i++)
+                for (int i = m * 4; i < Math.Min(used, m * 4 + 4); i++)
                 {
-                    if (i < used)
-                    {
-                        var sv = sky.Satellites[i];
-                        gsv.AppendFormat(Inv, ",{0:00},{1:00},{2:000},{3:00}", sv.Prn, sv.ElevationDeg, sv.AzimuthDeg, sv.Snr);
-                    }
-                    else
-                    {
-                        gsv.Append(",,,,");
-                    }
+                    var sv = sky.Satellites[i];
+                    gsv.AppendFormat(Inv, ",{0:00},{1:00},{2:000},{3:00}", sv.Prn, sv.ElevationDeg, sv.AzimuthDeg, sv.Snr);
                 }
                 list.Add(Sentence(gsv.ToString()));
             }

@@ -86,13 +86,14 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA.ReceivedData
                 // The count is read through a temporary byte and then stored.
                 CSVFrameAccessor.GetField( frame, index++, ref tempByte, NumberStyles.Integer );
                 _prnCount = tempByte;
-                // Every message is read as exactly four satellite blocks of four fields each: PRN,
-                // elevation, azimuth and SNR. Fields 4 through 19 are expected.
+                // Every message carries up to four satellite blocks of four fields each: PRN,
+                // elevation, azimuth and SNR. The last message of a cycle may carry fewer.
                 const int MAX_SVS = 4;
-                SVEntry[] entries = new SVEntry[MAX_SVS];
-                // The loop always fills all four entries. If a read fails partway, the exception
+                int svCount = Math.Min( MAX_SVS, Math.Max( 0, _prnCount - ( _msgIndex - 1 ) * MAX_SVS ) );
+                SVEntry[] entries = new SVEntry[svCount];
+                // The loop fills the entries this message carries. If a read fails partway, the exception
                 // leaves the loop and the object is not marked valid.
-                for ( byte i = 0; i < MAX_SVS; i++ )
+                for ( byte i = 0; i < svCount; i++ )
                 {
                     tempEntry = new SVEntry();
                     // Elevation and SNR are read as signed bytes and azimuth as a 16-bit integer.
@@ -103,7 +104,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA.ReceivedData
                     tempEntry.SNR = CSVFrameAccessor.GetFieldSByte( frame, index++, NumberStyles.Integer );
                     entries[i] = tempEntry;
                 }
-                // The collection is set only after all four entries have parsed. On failure
+                // The collection is set only after all entries have parsed. On failure
                 // SVEntries stays null.
                 _svEntries = new ReadOnlyCollection<SVEntry>( entries );
                 MarkValid( frame.Timestamp );
