@@ -18,8 +18,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA.ReceivedData
         private byte _utcDay;
         private byte _utcMonth;
         private UInt16 _utcYear;
-        private byte _localOffsetHours;
-        private byte _localOffsetMinutes;
+        private sbyte _localOffsetHours;
+        private sbyte _localOffsetMinutes;
         
         /// <summary>
         /// UTC Time of beginning of epoch (actually one second after)
@@ -68,7 +68,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA.ReceivedData
         /// <summary>
         /// Local zone hours
         /// </summary>
-        public byte LocalOffsetHours
+        public sbyte LocalOffsetHours
         {
             get
             {
@@ -79,7 +79,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA.ReceivedData
         /// <summary>
         /// Local zone minutes
         /// </summary>
-        public byte LocalOffsetMinutes
+        public sbyte LocalOffsetMinutes
         {
             get
             {
@@ -109,8 +109,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA.ReceivedData
                 CSVFrameAccessor.GetField( frame, index++, ref _utcMonth, NumberStyles.Integer );
                 // The year is read as a 16-bit unsigned value, so a four-digit year fits.
                 CSVFrameAccessor.GetField( frame, index++, ref _utcYear, NumberStyles.Integer );
-                // The local offset fields are unsigned bytes, so a negative offset cannot be
-                // parsed into them and the read fails.
+                // The local offset fields are signed bytes, so a western zone's negative offset
+                // such as -05 parses.
                 CSVFrameAccessor.GetField( frame, index++, ref _localOffsetHours, NumberStyles.Integer );
                 CSVFrameAccessor.GetField( frame, index++, ref _localOffsetMinutes, NumberStyles.Integer );
                 // The object is marked valid only when all six fields have parsed.
