@@ -31,6 +31,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
             this.Context.BootPhase1 += this.OnBootPhase1;
             this.Context.BootPhase2 += this.OnBootPhase2;
             this.Context.BootComplete += this.OnBootComplete;
+            this.Context.BootFailed += this.OnBootFailed;
             
             SiRFBootManagerStateData stateData = new SiRFBootManagerStateData();
             // The states get this manager through the state data.
@@ -46,6 +47,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
                 return;
             }
             // Handlers are detached in the reverse order of Start.
+            this.Context.BootFailed -= this.OnBootFailed;
             this.Context.BootComplete -= this.OnBootComplete;
             this.Context.BootPhase2 -= this.OnBootPhase2;
             this.Context.BootPhase1 -= this.OnBootPhase1;
