@@ -82,7 +82,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
                                 // more. The state stays the same, so this handler receives the
                                 // next reply too.
                                 Context.PublishBootPhase1();
-                                Param.SNRResetAttemptsRemaining = Param.SNRResetAttemptsRemaining - 1;
+                                Param.SNRResetAttemptsRemaining = Param.SNRResetAttemptsRemaining + 1;
                             }
                         }
                         else
