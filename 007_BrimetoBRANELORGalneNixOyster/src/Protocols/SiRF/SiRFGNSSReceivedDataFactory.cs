@@ -159,9 +159,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
                 satDetails.Azimuth = ( sv.Azimuth / ( 2.0 / 3.0 ) * ( 3.1415926535897931 / 180.0 ) );
                 // Raw elevation is in half degrees; e.g. raw 90 gives 45 degrees, about 0.785 rad.
                 satDetails.Elevation = ( sv.Elevation / 2.0 * ( 3.1415926535897931 / 180.0 ) );
-                // The used list is looked up with PRN minus one, so a satellite counts as used
-                // only if that offset value appears in SVsUsed.
-                satDetails.IsUsed = MeasuredNavData.SVsUsed.Contains( (Byte)( satDetails.ID.PRN - 1 ) );
+                // The used list is looked up by PRN, so a satellite counts as used only if its PRN
+                // appears in SVsUsed.
+                satDetails.IsUsed = MeasuredNavData.SVsUsed.Contains( (Byte)satDetails.ID.PRN );
 
                 bandDetails = new SVBandDetails();
                 if( sv.SNRs != null )
@@ -225,11 +225,11 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
                 fixedHeading = StateData.PositionSolution.Heading;
 
             posSolution.DOPInfo = new DOPInfo();
-            // HDOP arrives scaled by 5; e.g. raw 10 gives 2.0, VDOP 3.0 and PDOP sqrt(sqrt 2 *
-            // sqrt 3), about 1.57.
+            // HDOP arrives scaled by 5; e.g. raw 10 gives 2.0, VDOP 3.0 and PDOP sqrt(2^2 +
+            // 3^2), about 3.61.
             posSolution.DOPInfo.HDOP = MeasuredNavData.HDOP / 5.0;
             posSolution.DOPInfo.VDOP = posSolution.DOPInfo.HDOP * 1.5;
-            posSolution.DOPInfo.PDOP = Math.Sqrt( Math.Sqrt( posSolution.DOPInfo.HDOP ) * Math.Sqrt( posSolution.DOPInfo.VDOP ) );
+            posSolution.DOPInfo.PDOP = Math.Sqrt( posSolution.DOPInfo.HDOP * posSolution.DOPInfo.HDOP + posSolution.DOPInfo.VDOP * posSolution.DOPInfo.VDOP );
             posSolution.DOPInfo.TDOP = 0.0;
 
             posSolution.Heading = GNSSAlgorithms.CalculateHeading( posSolution.Velocity3D, fixedHeading );
