@@ -126,9 +126,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
                 return;
             }
 
-            // Requests are acted on only while boot is not complete; once booted they return
+            // Requests are acted on only once boot is complete; before then they return
             // without sending.
-            if( BootCompleteEvent.WaitOne( 0, false ) )
+            if( !BootCompleteEvent.WaitOne( 0, false ) )
             {
                 return;
             }
