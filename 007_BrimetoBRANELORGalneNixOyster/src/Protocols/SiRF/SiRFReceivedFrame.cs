@@ -135,9 +135,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
                     _sumOfBytes = 0;
                     _payloadLength += data;
                     PayloadLength = _payloadLength;
-                    // Count is 4 here (two start bytes, two length bytes), so this is -4 < length
-                    // and passes for any length of zero or more.
-                    if(Count - 8 < _payloadLength)
+                    // Count is 4 here (two start bytes, two length bytes), so this is 0 < length
+                    // and passes for any length of one or more.
+                    if(Count - 4 < _payloadLength)
                         _parseState = ExpectedToken.ID;
                     else
                     {
