@@ -12,15 +12,15 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
     public abstract class SiRFSendDataBase : BasicSendDataBase, ISiRFSendData
     {
         /// <summary>
-        /// This takes the ID from index 2 of a raw frame. A store of three or fewer bytes yields ID
+        /// This takes the ID from index 4 of a raw frame. A store of four or fewer bytes yields ID
         /// 0.
         /// </summary>
         public static SiRFSendDataID ExtractID(Byte[] store)
         {
             Byte id = 0x00;
 
-            if (3 < store.Length)
-                id = store[2];
+            if (4 < store.Length)
+                id = store[4];
 
             return (SiRFSendDataID) id;
         }
