@@ -313,9 +313,13 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Core
             _memoryStream.Seek(0, SeekOrigin.Begin);
             StreamReader reader = new StreamReader(_memoryStream);
             string line = reader.ReadLine();
-            // ReadLine also returns text when no line break has arrived yet, so a status line
-            // split across buffers can be parsed from its first part.
-            if (!string.IsNullOrEmpty(line))
+            // ReadLine also returns text when no line break has arrived yet, so the line is parsed
+            // only once a line break is present in the bytes received so far.
+            int length = (int)_memoryStream.Length;
+            byte[] buffer = _memoryStream.GetBuffer();
+            bool hasLineBreak = Array.IndexOf(buffer, (byte)'\n', 0, length) >= 0 ||
+                Array.IndexOf(buffer, (byte)'\r', 0, length) >= 0;
+            if (!string.IsNullOrEmpty(line) && hasLineBreak)
             {
                 if (ParseResponse(line))
                 {
@@ -341,8 +345,8 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Core
             }
             else
             {
-                // Only an empty first line gets here; the position moves back to the end so the
-                // next chunk is appended rather than written over the data.
+                // An empty or not yet complete first line gets here; the position moves back to
+                // the end so the next chunk is appended rather than written over the data.
                 _memoryStream.Seek(0, SeekOrigin.End);
             }
         }
