@@ -106,7 +106,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Core
                 _memoryStream = new MemoryStream();
                 _connection.DataBufferReceived += OnDataBufferReceived;
                 _connection.EndOfConnection += OnEndOfConnection;
-                return _connection.Open();
+                if (_connection.Open())
+                    return true;
+                RequestCompleted.Publish(NTRIPRequestResponse.NoResponse, "Connection could not be opened");
             }
             catch (Exception e)
             {

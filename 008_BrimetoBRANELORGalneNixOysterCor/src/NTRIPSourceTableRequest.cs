@@ -131,9 +131,11 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Core
 				_memoryStream = new MemoryStream();
 				_connection.DataBufferReceived += new CoralReef.ProtectedEventHandler<byte[]>(OnDataBufferReceived);
 				_connection.EndOfConnection += new CoralReef.ProtectedEventHandler<bool>(OnEndOfConnection);
-				// Any exception publishes NoResponse before returning false, so callers get a
-				// RequestCompleted event even when no connection exists.
-				return _connection.Open();
+				// A failed open or any exception publishes NoResponse before returning false, so
+				// callers get a RequestCompleted event even when no connection exists.
+				if(_connection.Open())
+					return true;
+				CoralReef.ProtectedEventHandlerHelper.Publish(RequestCompleted, NTRIPRequestResponse.NoResponse, "Connection could not be opened");
 			}
 			catch(Exception e)
 			{
