@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests.Gnss
 {
-    // Job 1: connections to a receiver (tcp:// through the factory, a plain stream).
+    // Connections to a receiver (tcp:// through the factory, a plain stream).
     public class ConnectionTests
     {
         internal static bool WaitFor(Func<bool> done, int ms = 5000)

@@ -15,7 +15,7 @@ using static Tests.Gnss.ConnectionTests;
 
 namespace Tests.Gnss
 {
-    // Job 4: the engine boots a DCOL receiver, reports from its GSOF output and sends its commands.
+    // The engine boots a DCOL receiver, reports from its GSOF output and sends its commands.
     public class DcolEngineTests
     {
         internal sealed class Session : IDisposable

@@ -16,7 +16,7 @@ using static Tests.Gnss.ConnectionTests;
 
 namespace Tests.Gnss
 {
-    // Job 3: the detector names the protocol on a connection.
+    // The detector names the protocol on a connection.
     public class DetectionTests
     {
         [Theory]

@@ -10,7 +10,7 @@ using static Tests.Gnss.ConnectionTests;
 
 namespace Tests.Gnss
 {
-    // Job 2: NMEA sentences into positions, time and tracking.
+    // NMEA sentences into positions, time and tracking.
     public class NmeaTests
     {
         [Fact]

@@ -12,7 +12,7 @@ using static Tests.Gnss.ConnectionTests;
 
 namespace Tests.Gnss
 {
-    // Job 7: NTRIP source table and mountpoint against the caster stand-in; corrections into the receiver.
+    // NTRIP source table and mountpoint against the caster stand-in; corrections into the receiver.
     public class NtripTests
     {
         internal static readonly string[] Table =

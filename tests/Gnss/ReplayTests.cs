@@ -15,7 +15,7 @@ using static Tests.Gnss.ConnectionTests;
 
 namespace Tests.Gnss
 {
-    // Job 6: a recorded receiver stream plays back from gnssfile://, fast or at its recorded pace.
+    // A recorded receiver stream plays back from gnssfile://, fast or at its recorded pace.
     public class ReplayTests
     {
         [Fact]

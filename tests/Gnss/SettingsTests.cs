@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Gnss
 {
-    // Job 8: CoralReef settings over a store, lists included.
+    // CoralReef settings over a store, lists included.
     public class SettingsTests
     {
         class MemoryStore : ISettingsStore

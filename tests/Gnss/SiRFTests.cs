@@ -11,7 +11,7 @@ using static Tests.Gnss.ConnectionTests;
 
 namespace Tests.Gnss
 {
-    // Job 5: a SiRF receiver boots through its version and navigation-parameter polls (then static navigation
+    // A SiRF receiver boots through its version and navigation-parameter polls (then static navigation
     // goes out) and, switched to NMEA, gives positions through the SiRFReceiver.
     public class SiRFTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Sdk
 {
-    // Job 9: antenna definitions from antenna.ini / receiverantenna.ini and the adjusted antenna height.
+    // Antenna definitions from antenna.ini / receiverantenna.ini and the adjusted antenna height.
     public class AntennaTests
     {
         public AntennaTests()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Sdk
 {
-    // Job 3: the geometry model and the binary blob round trip of geometries and symbols.
+    // The geometry model and the binary blob round trip of geometries and symbols.
     public class BlobTests
     {
         static MemoryStream Blob(System.Action<Stream> write)

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Sdk
 {
-    // Job 6: coordinate systems, converters and the transform through the csiblib stand-in.
+    // Coordinate systems, converters and the transform through the csiblib stand-in.
     public class CoordinateSystemTests : EnUsCulture
     {
         static double Deg(double degrees) => degrees * Math.PI / 180;
