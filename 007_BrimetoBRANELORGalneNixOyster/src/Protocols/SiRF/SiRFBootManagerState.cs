@@ -17,10 +17,10 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
         }
 
         /// <summary>
-        /// Not set by the constructor, so it starts at 0 until a state assigns it, for example
-        /// MaxSNRResetAttempts.
+        /// Counts the navigation-parameter requests repeated for a wrong power mask; it starts at
+        /// 0, and the boot fails once it reaches MaxSNRResetAttempts.
         /// </summary>
-        public int SNRResetAttemptsRemaining
+        public int SNRResetAttempts
         {
             get;
             set;

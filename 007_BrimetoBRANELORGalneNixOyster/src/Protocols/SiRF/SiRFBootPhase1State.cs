@@ -70,9 +70,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
 
                         // Any power mask other than 12 leads to either failure or another Phase1
                         // request. Only 12 moves on to Phase2.
-                        if (12 != navigationParameters.PowerMask)
+                        if (SiRFBootManagerStateData.RequiredSNRMask != navigationParameters.PowerMask)
                         {
-                            if (3 <= Param.SNRResetAttemptsRemaining)
+                            if (SiRFBootManagerStateData.MaxSNRResetAttempts <= Param.SNRResetAttempts)
                             {
                                 Context.Change(new SiRFBootFailedState(), Param);
                             }
@@ -82,7 +82,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
                                 // more. The state stays the same, so this handler receives the
                                 // next reply too.
                                 Context.PublishBootPhase1();
-                                Param.SNRResetAttemptsRemaining = Param.SNRResetAttemptsRemaining + 1;
+                                Param.SNRResetAttempts = Param.SNRResetAttempts + 1;
                             }
                         }
                         else
