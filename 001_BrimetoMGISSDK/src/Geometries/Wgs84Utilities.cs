@@ -127,9 +127,9 @@ namespace Brimeto.MGISSDK.Geometries
                     temp = 0;
                     for (k = 0; k < 3; k++)
                     {
-                        temp += (Double)jacobian[i, k] * (Double)covXYZ[k, j];
+                        temp += jacobian[i, k] * covXYZ[k, j];
                     }
-                    temp33[i, j] = (Double)temp;
+                    temp33[i, j] = temp;
                 }
             }
 
@@ -141,9 +141,9 @@ namespace Brimeto.MGISSDK.Geometries
                     temp = 0;
                     for (k = 0; k < 3; k++)
                     {
-                        temp += (Double)temp33[i, k] * (Double)jacobian[j, k];
+                        temp += temp33[i, k] * jacobian[j, k];
                     }
-                    covLLA[i, j] = (Double)temp;
+                    covLLA[i, j] = temp;
                     if (i != j)
                     {
                         covLLA[j, i] = covLLA[i, j];
@@ -162,9 +162,9 @@ namespace Brimeto.MGISSDK.Geometries
             double P33;
             Double dtemp, dtemp1;
 
-            P33 = (Double)covNEU[1, 1] + (Double)covNEU[0, 0];
-            dtemp = (Double)covNEU[1, 1] - (Double)covNEU[0, 0];
-            dtemp1 = (Double)covNEU[0, 1] * (Double)covNEU[0, 1];
+            P33 = covNEU[1, 1] + covNEU[0, 0];
+            dtemp = covNEU[1, 1] - covNEU[0, 0];
+            dtemp1 = covNEU[0, 1] * covNEU[0, 1];
 
             // Estimate for the error ellipse
             double smaSquared = .5 * P33 + Math.Sqrt(0.25 * dtemp * dtemp + dtemp1);
@@ -185,17 +185,17 @@ namespace Brimeto.MGISSDK.Geometries
             else
                 semiMinorAxisSq = 0;
 
-            semiMajorAxis = Math.Sqrt((Double)semiMajorAxisSq);
-            semiMinorAxis = Math.Sqrt((Double)semiMinorAxisSq);
+            semiMajorAxis = Math.Sqrt(semiMajorAxisSq);
+            semiMinorAxis = Math.Sqrt(semiMinorAxisSq);
 
             // Ratio between eigenvector elements associated
             // with largest eigenvalue and the Y-component.
             // Used to determine orientation.
 
-            dtemp = (Double)covNEU[1, 1] - (Double)covNEU[0, 0];
+            dtemp = covNEU[1, 1] - covNEU[0, 0];
             // When the north and east variances are nearly equal the angle is treated as 0.
             if (Math.Abs(dtemp) > 1e-10)
-                orientation = -0.5 * Math.Atan2((2.0 * (Double)covNEU[0, 1]), (dtemp));
+                orientation = -0.5 * Math.Atan2((2.0 * covNEU[0, 1]), (dtemp));
             else
                 orientation = 0;
 

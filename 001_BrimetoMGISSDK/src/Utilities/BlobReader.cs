@@ -184,16 +184,15 @@ namespace Brimeto.MGISSDK.Utilities
 
         public DateTime? ReadDateTime()
         {
-            Int64 Data = ReadInt64();
+            Int64 ticks = ReadInt64();
             // Zero ticks mean null, so DateTime.MinValue cannot be stored as a value.
-            if (Data == 0)
+            if (ticks == 0)
             {
                 return null;
             }
             else
             {
-                DateTime temp = new DateTime(Data);
-                return (DateTime?)temp;
+                return new DateTime(ticks);
             }
         }
 
@@ -210,49 +209,38 @@ namespace Brimeto.MGISSDK.Utilities
                 switch (type)
                 {
                     case TypeCode.Decimal:
-                        decimal ReadDec = ReadDecimal();
-                        obj = ReadDec;
+                        obj = ReadDecimal();
                         break;
                     case TypeCode.UInt32:
-                        uint u32 = ReadUInt32();
-                        obj = u32;
+                        obj = ReadUInt32();
                         break;
                     case TypeCode.Int16:
-                        Int16 i16 = ReadInt16();
-                        obj = i16;
+                        obj = ReadInt16();
                         break;
                     case TypeCode.Int32:
-                        Int32 i32 = ReadInt32();
-                        obj = i32;
+                        obj = ReadInt32();
                         break;
                     case TypeCode.Int64:
-                        Int64 i64 = ReadInt64();
-                        obj = i64;
+                        obj = ReadInt64();
                         break;
                     case TypeCode.Double:
-                        double dbl = ReadDouble();
-                        obj = dbl;
+                        obj = ReadDouble();
                         break;
                     case TypeCode.Single:
-                        float sng = ReadSingle();
-                        obj = sng;
+                        obj = ReadSingle();
                         break;
                     case TypeCode.String:
-                        string str = ReadString();
-                        obj = str;
+                        obj = ReadString();
                         break;
                     case TypeCode.Boolean:
-                        bool bln = ReadBool();
-                        obj = bln;
+                        obj = ReadBool();
                         break;
                     case TypeCode.Char:
-                        char chr = ReadChar();
-                        obj = chr;
+                        obj = ReadChar();
                         break;
                     case TypeCode.Byte:
                         // Bytes are stored in two bytes and truncated to the low byte on read.
-                        byte b = (byte)ReadUInt16();
-                        obj = b;
+                        obj = (byte)ReadUInt16();
                         break;
                     case TypeCode.DateTime:
                         DateTime? dt = ReadDateTime();
@@ -272,8 +260,7 @@ namespace Brimeto.MGISSDK.Utilities
                             byte[] Data = null;
                             Data = new byte[16];
                             _data.Read(Data, 0, 16);
-                            Guid guid = new Guid(Data);
-                            obj = guid;
+                            obj = new Guid(Data);
                         }
                         else if(typeCode == 100)//The embedded blob - which has a 4 byte int telling the size 
                         {

@@ -61,15 +61,14 @@ namespace Brimeto.MGISSDK.Utilities
             _data = null;
         }
 
-        public void WriteChar(char a)
+        public void WriteChar(char data)
         {
-            _data.Write(BitConverter.GetBytes(a), 0, 2);
+            _data.Write(BitConverter.GetBytes(data), 0, 2);
         }
 
-        public void WriteBool(bool a)
+        public void WriteBool(bool data)
         {
-            byte val = (byte)(a ? 1 : 0); 
-            _data.Write(BitConverter.GetBytes(a), 0, 1);
+            _data.Write(BitConverter.GetBytes(data), 0, 1);
         }
 
         public void WriteBlob(byte[] data)
