@@ -101,8 +101,8 @@ namespace Brimeto.OBVANEX.FieldApp
             var status = view.FindViewById<TextView>(Resource.Id.DeviceConnectionStatus);
             status.Text = item.DeviceConnectionStatus;
 
-            var hcReceiverIv = view.FindViewById(Resource.Id.ConnectionStatusIcon);
-            hcReceiverIv.Activated = item.IsSelected;
+            var statusIcon = view.FindViewById(Resource.Id.ConnectionStatusIcon);
+            statusIcon.Activated = item.IsSelected;
 
             var deviceName = view.FindViewById<TextView>(Resource.Id.DeviceName);
             deviceName.Text = item.DeviceName;
@@ -136,8 +136,8 @@ namespace Brimeto.OBVANEX.FieldApp
             var status = view.FindViewById<TextView>(Resource.Id.deviceConnectionStatus);
             status.Text = item.DeviceConnectionStatus;
 
-            var hcReceiverIv = view.FindViewById(Resource.Id.connectionStatusIcon);
-            hcReceiverIv.Activated = item.IsSelected;
+            var statusIcon = view.FindViewById(Resource.Id.connectionStatusIcon);
+            statusIcon.Activated = item.IsSelected;
 
             var deviceName = view.FindViewById<TextView>(Resource.Id.deviceName);
             deviceName.Text = item.Name;
@@ -149,8 +149,8 @@ namespace Brimeto.OBVANEX.FieldApp
             var status = view.FindViewById<TextView>(Resource.Id.deviceConnectionStatus);
             status.Text = item.DeviceConnectionStatus;
 
-            var hcReceiverIv = view.FindViewById(Resource.Id.connectionStatusIcon);
-            hcReceiverIv.Activated = item.IsSelected;
+            var statusIcon = view.FindViewById(Resource.Id.connectionStatusIcon);
+            statusIcon.Activated = item.IsSelected;
 
             var deviceName = view.FindViewById<TextView>(Resource.Id.deviceName);
             deviceName.Text = item.Name;

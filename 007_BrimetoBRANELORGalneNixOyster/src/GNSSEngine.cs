@@ -400,7 +400,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster
 
             // Handled on a new thread, so the teardown that disposes the receiver does not run
             // inside the receiver's own Closed callback.
-            var x = new Thread(() =>
+            var teardownThread = new Thread(() =>
             {
                 // Closed before initialisation counts as a failed connect, not a disconnect.
                 if (IsConnected)
@@ -412,7 +412,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster
                     OnConnectFailed(ConnectFailedReason.FailedToConnect);
                 }
             });
-            x.Start();
+            teardownThread.Start();
         }
 
         private void OnReceiverTimeoutOccurred()

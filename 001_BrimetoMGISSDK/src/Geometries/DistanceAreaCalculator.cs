@@ -22,10 +22,10 @@ namespace Brimeto.MGISSDK.Geometries
         {
             Ellipsoid ellipsoid = new Ellipsoid();
             // Only the distance is used; the two azimuth outputs are discarded.
-            double foo, bar, distance;
+            double forwardAzimuth, backAzimuth, distance;
             
             //The InverseOnEllipsoid() method does account for the azimuth separation on each side
-            ellipsoid.InverseOnEllipsoid(coord1.Y, coord1.X, coord2.Y, coord2.X, out foo, out bar, out distance);
+            ellipsoid.InverseOnEllipsoid(coord1.Y, coord1.X, coord2.Y, coord2.X, out forwardAzimuth, out backAzimuth, out distance);
 
             return distance;
         }

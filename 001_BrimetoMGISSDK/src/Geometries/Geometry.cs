@@ -667,8 +667,8 @@ namespace Brimeto.MGISSDK.Geometries
 		{
 			// A ring count comes before the vertices; only a single ring is written, so 1 is
 			// expected.
-			uint countDummy = blobReader.ReadUInt32(); 
-			System.Diagnostics.Debug.Assert(countDummy == 1);
+			uint ringCount = blobReader.ReadUInt32(); 
+			System.Diagnostics.Debug.Assert(ringCount == 1);
 			base.ReadContentFromBinary(blobReader, hasZ);
 		}
 
@@ -682,8 +682,8 @@ namespace Brimeto.MGISSDK.Geometries
 		/// <param name="hasZ">if set to <c>true</c> [has z].</param>
 		public override void WriteContentToBinary(BlobWriter blobWriter, bool hasZ)
 		{
-			uint countDummy = 1;
-			blobWriter.WriteUInt32(countDummy); 
+			uint ringCount = 1;
+			blobWriter.WriteUInt32(ringCount); 
 			base.WriteContentToBinary(blobWriter, hasZ);
 		}
 

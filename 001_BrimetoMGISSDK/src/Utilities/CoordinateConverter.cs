@@ -177,8 +177,8 @@ namespace Brimeto.MGISSDK.Utilities
       // TransformFromWgs84 yields radians/meters, which FromRadiansMeters then scales to display
       // units. With no coordinate system the input passes through unchanged and is taken as
       // already being in radians/meters.
-      Coordinate xfrmd = (CoordinateSystem != null) ? CoordinateSystem.TransformFromWgs84(coordinateInWgs84) : coordinateInWgs84;
-      return FromRadiansMeters(xfrmd);
+      Coordinate transformed = (CoordinateSystem != null) ? CoordinateSystem.TransformFromWgs84(coordinateInWgs84) : coordinateInWgs84;
+      return FromRadiansMeters(transformed);
     }
 
     public Geometry FromWgs84(Geometry geometryInWgs84)
@@ -199,9 +199,9 @@ namespace Brimeto.MGISSDK.Utilities
         // InvalidCastException.
         MultiCoordinateGeometry geom = (MultiCoordinateGeometry)geometryInWgs84;
         System.Collections.Generic.List<Coordinate> coords = new System.Collections.Generic.List<Coordinate>();
-        foreach (Coordinate o in geom.Coordinates)
+        foreach (Coordinate coordinate in geom.Coordinates)
         {
-          Coordinate c = FromWgs84(o);
+          Coordinate c = FromWgs84(coordinate);
           if (c == Coordinate.Null)
             return null;
           coords.Add(c);
@@ -232,9 +232,9 @@ namespace Brimeto.MGISSDK.Utilities
       {
         MultiCoordinateGeometry geom = (MultiCoordinateGeometry)geometryInCoordinateSystemUnits;
         System.Collections.Generic.List<Coordinate> coords = new System.Collections.Generic.List<Coordinate>();
-        foreach (Coordinate o in geom.Coordinates)
+        foreach (Coordinate coordinate in geom.Coordinates)
         {
-          Coordinate c = ToWgs84(o);
+          Coordinate c = ToWgs84(coordinate);
           if (c == Coordinate.Null)
             return null;
           coords.Add(c);

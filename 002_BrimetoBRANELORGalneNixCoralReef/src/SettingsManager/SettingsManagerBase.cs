@@ -168,8 +168,8 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
             {
                 // The registered default must be a boxed int, or the cast throws. The same rule
                 // holds for each typed getter's default.
-                int d = _defaults.ContainsKey(name) ? (int)_defaults[name] : 0;
-                _valueCache[name] = _store.Load(name, d);
+                int defaultValue = _defaults.ContainsKey(name) ? (int)_defaults[name] : 0;
+                _valueCache[name] = _store.Load(name, defaultValue);
             }
 
             return (int)_valueCache[name];
@@ -179,17 +179,17 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
         {
             if (!_valueCache.ContainsKey(name))
             {
-                string d = _store.Load(name, "");
+                string storedValue = _store.Load(name, "");
 
                 // An empty stored string means never set, so the registered default wins. Without
                 // a default, empty text falls through to the zero value.
-                if (string.IsNullOrEmpty(d) && _defaults.ContainsKey(name))
+                if (string.IsNullOrEmpty(storedValue) && _defaults.ContainsKey(name))
                 {
                     _valueCache[name] = _defaults[name];
                 }
-                else if (Enum.IsDefined(type, d))
+                else if (Enum.IsDefined(type, storedValue))
                 {
-                    _valueCache[name] = Enum.Parse(type, d, true);
+                    _valueCache[name] = Enum.Parse(type, storedValue, true);
                 }
                 else
                 {
@@ -206,32 +206,32 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
         {
             if (!_valueCache.ContainsKey(name))
             {
-                double d = 0;
+                double value = 0;
                 string valueString = _store.Load(name, "");
 
                 if (string.IsNullOrEmpty(valueString) && _defaults.ContainsKey(name))
                 {
                     // The registered default must be a boxed double. A boxed int here throws
                     // InvalidCastException.
-                    d = (double)_defaults[name];
+                    value = (double)_defaults[name];
                 }
                 else if (!string.IsNullOrEmpty(valueString))
                 {
                     try
                     {
-                        d = Double.Parse(
+                        value = Double.Parse(
                             valueString, NumberStyles.Number | NumberStyles.AllowExponent,
                             CultureInfo.InvariantCulture);
                     }
                     catch (Exception)
                     {
-                        // do nothing, just leave d as 0 if the stored value is malformed.
+                        // do nothing, just leave value as 0 if the stored value is malformed.
                     }
                 }
 
                 // A malformed stored number is cached as 0, so the store is not read again for
                 // this key until ClearValueCache.
-                _valueCache[name] = d;
+                _valueCache[name] = value;
             }
 
             return (double)_valueCache[name];
@@ -241,8 +241,8 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
         {
             if (!_valueCache.ContainsKey(name))
             {
-                string d = _defaults.ContainsKey(name) ? (string)_defaults[name] : string.Empty;
-                _valueCache[name] = _store.Load(name, d);
+                string defaultValue = _defaults.ContainsKey(name) ? (string)_defaults[name] : string.Empty;
+                _valueCache[name] = _store.Load(name, defaultValue);
             }
 
             return (string)_valueCache[name];
@@ -274,8 +274,8 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
         {
             if (!_valueCache.ContainsKey(name))
             {
-                bool d = _defaults.ContainsKey(name) ? (bool)_defaults[name] : false;
-                _valueCache[name] = _store.Load(name, d);
+                bool defaultValue = _defaults.ContainsKey(name) ? (bool)_defaults[name] : false;
+                _valueCache[name] = _store.Load(name, defaultValue);
             }
 
             return (bool)_valueCache[name];
@@ -285,8 +285,8 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
         {
             if (!_valueCache.ContainsKey(name))
             {
-                List<string> d = _defaults.ContainsKey(name) ? (List<string>)_defaults[name] : new List<string>();
-                _valueCache[name] = _store.Load(name, d);
+                List<string> defaultValue = _defaults.ContainsKey(name) ? (List<string>)_defaults[name] : new List<string>();
+                _valueCache[name] = _store.Load(name, defaultValue);
             }
 
             // make a copy of the data from the cache
@@ -312,8 +312,8 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
         {
             if (!_valueCache.ContainsKey(name))
             {
-                List<bool> d = _defaults.ContainsKey(name) ? (List<bool>)_defaults[name] : new List<bool>();
-                _valueCache[name] = _store.Load(name, d);
+                List<bool> defaultValue = _defaults.ContainsKey(name) ? (List<bool>)_defaults[name] : new List<bool>();
+                _valueCache[name] = _store.Load(name, defaultValue);
             }
 
             // A copy is returned so that changes made by the caller do not alter the cached list.
@@ -338,8 +338,8 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef.SettingsManager
         {
             if (!_valueCache.ContainsKey(name))
             {
-                List<int> d = _defaults.ContainsKey(name) ? (List<int>)_defaults[name] : new List<int>();
-                _valueCache[name] = _store.Load(name, d);
+                List<int> defaultValue = _defaults.ContainsKey(name) ? (List<int>)_defaults[name] : new List<int>();
+                _valueCache[name] = _store.Load(name, defaultValue);
             }
 
             // make a copy of the data from the cache

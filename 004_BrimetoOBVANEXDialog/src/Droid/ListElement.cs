@@ -105,23 +105,23 @@ namespace Brimeto.OBVANEX.Dialog.Droid
 				return _value.ToString();
 			}
 
-			string rslt = null;
+			string text = null;
 
 			// In multi-select mode Value must be a list of objects; items are joined with " | ",
 			// e.g. "A | B | typed".
 			var items = (System.Collections.Generic.IList<object>)_value;
 			foreach (var item in items)
 			{
-				if (!string.IsNullOrEmpty(rslt))
-					rslt += " | ";
+				if (!string.IsNullOrEmpty(text))
+					text += " | ";
 
 				if (_objectChoices.Contains(item))
-					rslt += _stringChoices[_objectChoices.IndexOf(item)];
+					text += _stringChoices[_objectChoices.IndexOf(item)];
 				else
-					rslt += (string)item;
+					text += (string)item;
 			}
 
-			return rslt;
+			return text;
 		}
 
 		public override object Value

@@ -116,12 +116,12 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
                 throw new InvalidOperationException("End of Frame (EOF) has been reached");
             }
 
-            byte _rtn = _store[Index++];
+            byte value = _store[Index++];
             if (this.Index == this.Store().Length)
             {
                 IsEOF = true;
             }
-            return _rtn;
+            return value;
         }
 
         /// <summary>

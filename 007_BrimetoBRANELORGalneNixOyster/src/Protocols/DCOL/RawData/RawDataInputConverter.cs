@@ -13,21 +13,21 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.RawData
         /// Backing delegate for RawDataDataReceived, updated only through the lock-free accessors
         /// below.
         /// </summary>
-        private ProtectedEventHandler<IRawDataReceivedData> dr;
+        private ProtectedEventHandler<IRawDataReceivedData> _rawDataDataReceived;
 
         public event ProtectedEventHandler<IRawDataReceivedData> RawDataDataReceived
         {
-            // Compare-and-swap loop: if another thread changed dr between the read and the
-            // exchange, retry with the new value so no subscription is lost.
+            // Compare-and-swap loop: if another thread changed _rawDataDataReceived between the
+            // read and the exchange, retry with the new value so no subscription is lost.
             add
             {
-                ProtectedEventHandler<IRawDataReceivedData> protectedEventHandler = dr;
+                ProtectedEventHandler<IRawDataReceivedData> protectedEventHandler = _rawDataDataReceived;
                 ProtectedEventHandler<IRawDataReceivedData> comparand;
                 do
                 {
                     comparand = protectedEventHandler;
-                    ProtectedEventHandler<IRawDataReceivedData> combined = (ProtectedEventHandler<IRawDataReceivedData>)Delegate.Combine((Delegate)comparand, (Delegate)value);
-                    protectedEventHandler = Interlocked.CompareExchange<ProtectedEventHandler<IRawDataReceivedData>>(ref dr, combined, comparand);
+                    ProtectedEventHandler<IRawDataReceivedData> combined = (ProtectedEventHandler<IRawDataReceivedData>)Delegate.Combine(comparand, value);
+                    protectedEventHandler = Interlocked.CompareExchange<ProtectedEventHandler<IRawDataReceivedData>>(ref _rawDataDataReceived, combined, comparand);
                 }
                 while ((object)protectedEventHandler != (object)comparand);
             }
@@ -35,13 +35,13 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.RawData
             // other.
             remove
             {
-                ProtectedEventHandler<IRawDataReceivedData> protectedEventHandler = dr;
+                ProtectedEventHandler<IRawDataReceivedData> protectedEventHandler = _rawDataDataReceived;
                 ProtectedEventHandler<IRawDataReceivedData> comparand;
                 do
                 {
                     comparand = protectedEventHandler;
-                    ProtectedEventHandler<IRawDataReceivedData> removed = (ProtectedEventHandler<IRawDataReceivedData>)Delegate.Remove((Delegate)comparand, (Delegate)value);
-                    protectedEventHandler = Interlocked.CompareExchange<ProtectedEventHandler<IRawDataReceivedData>>(ref dr, removed, comparand);
+                    ProtectedEventHandler<IRawDataReceivedData> removed = (ProtectedEventHandler<IRawDataReceivedData>)Delegate.Remove(comparand, value);
+                    protectedEventHandler = Interlocked.CompareExchange<ProtectedEventHandler<IRawDataReceivedData>>(ref _rawDataDataReceived, removed, comparand);
                 }
                 while ((object)protectedEventHandler != (object)comparand);
             }
@@ -63,7 +63,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.RawData
                 return;
             // Publishes the current delegate snapshot; handlers added during publishing are not
             // called for this record.
-            ProtectedEventHandlerHelper.Publish<IRawDataReceivedData, IRawDataReceivedData>(dr, data);
+            ProtectedEventHandlerHelper.Publish<IRawDataReceivedData, IRawDataReceivedData>(_rawDataDataReceived, data);
         }
     }
 }
