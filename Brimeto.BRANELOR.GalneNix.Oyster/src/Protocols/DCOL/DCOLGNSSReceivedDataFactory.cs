@@ -233,6 +233,14 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             // This is the first half of a pair. The matching ADStat will complete it.
             if (_adStat == null) return;
 
+            PublishHardwareStatusPair();
+        }
+
+        /// <summary>
+        /// Publishes the hardware status of the held RecStat1 and ADStat pair.
+        /// </summary>
+        private void PublishHardwareStatusPair()
+        {
             var hardwareStatus = new HardwareStatus();
 
             if (_adStat.Data.HasSmartBattery)
@@ -1164,40 +1172,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             }
             _adStat = dcolData;
             if (_recStat1 == null) return;
-            var hardwareStatus = new HardwareStatus();
-
-            if (_adStat.Data.HasSmartBattery)
-            {
-                hardwareStatus.IsCharging = (_adStat.Data.PowerPort == 0x02);
-                hardwareStatus.PowerPercent = _adStat.Data.SmartBatteryCapacity / 100.0;
-                hardwareStatus.BatteryLowPercent = 0.15;
-                hardwareStatus.BatteryDeadPercent = _adStat.Data.BatteryDeadPercent / 100.0;
-            }
-            else if (_adStat.Data.HasRegularBattery)
-            {
-                hardwareStatus.IsCharging = (_adStat.Data.PowerPort == 0x02);
-                hardwareStatus.PowerPercent = _adStat.Data.PowerRemainingPercent / 100.0;
-                hardwareStatus.BatteryLowPercent = 0.15;
-                hardwareStatus.BatteryDeadPercent = _adStat.Data.BatteryDeadPercent / 100.0;
-            }
-            else if((_adStat.Data.PowerRemainingPercent == 0) && (_adStat.Data.FirstPortVoltage > 0.0))
-            {
-                hardwareStatus.PowerPercent = 1.0;
-            }
-            else
-            {
-                hardwareStatus.PowerPercent = _adStat.Data.PowerRemainingPercent / 100.0;
-            }
-
-            hardwareStatus.HighAccuracyEnabled = HighAccuracyEnabled;
-
-            hardwareStatus.AntennaConnected = true;
-            hardwareStatus.ExternalAntenna = _recStat1.Data.UsingExternalAntenna;
-
-            PublishHardwareStatus(hardwareStatus);
-
-            _recStat1 = null;
-            _adStat = null;
+            PublishHardwareStatusPair();
         }
 
         private void Process(DCOLRetOpt dcolData)
