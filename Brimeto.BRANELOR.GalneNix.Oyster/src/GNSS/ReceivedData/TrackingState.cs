@@ -90,7 +90,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData
 			}
 
 			// An unknown ID returns null.
-			return this.satelliteDetails.ContainsKey(svID) ? this.satelliteDetails[svID] : null;
+			return this.satelliteDetails.TryGetValue(svID, out var details) ? details : null;
 		}
 
 		/// <summary>

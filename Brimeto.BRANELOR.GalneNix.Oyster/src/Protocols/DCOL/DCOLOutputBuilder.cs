@@ -241,11 +241,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
 
             // The internet engine exists only from boot completion on. Before that, internet
             // configuration, state changes and position forwarding do nothing.
-            this.UnsubscribeFromInternetEngine();
-            if (null != this._internetEngine)
-            {
-                this._internetEngine.Dispose();
-            }
+            this.ReleaseInternetEngine();
 
             _internetEngine = new RTCInternetEngine(this.WorkQueue);
             this.SubscribeToInternetEngine();
@@ -1103,6 +1099,11 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL
             // before the engine is disposed, so its final events do not reach this object.
             this.StopRTDataTimer();
             this.StopGNSSDataTimer();
+            this.ReleaseInternetEngine();
+        }
+
+        private void ReleaseInternetEngine()
+        {
             this.UnsubscribeFromInternetEngine();
 
             if (null != this._internetEngine)
