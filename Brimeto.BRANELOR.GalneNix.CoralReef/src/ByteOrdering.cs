@@ -13,9 +13,9 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef
         SystemOrder,
         /// <summary>
         /// Least significant byte first, for fields shorter than the value they hold (FrameAccessor's
-        /// padded reads).
+        /// padded reads): the same order as LittleEndian.
         /// </summary>
-        LsbMsb
+        LsbMsb = LittleEndian
     }
 
     /// <summary>
@@ -52,7 +52,6 @@ namespace Brimeto.BRANELOR.GalneNix.CoralReef
             switch (byteOrder)
             {
                 case ByteOrderType.LittleEndian:
-                case ByteOrderType.LsbMsb:
                     return !BitConverter.IsLittleEndian;
                 case ByteOrderType.BigEndian:
                     return BitConverter.IsLittleEndian;

@@ -14,7 +14,7 @@ namespace Tests.Dialog
 	public class ChoiceTests
 	{
 		[Fact]
-		public void CheckboxShowsThreeStatesAndATapTogglesASetOne()
+		public void CheckboxShowsThreeStatesAndATapChecksAnUnsetOneAndTogglesASetOne()
 		{
 			var unset = new CheckboxElement("Fenced", null);
 			var done = new CheckboxElement("Done", false);
@@ -23,9 +23,10 @@ namespace Tests.Dialog
 			var doneBox = form.Rows()[1].Find<CheckedTextView>("dialog_CheckedTextView");
 
 			Assert.Equal("Fenced", unsetBox.Text);
-			unsetBox.PerformClick();
-			Assert.Null(unset.BooleanValue);
 			Assert.False(unsetBox.Checked);
+			unsetBox.PerformClick();
+			Assert.True(unset.BooleanValue);
+			Assert.True(unsetBox.Checked);
 
 			doneBox.PerformClick();
 			Assert.True(done.BooleanValue);

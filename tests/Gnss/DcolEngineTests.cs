@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Brimeto.BRANELOR.GalneNix.CoralReef;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
 using Brimeto.BRANELOR.GalneNix.Oyster;
+using Brimeto.BRANELOR.GalneNix.Oyster.Frame;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.RTC;
@@ -132,6 +134,29 @@ namespace Tests.Gnss
             Assert.Null(s.Info);
             // It asked for the challenge and answered it; the stand-in refused the answer.
             Assert.Contains(s.Sent(182), f => f.Payload[0] == 2);
+        }
+
+        // Raw data fields shorter than their value (the enhanced position's 6-byte latitude, LSB
+        // first) or in big-endian order read as their value; a frame read to its end reads again
+        // once reset and refilled.
+        [Fact]
+        public void RawDataFieldsReadTheirValueAndAResetFrameReadsAgain()
+        {
+            var frame = new Brimeto.BRANELOR.GalneNix.Oyster.Protocols.DCOL.RawData.RawDataReceivedFrame();
+            byte[] bytes = { 0xFE, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x00, 0x00, 0x01, 0x02, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFD };
+            frame.Add(bytes, 0, bytes.Length);
+            frame.Complete();
+            FrameAccessor.GetValue(frame, out long latitude, 6, ByteOrderType.LsbMsb);
+            Assert.Equal(-2, latitude);
+            Assert.Equal(258, frame.GetInt64Value(4, ByteOrderType.BigEndian));
+            Assert.Equal(-3, frame.GetInt64Value(8, ByteOrderType.BigEndian));
+
+            frame.Index = bytes.Length - 1;
+            frame.GetValue();
+            frame.Reset();
+            frame.Add(new byte[] { 7 }, 0, 1);
+            frame.Complete();
+            Assert.Equal(7, frame.GetValue());
         }
     }
 }

@@ -79,9 +79,13 @@ namespace Tests.Gnss
             }
         }
 
-        // A receiver that drops the link while it is probed ends the detection as Aborted.
-        [Fact]
-        public void LinkDroppedDuringDetectionAborts()
+        // A receiver that drops the link while it is probed ends the detection as Aborted. A detector
+        // disposed before that reports nothing and no longer listens, so the next reader of the link
+        // hears it end.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void LinkDroppedDuringDetectionAborts(bool disposedFirst)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -94,11 +98,19 @@ namespace Tests.Gnss
             detector.Start(connection);
             var client = listener.AcceptTcpClient();
             client.GetStream().ReadByte();              // the detector's first probe
+            bool ended = false;
+            connection.EndOfConnection += unexpected => ended = unexpected;
+            if (disposedFirst)
+            {
+                detector.Dispose();
+                connection.Resume();                    // read on, as the next device on the link does
+            }
             client.Close();
             try
             {
-                Assert.True(WaitFor(() => result.HasValue, 15000));
-                Assert.Equal(DeviceDetectionResult.Aborted, result);
+                Assert.True(WaitFor(() => ended, 15000));
+                Assert.Equal(!disposedFirst, WaitFor(() => result.HasValue, disposedFirst ? 500 : 15000));
+                Assert.Equal(disposedFirst ? null : DeviceDetectionResult.Aborted, result);
             }
             finally
             {

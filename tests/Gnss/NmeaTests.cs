@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Linq;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
+using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
 using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.NMEA;
 using GnssDevices;
@@ -68,6 +70,31 @@ namespace Tests.Gnss
                 Assert.True(WaitFor(() => tracking > 0));
                 System.Threading.Thread.Sleep(300);
                 Assert.Equal(expected, positions);
+            }
+            finally
+            {
+                nmea.Close();
+                connection.Close();
+            }
+        }
+
+        // NMEA numbers 34..64 are SBAS 120..150: satellite 54 is tracked as SBAS 140, an SDCM one.
+        [Fact]
+        public void SbasSatellitesOfTheWholeNmeaRangeAreTracked()
+        {
+            string gsv = "GPGSV,1,1,02,01,10,020,32,54,30,200,40";
+            gsv = "$" + gsv + "*" + gsv.Aggregate(0, (sum, c) => sum ^ c).ToString("X2") + "\r\n";
+            var nmea = new NMEAReceiver();
+            ITrackingState tracking = null;
+            nmea.TrackingStateReceived += t => tracking = t;
+            var connection = new StreamConnection(new MemoryStream(Encoding.ASCII.GetBytes(gsv), false));
+            nmea.Open(connection);
+            try
+            {
+                Assert.True(WaitFor(() => tracking != null));
+                Assert.Equal(2, tracking.Count);
+                var sdcm = tracking.GetDetails(new SVID(140, GNSSType.SBAS));
+                Assert.Equal(SBASType.SDCM, SVID.GetSBASSystem(sdcm.ID));
             }
             finally
             {

@@ -51,5 +51,13 @@ namespace Tests.Gnss
                 connection.Close();
             }
         }
+
+        // The DOP mask goes out as selection, then the GDOP, PDOP and HDOP limits.
+        [Fact]
+        public void DopMaskCarriesItsLimitsInTheReceiversOrder()
+        {
+            byte[] frame = new SiRFDOPMaskControl(1, 8, 6, 10).ConstructFrame().Store();
+            Assert.Equal(new byte[] { 137, 1, 10, 8, 6 }, frame.Skip(4).Take(5));
+        }
     }
 }

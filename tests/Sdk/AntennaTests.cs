@@ -50,19 +50,25 @@ namespace Tests.Sdk
             Assert.Equal(2.0, settings.GetActualAntennaHeight());
             settings.ApplyAntennaAdjustment = true;
             Assert.Equal(2.065, settings.GetActualAntennaHeight(), 1e-12);
+            settings.MeasurementMethod = "9";
+            Assert.Equal(2.0, settings.GetActualAntennaHeight());
+            Assert.Equal(2.0, settings.GetActualAntennaHeight());   // read again: no offsets of method 1
         }
 
         [Fact]
         public void ConnectedAntennaDecidesWhichTypeIsUsed()
         {
             AntennaSettings settings = new AntennaSettings(new AntennaStore());
+            settings.AntennaHeight = 1.5;
             int changes = 0;
             settings.AntennaSettingsChanged += (s, e) => changes++;
             settings.SetDefaultAntennaType("FB", "0");
             settings.AntennaType = "XF";            // an external antenna
             settings.MeasurementMethod = "1";
+            Assert.Equal(1.52, settings.GetActualAntennaHeight(), 1e-12);
             settings.ActualAntennaStatusChanged(true, true);
             Assert.Equal("FB", settings.AntennaType);
+            Assert.Equal(1.5, settings.GetActualAntennaHeight(), 1e-12);
             settings.ActualAntennaStatusChanged(true, false);
             Assert.Equal("XF", settings.AntennaType);
             settings.AntennaType = "FB";            // internal, while an external one is connected

@@ -103,6 +103,14 @@ namespace Tests.Sdk
             Assert.Equal(45.0, read.Orientation);
             Assert.True(read.DrawTransparent);
             Assert.Equal(Color.White.ToArgb(), read.TransparentColor.ToArgb());
+
+            // A symbol of an AlphaImage writes its pixels, alpha included.
+            Bitmap glass = new Bitmap(2, 2);
+            glass.SetPixel(1, 0, Color.FromArgb(128, 0, 255, 0));
+            ImageSymbol alphaSymbol = new ImageSymbol(new AlphaImage(glass), 30.0);
+            read = (ImageSymbol)Symbol.ConvertFromBinary(new MemoryStream(Blob(alphaSymbol.ConvertToBinary).ToArray()));
+            Assert.Equal(Color.FromArgb(128, 0, 255, 0).ToArgb(), ((Bitmap)read.Image).GetPixel(1, 0).ToArgb());
+            Assert.Equal(30.0, read.Orientation);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection
 
 		/// <summary>
 		/// The old state's OnFinished runs before the swap. A null newState leaves the context with
-		/// no state.
+		/// no state, and no longer listening to the recognisers and the connection.
 		/// </summary>
 		public void Change(DeviceDetectorState newState, DeviceDetectorStateData param)
 		{
@@ -49,6 +49,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.DeviceDetection
 			{
 				if (State != null)
 				{
+					if (newState == null) UnsubscribeFromEvents();
 					State.OnFinished();
 				}
 

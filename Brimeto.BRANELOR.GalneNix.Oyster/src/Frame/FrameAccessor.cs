@@ -54,9 +54,9 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         }
 
         /// <summary>
-        /// Reads readLength bytes into an arrayLength buffer at startIndex and fills the unused top
-        /// bytes with copies of the sign bit. Sign extension assumes an 8-byte target, since
-        /// remainingBytes is counted against 8 rather than arrayLength.
+        /// Reads readLength bytes into an arrayLength buffer at startIndex, in the machine's order,
+        /// and fills the unused top bytes with copies of the sign bit. Sign extension assumes an
+        /// 8-byte target, since remainingBytes is counted against 8 rather than arrayLength.
         /// </summary>
         public static byte[] GetValue(this IFrameReceivedData frame, int readLength, int startIndex, int arrayLength, ByteOrderType byteOrder)
         {
@@ -71,16 +71,16 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
             byte[] dest = new byte[arrayLength];
             Array.Copy(frame.Store(), frame.Index, dest, startIndex, readLength);
 
-            // The incoming bytes are reversed only when byteOrder equals the system order, which
-            // is the opposite test from the one the fixed-size readers use.
-            if (byteOrder == ByteOrdering.SystemOrder && readLength > 1)
+            // The incoming bytes are reversed when byteOrder differs from the system order, as in
+            // the fixed-size readers, so from here on they are in the machine's order.
+            if (byteOrder != ByteOrdering.SystemOrder && readLength > 1)
             {
                 Array.Reverse(dest, startIndex, readLength);
             }
 
             frame.Index += readLength;
 
-            if (byteOrder == ByteOrderType.LittleEndian)
+            if (ByteOrdering.SystemOrder == ByteOrderType.LittleEndian)
             {
                 // The sign byte is taken from the last copied byte, which only holds when
                 // startIndex is 0. For example, a last byte of 0x80 fills the pad with 0xFF, so a
@@ -93,10 +93,10 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
             }
             else
             {
-                // Here the sign is taken from dest[0] and the first remainingBytes bytes are
-                // overwritten. This covers the copied data only when startIndex equals
+                // Here the sign is taken from the first copied byte and the first remainingBytes
+                // bytes are overwritten. This covers the copied data only when startIndex equals
                 // remainingBytes, so for a 6-byte read startIndex 2 leaves bytes 2..7 intact.
-                byte bs = (byte)(((dest[0] & 0x80) == 0x80) ? 0xFF : 0x00);
+                byte bs = (byte)(((dest[remainingBytes] & 0x80) == 0x80) ? 0xFF : 0x00);
                 for (int i = 0; i < remainingBytes; i++)
                 {
                     dest[i] = bs;
@@ -330,7 +330,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         //long are 8 bytes, int are 4 bytes, short are 2 bytes
         public static long GetInt64Value(this IFrameReceivedData frame, int readLength, ByteOrderType byteOrder)
         {
-            int startIndex = (byteOrder == ByteOrderType.LittleEndian) ? 0 : 2;
+            int startIndex = (ByteOrdering.SystemOrder == ByteOrderType.LittleEndian) ? 0 : 8 - readLength;
             byte[] data = GetValue(frame, readLength, startIndex, sizeof(long), byteOrder);
             return BitConverter.ToInt64(data, 0);
         }
@@ -352,7 +352,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         //readLength is the number of bytes given in the message, which tells us what format it is.
         public static ulong GetUInt64Value(this IFrameReceivedData frame, int readLength, ByteOrderType byteOrder)
         {
-            int startIndex = (byteOrder == ByteOrderType.LittleEndian) ? 0 : 2;
+            int startIndex = (ByteOrdering.SystemOrder == ByteOrderType.LittleEndian) ? 0 : 8 - readLength;
             byte[] data = GetValue(frame, readLength, startIndex, sizeof(ulong), byteOrder);
             return BitConverter.ToUInt64(data, 0);
         }

@@ -171,7 +171,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
         }
 
         /// <summary>
-        /// Clears the store and timestamp but leaves IsEOF, ByteOrder and Protocol unchanged.
+        /// Clears the store, timestamp and IsEOF but leaves ByteOrder and Protocol unchanged.
         /// </summary>
         public virtual void Reset()
         {
@@ -179,6 +179,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Frame
             Timestamp = null;
             this._index = 0;
             this._isComplete = false;
+            IsEOF = false;
         }
         #endregion Methods
     }

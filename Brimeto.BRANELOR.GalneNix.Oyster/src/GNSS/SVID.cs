@@ -273,8 +273,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
             //Shift it to by the difference to get from NMEA definition to UBX so the types(SBAS, GLONASS) are corrected. 
             else if (34 <= prn && 64 >= prn)
             {
-                // NMEA 34 maps to SBAS 120; values above 52 map past 138, and the constructor then
-                // throws NotSupportedException.
+                // NMEA 34 maps to SBAS 120 and NMEA 64 to SBAS 150.
                 return new SVID((byte)(prn + 86), GNSSType.SBAS);
             }
             else if (65 <= prn && 88 >= prn)
@@ -449,7 +448,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.GNSS
                     }
                     break;
                 case GNSSType.SBAS:
-                    if (120 > svID.PRN || 138 < svID.PRN)
+                    if (120 > svID.PRN || 150 < svID.PRN)
                     {
                         svID.PRN = 0;
                         svID.System = GNSSType.Invalid;

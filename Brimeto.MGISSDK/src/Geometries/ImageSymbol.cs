@@ -183,9 +183,9 @@ namespace Brimeto.MGISSDK.Geometries
             // The image is always stored as PNG, so the reader gets a Bitmap back whatever format
             // the source image had.
             MemoryStream stream = new MemoryStream();
-            // Only Image is saved; a symbol built from an AlphaImage has a null Image and this
-            // call would throw, and the AlphaImage is never written.
-            Image.Save(stream, ImageFormat.Png);
+            // A symbol built from an AlphaImage has a null Image, so the AlphaImage's pixels are
+            // saved instead; PNG keeps their alpha, and they are read back as Image.
+            (Image ?? AlphaImage.Image).Save(stream, ImageFormat.Png);
             byte[] imageBuffer = stream.ToArray();
             blobWriter.WriteBlob(imageBuffer);
             // Fields must be written in the same order ReadContentFromBinary reads them; the

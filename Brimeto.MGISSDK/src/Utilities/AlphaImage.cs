@@ -115,6 +115,13 @@ namespace Brimeto.MGISSDK.Utilities
       }
     }
 
+    /// <summary>
+    /// The image itself, which an ImageSymbol writes when it is serialized.
+    /// </summary>
+    internal System.Drawing.Image Image
+    {
+      get { return _image; }
+    }
 
   }
 }

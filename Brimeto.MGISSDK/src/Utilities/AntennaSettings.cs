@@ -178,13 +178,13 @@ namespace Brimeto.MGISSDK.Utilities
 
             #region update offsets if cache invalidated
             // The offsets are cached under the concatenated type and method. If the store has no
-            // such method, the key is still updated, so later calls with the same pair skip the
-            // lookup and reuse whatever offsets were loaded before.
+            // such method, the key is not updated, so every read of that pair looks it up again and
+            // gives the raw height.
             if (_cacheType != AntennaType + this.MeasurementMethod)
             {
-                _cacheType = AntennaType + this.MeasurementMethod;
                 MeasurementMethod? mmaybe = _antennaStore.GetMeasurementMethod(AntennaType, this.MeasurementMethod);
                 if (mmaybe == null) return height;
+                _cacheType = AntennaType + this.MeasurementMethod;
 
                 _radial = ((MeasurementMethod)mmaybe).Radial;
                 _tape = ((MeasurementMethod)mmaybe).Tape;
@@ -315,12 +315,13 @@ namespace Brimeto.MGISSDK.Utilities
         private void SetActualAntennaType(string antennaType, string measurementMethod)
         {
             // The event fires only when the resolved pair actually changes. It does not fire when
-            // only the configured values changed.
+            // only the configured values changed. A new pair drops the cached height.
             if ((_actualAntennaType != antennaType) 
                 || (_actualMeasurementMethod != measurementMethod))
             {
                 _actualAntennaType = antennaType;
                 _actualMeasurementMethod = measurementMethod;
+                _adjustedHeight = null;
                 FireAntennaSettingsChanged();
             }
         }

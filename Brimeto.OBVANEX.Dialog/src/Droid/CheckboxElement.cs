@@ -75,8 +75,8 @@ namespace Brimeto.OBVANEX.Dialog.Droid
 
 		public void OnClick(View v)
 		{
-			// Toggles true and false. A null value stays null.
-			BooleanValue = BooleanValue.HasValue ? !BooleanValue.Value : (bool?)null;
+			// Toggles true and false. A null (unset) value becomes true, as the user checked it.
+			BooleanValue = BooleanValue.HasValue ? !BooleanValue.Value : true;
 			_checkedTextView.Checked = _booleanValue.HasValue && _booleanValue.Value;
 
 			// CheckChanged is raised after the view has already been updated.

@@ -6,7 +6,7 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
     using Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF.SendData;
 
     /// <summary>
-    /// Command that selects which DOP limit applies and sets the PDOP, HDOP and GDOP limit values.
+    /// Command that selects which DOP limit applies and sets the GDOP, PDOP and HDOP limit values.
     /// </summary>
     public sealed class SiRFDOPMaskControl : SiRFSendDataBase
     {
@@ -41,16 +41,17 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
         }
 
         /// <summary>
-        /// The selection byte comes first, followed by the three limits in the fixed order PDOP,
-        /// HDOP, GDOP. All four are always sent, even when the selection uses only one of them.
+        /// The selection byte comes first, followed by the three limits in the receiver's fixed
+        /// order GDOP, PDOP, HDOP. All four are always sent, even when the selection uses only one
+        /// of them.
         /// </summary>
         protected override void BuildFrame(ISiRFSendFrame frame)
         {
             FrameAccessor.Add(frame, _dopSelection);
             
+            FrameAccessor.Add(frame, _gdop);
             FrameAccessor.Add(frame, _pdop);
             FrameAccessor.Add(frame, _hdop);
-            FrameAccessor.Add(frame, _gdop);
         }
 
         private SiRFDOPMaskControl(SiRFDOPMaskControl other)

@@ -178,9 +178,13 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
 
         private void UnsubscribeFromBootManager()
         {
-            // This returns early when there is no output builder, so the success and failure
-            // handlers also stay attached in that case.
-            if(OutputBuilder == null || BootManager == null) return;
+            if(BootManager == null) return;
+
+            BootManager.BootFailed -= OnBootFailed;
+            BootManager.BootComplete -= OnBootComplete;
+
+            // Without an output builder nothing else was subscribed.
+            if(OutputBuilder == null) return;
 
             RequestData -= OutputBuilder.Request;
             ConfigureData -= OutputBuilder.Configure;
@@ -189,8 +193,6 @@ namespace Brimeto.BRANELOR.GalneNix.Oyster.Protocols.SiRF
             BootManager.BootPhase2 -= OutputBuilder.OnBootPhase2;
             BootManager.BootPhase1 -= OutputBuilder.OnBootPhase1;
             BootManager.BootStart -= OutputBuilder.OnBootStart;
-            BootManager.BootFailed -= OnBootFailed;
-            BootManager.BootComplete -= OnBootComplete;
         }
 
 
