@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Linq;
+using Brimeto.BRANELOR.GalneNix.CoralReef;
 using Brimeto.BRANELOR.GalneNix.CoralReef.Connections;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS;
 using Brimeto.BRANELOR.GalneNix.Oyster.GNSS.ReceivedData;
@@ -83,7 +83,7 @@ namespace Tests.Gnss
         public void SbasSatellitesOfTheWholeNmeaRangeAreTracked()
         {
             string gsv = "GPGSV,1,1,02,01,10,020,32,54,30,200,40";
-            gsv = "$" + gsv + "*" + gsv.Aggregate(0, (sum, c) => sum ^ c).ToString("X2") + "\r\n";
+            gsv = "$" + gsv + "*" + Checksums.SimpleXORByte(Encoding.ASCII.GetBytes(gsv)).ToString("X2") + "\r\n";
             var nmea = new NMEAReceiver();
             ITrackingState tracking = null;
             nmea.TrackingStateReceived += t => tracking = t;
